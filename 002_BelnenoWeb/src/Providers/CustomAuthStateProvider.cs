@@ -1,5 +1,6 @@
 using Blazored.LocalStorage;
 using Belneno.Shared.Models;
+using Belneno.Shared.Models.Results;
 using Microsoft.AspNetCore.Components.Authorization;
 using System;
 using System.Collections.Generic;
@@ -41,7 +42,7 @@ namespace Belneno.Web.Providers
 
             // The stored value is base64 of UTF-8 JSON; malformed base64 or JSON throws instead of
             // yielding anonymous.
-            LoginResponse user = JsonSerializer.Deserialize<LoginResponse>(Encoding.UTF8.GetString(Convert.FromBase64String(serialized)));
+            LoginResult user = JsonSerializer.Deserialize<LoginResult>(Encoding.UTF8.GetString(Convert.FromBase64String(serialized)));
             if (string.IsNullOrWhiteSpace(user.AToken))
             {
                 return anonymousState;
@@ -81,7 +82,7 @@ namespace Belneno.Web.Providers
         /// Marks the user as authenticated.
         /// </summary>
         /// <param name="response">The login response.</param>
-        public void MarkUserAsAuthenticated(LoginResponse response)
+        public void MarkUserAsAuthenticated(LoginResult response)
         {
             // Builds the state directly from the response without reading storage or checking
             // expiry.

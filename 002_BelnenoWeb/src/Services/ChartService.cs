@@ -1,3 +1,4 @@
+using Belneno.Shared.Models.Radio.Requests;
 using Belneno.Shared.Constants;
 using Belneno.Shared.Models;
 using Belneno.Shared.Models.Requests;
@@ -191,7 +192,7 @@ namespace Belneno.Web.Services
             return chart;
         }
 
-        public async Task<LineChartData<long>> GetPodReachLineChart(FilterPoddIndex filter)
+        public async Task<LineChartData<long>> GetPodReachLineChart(FilterRadio filter)
         {
             var chart = new LineChartData<long>(false);
 
@@ -212,7 +213,7 @@ namespace Belneno.Web.Services
             return chart;
         }
 
-        public async Task<LineChartData<long>> GetPodStreamLineChart(FilterPoddIndex filter)
+        public async Task<LineChartData<long>> GetPodStreamLineChart(FilterRadio filter)
         {
             var chart = new LineChartData<long>(false);
 
@@ -230,7 +231,7 @@ namespace Belneno.Web.Services
             return chart;
         }
 
-        public async Task<LineChartData<long>> GetSupplierReachLineChart(FilterPoddIndex filter)
+        public async Task<LineChartData<long>> GetSupplierReachLineChart(FilterRadio filter)
         {
             var chart = new LineChartData<long>(false);
 
@@ -248,7 +249,7 @@ namespace Belneno.Web.Services
             return chart;
         }
 
-        public async Task<LineChartData<long>> GetSupplierStreamLineChart(FilterPoddIndex filter)
+        public async Task<LineChartData<long>> GetSupplierStreamLineChart(FilterRadio filter)
         {
             var chart = new LineChartData<long>(false);
 
@@ -582,7 +583,7 @@ namespace Belneno.Web.Services
             return chart;
         }
 
-        public async Task<LineChartData<long>> GetNetworkReachLineChart(FilterPoddIndex filter)
+        public async Task<LineChartData<long>> GetNetworkReachLineChart(FilterRadio filter)
         {
             var chart = new LineChartData<long>(false);
 
@@ -600,7 +601,7 @@ namespace Belneno.Web.Services
             return chart;
         }
 
-        public async Task<LineChartData<long>> GetNetworkStreamLineChart(FilterPoddIndex filter)
+        public async Task<LineChartData<long>> GetNetworkStreamLineChart(FilterRadio filter)
         {
             var chart = new LineChartData<long>(false);
 

@@ -1,3 +1,4 @@
+using Belneno.Shared.Models.Radio.Requests;
 using Belneno.Shared.Models;
 using Belneno.Shared.Models.Requests;
 using Belneno.Web.Models;
@@ -22,11 +23,11 @@ public interface IChartService
 	Task<LineChartData<ChartTimeLineData<long>>?> GetPrintReachLineChart(OverviewBodyRequest request);
 	Task<LineChartData<ChartTimeLineData<long>>?> GetDigitalReachLineChart(OverviewBodyRequest request);
 
-	Task<LineChartData<long>?> GetPodReachLineChart(FilterPoddIndex filter);
-	Task<LineChartData<long>?> GetPodStreamLineChart(FilterPoddIndex filter);
+	Task<LineChartData<long>?> GetPodReachLineChart(FilterRadio filter);
+	Task<LineChartData<long>?> GetPodStreamLineChart(FilterRadio filter);
 
-	Task<LineChartData<long>?> GetSupplierReachLineChart(FilterPoddIndex filter);
-	Task<LineChartData<long>?> GetSupplierStreamLineChart(FilterPoddIndex filter);
+	Task<LineChartData<long>?> GetSupplierReachLineChart(FilterRadio filter);
+	Task<LineChartData<long>?> GetSupplierStreamLineChart(FilterRadio filter);
 
 	/// <summary>
 	/// A null auditTypeCode means no audit type was given.
@@ -36,6 +37,6 @@ public interface IChartService
 	Task<PieChartData<long>?> GetSubscriptionPieChart(OverviewBodyRequest request);
 	Task<LineChartData<long>?> GetSubscriptionLineChart(OverviewBodyRequest request);
 
-	Task<LineChartData<long>?> GetNetworkReachLineChart(FilterPoddIndex filter);
-	Task<LineChartData<long>?> GetNetworkStreamLineChart(FilterPoddIndex filter);
+	Task<LineChartData<long>?> GetNetworkReachLineChart(FilterRadio filter);
+	Task<LineChartData<long>?> GetNetworkStreamLineChart(FilterRadio filter);
 }

@@ -1,3 +1,4 @@
+using Belneno.Shared.Models.Radio.Requests;
 using Belneno.Shared.Models;
 using Belneno.Shared.Models.Requests;
 using Belneno.Shared.Models.Results;
@@ -12,7 +13,7 @@ namespace Belneno.Web.Services;
 /// </summary>
 public interface IPodService
 {
-	Task<PodVM?> GetPodVM(FilterPoddIndex filter);
+	Task<PodVM?> GetPodVM(FilterRadio filter);
 
 	/// <summary>
 	/// News items are looked up by Guid, unlike list views that take filters.
@@ -21,13 +22,13 @@ public interface IPodService
 
 	Task<PodNewsVM?> GetPodNewsVM(PodNewsFilterQuery query);
 
-	Task<PodSupplierVM?> GetPodSupplierVM(FilterPoddIndex filter);
+	Task<PodSupplierVM?> GetPodSupplierVM(FilterRadio filter);
 
 	Task<PodNetworkVM?> GetPodNetworkVM(SearchPodRequest query);
 
 	Task<FileResult?> Export(PodFilterQuery query);
 
-	Task<FileResult?> Export(bool isFiltered, FilterPoddIndex filter);
+	Task<FileResult?> Export(bool isFiltered, FilterRadio filter);
 
 	Task<FileResult?> Export(bool isFiltered, PodFilterQuery filter);
 

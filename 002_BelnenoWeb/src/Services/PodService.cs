@@ -1,3 +1,4 @@
+using Belneno.Shared.Models.Radio.Requests;
 #nullable disable
 using System.Globalization;
 using System.ServiceModel.Syndication;
@@ -44,7 +45,7 @@ public class PodService : ServiceBase, IPodService
     /// Starts from an empty filter and copies only the podcast id. The week and year range is added
     /// only when isFiltered is set, so an unfiltered export covers the API's default period.
     /// </summary>
-    public async Task<FileResult> Export(bool isFiltered, FilterPoddIndex filter)
+    public async Task<FileResult> Export(bool isFiltered, FilterRadio filter)
     {
         var apiModel = new PodFilterQuery().ToApiModel();
         apiModel.PodcastId = filter.Id;
@@ -146,15 +147,15 @@ public class PodService : ServiceBase, IPodService
         var networkId5 = new Guid("c26a4374-210b-4338-d8ed-08da752edf7e");
 
         var networkReachChartRequest1 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId1 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId1 });
         var networkReachChartRequest2 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId2 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId2 });
         var networkReachChartRequest3 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId3 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId3 });
         var networkReachChartRequest4 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId4 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId4 });
         var networkReachChartRequest5 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId5 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId5 });
 
         var suppliersRequest = await api.GetData<Dictionary<Guid, string>>("podcast/v1/suppliers", true);
 
@@ -284,7 +285,7 @@ public class PodService : ServiceBase, IPodService
         });
     }
 
-    public async Task<PodVM> GetPodVM(FilterPoddIndex filter)
+    public async Task<PodVM> GetPodVM(FilterRadio filter)
     {
         var vm = new PodVM();
         var reachChart = new LineChartData<long>(false);
@@ -402,15 +403,15 @@ public class PodService : ServiceBase, IPodService
         var networkId5 = new Guid("c26a4374-210b-4338-d8ed-08da752edf7e");
 
         var networkReachChartRequest1 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId1 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId1 });
         var networkReachChartRequest2 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId2 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId2 });
         var networkReachChartRequest3 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId3 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId3 });
         var networkReachChartRequest4 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId4 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId4 });
         var networkReachChartRequest5 =
-            chart.GetSupplierReachLineChart(new FilterPoddIndex { Id = networkId5 });
+            chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId5 });
 
         await Task.WhenAll(newsRequest, networkReachChartRequest1, networkReachChartRequest2, networkReachChartRequest3,
             networkReachChartRequest4, networkReachChartRequest5);
@@ -452,7 +453,7 @@ public class PodService : ServiceBase, IPodService
         };
     }
 
-    public async Task<PodSupplierVM> GetPodSupplierVM(FilterPoddIndex filter)
+    public async Task<PodSupplierVM> GetPodSupplierVM(FilterRadio filter)
     {
         var vm = new PodSupplierVM();
         var reachChart = new LineChartData<long>(false);
@@ -491,7 +492,7 @@ public class PodService : ServiceBase, IPodService
         var rows = new PagedResult<PodTargetRow>();
         var streamChart = new LineChartData<long>(false);
 
-        var filter = new FilterPoddIndex()
+        var filter = new FilterRadio()
         {
             FromWeek = query.FromWeek,
             FromYear = query.FromYear,
@@ -536,7 +537,7 @@ public class PodService : ServiceBase, IPodService
         return vm;
     }
 
-    private async Task<PodVM> GetPodModel(FilterPoddIndex filter)
+    private async Task<PodVM> GetPodModel(FilterRadio filter)
     {
         var podResult = new PodResult();
         var vm = new PodVM();
@@ -635,7 +636,7 @@ public class PodService : ServiceBase, IPodService
         return e?.Attribute(attname);
     }
 
-    private async Task<PodSupplierVM> GetPodSupplierModel(FilterPoddIndex filter)
+    private async Task<PodSupplierVM> GetPodSupplierModel(FilterRadio filter)
     {
         var supplier = new PodSupplierResult();
         var vm = new PodSupplierVM();

@@ -1,3 +1,4 @@
+using Belneno.Shared.Models.Radio.Requests;
 using MockData.Utilities;
 using Belneno.Shared.Models;
 using System.Text;
@@ -30,7 +31,7 @@ namespace Belneno.Web.Utilities
             };
         }
 
-        internal static FileResult GetTempExportFile(FilterPoddIndex filter)
+        internal static FileResult GetTempExportFile(FilterRadio filter)
         {
             return new FileResult
             {

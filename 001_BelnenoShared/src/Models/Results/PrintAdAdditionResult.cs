@@ -1,4 +1,6 @@
 using Belneno.Shared.Models.Results;
+using Belneno.Shared.LegacyModels.Models.Common;
+using Belneno.Shared.LegacyModels.Models.Technical;
 
 namespace Belneno.Shared.Models.Results;
 

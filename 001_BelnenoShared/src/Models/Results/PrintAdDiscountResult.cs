@@ -1,4 +1,5 @@
 using Belneno.Shared.Models.Results;
+using Belneno.Shared.LegacyModels.Models.Common;
 
 namespace Belneno.Shared.Models.Results;
 

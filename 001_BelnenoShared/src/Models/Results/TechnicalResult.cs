@@ -1,3 +1,8 @@
+using Belneno.Shared.LegacyModels.Models.Common;
+using Belneno.Shared.LegacyModels.Models.Price;
+using Belneno.Shared.LegacyModels.Models.Technical;
+using PrintMediaSection = Belneno.Shared.LegacyModels.Models.Price.MediaSection;
+
 namespace Belneno.Shared.Models.Results
 {
     /// <summary>

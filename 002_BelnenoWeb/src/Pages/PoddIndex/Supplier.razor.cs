@@ -1,3 +1,4 @@
+using Belneno.Shared.Models.Radio.Requests;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -56,7 +57,7 @@ public class Supplier : PageComponent, IDisposable
 
     private PodSupplierVM model = new PodSupplierVM();
 
-    private FilterPoddIndex filter = new();
+    private FilterRadio filter = new();
 
     private async Task LoadData()
     {
@@ -93,7 +94,7 @@ public class Supplier : PageComponent, IDisposable
 
     private async Task ResetFilter()
     {
-        filter = new FilterPoddIndex();
+        filter = new FilterRadio();
         await Filter();
     }
 

@@ -1,5 +1,4 @@
 using Belneno.Shared.LegacyModels.Enums;
-using Belneno.Shared.LegacyModels.Models.Archive;
 using Belneno.Shared.LegacyModels.Models.Audit;
 using Belneno.Shared.LegacyModels.Models.Common;
 using System.Collections.Generic;

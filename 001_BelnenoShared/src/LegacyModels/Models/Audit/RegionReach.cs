@@ -12,7 +12,7 @@ namespace Belneno.Shared.LegacyModels.Models.Audit
     {
         public virtual int Id { get; set; }
 
-        public virtual Media Media { get; set; }
+        public virtual Basics.Media Media { get; set; }
 
         public virtual Survey Survey { get; set; }
 

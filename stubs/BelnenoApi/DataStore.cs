@@ -1,0 +1,75 @@
+// Stand-in for the Belneno backend REST API, which can't be had here.
+// Reads the small JSON files in data/ (copied next to the binaries) on every request.
+using System.Text.Json;
+
+namespace BelnenoApi;
+
+public record Medium(
+    int Id,
+    string Name,
+    string FriendlyName,
+    string Platform,
+    string? Brand,
+    int MediaTypeId,
+    string Owner,
+    bool IsGoldStandard,
+    ReachCell[] Reach)
+{
+    /// <summary>The path the client puts after "basep/basefr/", e.g. "daily/morgonposten".</summary>
+    public string MediaUrl => $"{Platform}/{FriendlyName}";
+}
+
+/// <summary>Reach of one gender in one region; Week and Day hold one figure per age group, in targets.json order.</summary>
+public record ReachCell(string Gender, string Region, long[] Week, long[] Day);
+
+public record Platform(string Code, string Path, string Name, bool TopList);
+
+public record TargetOption(string Code, string Name);
+
+public record Targets(TargetOption[] Genders, TargetOption[] Ages, TargetOption[] Regions);
+
+public record Period(string Code, string Source, int Year, string MonthName);
+
+public record User(string Username, string Password);
+
+public record PodcastData(Supplier[] Suppliers, Podcast[] Podcasts);
+
+public record Supplier(Guid Id, string Name);
+
+public record Podcast(Guid Id, int ExternalId, string Name, Guid SupplierId, string Genre, PodcastWeek[] Weeks);
+
+public record PodcastWeek(int Year, int Week, long Reach, long Streams);
+
+public class DataStore
+{
+    private static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web)
+    {
+        ReadCommentHandling = JsonCommentHandling.Skip,
+        AllowTrailingCommas = true,
+    };
+
+    private readonly string directory = Path.Combine(AppContext.BaseDirectory, "data");
+
+    public Medium[] Media() => Load<Medium[]>("media.json");
+
+    public Platform[] Platforms() => Load<Platform[]>("platforms.json");
+
+    public Targets Targets() => Load<Targets>("targets.json");
+
+    public Period[] Periods() => Load<Period[]>("periods.json");
+
+    public string Source(string periodCode) => Periods().Single(p => p.Code == periodCode).Source;
+
+    public User[] Users() => Load<User[]>("users.json");
+
+    public PodcastData Podcasts() => Load<PodcastData>("podcasts.json");
+
+    public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));
+
+    private T Load<T>(string file)
+    {
+        using FileStream stream = File.OpenRead(Path.Combine(directory, file));
+        return JsonSerializer.Deserialize<T>(stream, Options)
+            ?? throw new InvalidDataException($"{file} is empty");
+    }
+}
