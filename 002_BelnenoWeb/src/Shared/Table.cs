@@ -9,6 +9,7 @@ namespace Belneno.Web.Shared
     /// TableHead children can trigger sorting and read the sort state.
     /// </summary>
     [Authorize]
+    [CascadingTypeParameter(nameof(TItem))]
 	public class Table<TItem> : CommonComponentBase
 	{
         [Parameter]
