@@ -70,6 +70,8 @@ namespace Belneno.Web.Providers
                 MarkUserAsLoggedOut();
                 return anonymousState;
             }
+            // A stored, unexpired token is sent with every later request, also after a reload.
+            httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", user.AToken);
             // Only the user name becomes a claim; other token claims are not carried into the
             // principal.
             return new AuthenticationState(new ClaimsPrincipal(new ClaimsIdentity(new Claim[]
