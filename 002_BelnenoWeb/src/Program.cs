@@ -33,6 +33,7 @@ public class Program
         services.AddSingleton(http);
         services.AddBlazoredLocalStorage();
         services.AddAuthorizationCore();
+        services.AddCascadingAuthenticationState();
         services.AddLocalization();
         services.AddScoped<CustomAuthStateProvider>();
         services.AddScoped<AuthenticationStateProvider>(sp => sp.GetRequiredService<CustomAuthStateProvider>());
