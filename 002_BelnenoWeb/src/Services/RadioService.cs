@@ -37,11 +37,11 @@ namespace Belneno.Web.Services
             // filter.
             if (year == 0 && week == 0)
             {
-                result = await api.GetData<PagedResult<StationTargetRowResult>>($"stations/rows?Size=500&Page=1", returnEmpty: true);
+                result = await api.GetData<PagedResult<StationTargetRowResult>>($"stations/rows?Size=500&Page=1");
             }
             else
             {
-                result = await api.GetData<PagedResult<StationTargetRowResult>>($"stations/rows?Size=500&Page=1&FromWeek={week}&FromYear={year}", returnEmpty: true);
+                result = await api.GetData<PagedResult<StationTargetRowResult>>($"stations/rows?Size=500&Page=1&FromWeek={week}&FromYear={year}");
             }
 
             return result;
@@ -53,12 +53,12 @@ namespace Belneno.Web.Services
         public async Task<PagedResult<StationTargetRowResult>> GetChart(Guid id, int fromYear, int toYear)
         {
 
-            return await api.GetData<PagedResult<StationTargetRowResult>>($"stations/rows?Size=500&Page=1&FromYear={fromYear}&ToYear={toYear}&StationId={id}", returnEmpty: true);
+            return await api.GetData<PagedResult<StationTargetRowResult>>($"stations/rows?Size=500&Page=1&FromYear={fromYear}&ToYear={toYear}&StationId={id}");
         }
 
         public async Task<StationDetailedResult> GetDetails(Guid id)
         {
-            return await api.GetData<StationDetailedResult>($"stations/details?Id={id}", returnEmpty: true);
+            return await api.GetData<StationDetailedResult>($"stations/details?Id={id}");
         }
 
         /// <summary>

@@ -7,9 +7,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
-using CurrieTechnologies.Razor.SweetAlert2;
-using Belneno.Web.Data;
-using Belneno.Web.Pages.Digg;
 using System.Numerics;
 using Microsoft.JSInterop;
 using Belneno.Shared.Models;
@@ -421,9 +418,9 @@ namespace Belneno.Web.Pages.Radio
 
             // Query values filter, year and week restore a shared or reloaded view. int.Parse
             // throws on a non-numeric value.
-            string filter = NavigationManager.QueryString("filter");
-            string queryYear = NavigationManager.QueryString("year");
-            string queryWeek = NavigationManager.QueryString("week");
+            string filter = NavigationManager.GetQueryParamValue("filter");
+            string queryYear = NavigationManager.GetQueryParamValue("year");
+            string queryWeek = NavigationManager.GetQueryParamValue("week");
 
             if (!string.IsNullOrEmpty(filter)) {
                 int filterId = int.Parse(filter);

@@ -7,7 +7,6 @@ using Belneno.Web.Services;
 using Belneno.Web.Models;
 using Belneno.Web.Shared;
 using Microsoft.JSInterop;
-using Belneno.Shared.Models.Medier;
 using System;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -421,7 +420,7 @@ public class RadioDetails : RadioComponent
         chartDataPoints = ManipulateDataPoints(chartDataPoints, labelsList.Keys);
 
         labels = labelsList.Values.ToArray();
-        chartData = new(asArea: false)
+        chartData = new(fill: false)
         {
             Datapoints = chartDataPoints
         };
@@ -453,7 +452,7 @@ public class RadioDetails : RadioComponent
         }
         // An optional ?year= sets both ends of the range to that one year. It must parse as an
         // integer, or int.Parse throws during initialization.
-        var year = NavigationManager.QueryString("year");
+        var year = NavigationManager.GetQueryParamValue("year");
         if (!string.IsNullOrEmpty(year))
         {
             var yearInt = int.Parse(year);
