@@ -40,6 +40,32 @@ public record Podcast(Guid Id, int ExternalId, string Name, Guid SupplierId, str
 
 public record PodcastWeek(int Year, int Week, long Reach, long Streams);
 
+public record RadioData(Station[] Stations);
+
+/// <summary>Type is a StationType name (Total, SR, Network, Station); ParentIds name the station's radio company.</summary>
+public record Station(
+    Guid Id,
+    string Name,
+    string Type,
+    bool Commercial,
+    Guid[] ParentIds,
+    string? Description,
+    string? LinkText,
+    string? LinkUrl,
+    StationWeek[] Weeks);
+
+/// <summary>Percentages and shares are fractions, ReachDay is in thousands.</summary>
+public record StationWeek(
+    int Year,
+    int Week,
+    long? ReachDay,
+    decimal? ReachDayPct,
+    decimal? ReachWeekPct,
+    decimal? MinutesByListeners,
+    decimal? MinutesByAll,
+    decimal? ShareTotal,
+    decimal? ShareCommercial);
+
 public class DataStore
 {
     private static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web)
@@ -63,6 +89,8 @@ public class DataStore
     public User[] Users() => Load<User[]>("users.json");
 
     public PodcastData Podcasts() => Load<PodcastData>("podcasts.json");
+
+    public Station[] Stations() => Load<RadioData>("stations.json").Stations;
 
     public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));
 

@@ -22,11 +22,13 @@ app.UseCors();
 
 app.MapLoginRoutes();
 app.MapImageRoutes();
+app.MapRadioImageRoutes();
 
 // Data routes answer 401 without a token that this instance issued.
 RouteGroupBuilder data = app.MapGroup("").AddEndpointFilter(app.Services.GetRequiredService<Tokens>().Require);
 data.MapHomeRoutes();
 data.MapPodcastRoutes();
+data.MapRadioRoutes();
 
 app.Run();
 
