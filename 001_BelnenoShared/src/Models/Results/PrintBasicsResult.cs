@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Belneno.Shared.Models.Items;
 
 namespace Belneno.Shared.Models.Results;
 
@@ -19,4 +20,5 @@ public class PrintBasicsResult : PlatformBasics
     public MediaText SubjectMediaText { get; set; }
     public string SesameInterestsSource { get; set; }
     public string SesameSpendingSource { get; set; }
+    public OutOfRangePeriod OutOfRangePeriod { get; set; }
 }

@@ -40,5 +40,16 @@ namespace Belneno.Shared.LegacyModels.Models.Basics
         /// Defines the cells in the row
         /// </summary>
         public IList<AuditCell> AuditCells { get; set; }
+        /// <summary>
+        /// The channel the row stands for, as the audit lookup names it.
+        /// </summary>
+        public string Label { get; set; }
+        public IList<AuditRowValue> TopValues { get; set; } = new List<AuditRowValue>();
+    }
+
+    public class AuditRowValue
+    {
+        public string Name { get; set; }
+        public decimal Value { get; set; }
     }
 }
