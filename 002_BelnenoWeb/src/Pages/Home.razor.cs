@@ -248,7 +248,7 @@ public class Home : PageComponent, IDisposable
             .UpsertQueryIf(NavigationManager.PathEquals(new[] { ROUTE, "/b" }), "view", "detailed")
             .UpsertQueryIf(NavigationManager.PathEquals(new[] { ROUTE, "/b" }), "sort", "räckvidd")
             .UpsertQueryIf(NavigationManager.PathEquals(new[] { ROUTE, "/b" }), "time", "weekly")
-            .UpsertQueryIf(NavigationManager.PathEquals(new[] { ROUTE, "/b" }), "direction", SortDirections.DESC.ToString())
+            .UpsertQueryIf(NavigationManager.PathEquals(new[] { ROUTE, "/b" }), "direction", SortDirections.Desc.ToString())
             .ToUrl();
 
         NavigationManager.NavigateTo(url);
