@@ -1,9 +1,7 @@
 using Belneno.Shared;
-using Belneno.Shared.Interfaces;
 using Belneno.Shared.Models;
 using Belneno.Shared.Models.Requests;
 using Belneno.Shared.Models.Results;
-using Belneno.Web.Interfaces.ApiInterfaces;
 using Belneno.Web.Models;
 using Belneno.Web.Models.ViewModels;
 using Microsoft.AspNetCore.Components;

@@ -1,5 +1,4 @@
 using Belneno.Shared.Models.Requests;
-using Belneno.Shared.Models.Response;
 using Belneno.Web.Enums;
 using Belneno.Web.Extensions;
 using Belneno.Web.Models.ViewModels;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using Belneno.Shared.Exceptions;
 using Belneno.Shared.Models;
 using Belneno.Web.Enums;
 using Belneno.Web.Models.CommandModels;

@@ -1,4 +1,3 @@
-using Belneno.Shared.ViewModels;
 using Belneno.Web.Shared;
 using Belneno.Web.Types;
 using Microsoft.AspNetCore.Authorization;

@@ -7,7 +7,6 @@ using Belneno.Web.Services;
 using Belneno.Web.Models;
 using Belneno.Web.Shared;
 using Microsoft.JSInterop;
-using Belneno.Shared.Models.Medier;
 using System;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.Rendering;
