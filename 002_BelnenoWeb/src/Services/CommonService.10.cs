@@ -2,7 +2,6 @@ using Blazored.LocalStorage;
 using Belneno.Shared.Models.Requests;
 using Belneno.Shared.Models.Results;
 using Belneno.Web.Extensions;
-using Belneno.Web.Extensions.System;
 using Belneno.Web.Models.Partials;
 using Belneno.Web.Models.ViewModels;
 using Microsoft.AspNetCore.Components;
@@ -13,7 +12,7 @@ namespace Belneno.Web.Services
 {
     public partial class CommonService : ServiceBase, ICommonService
     {
-        public async Task<TViewModel> GetPlatformBasicsVM<TViewModel>(OverviewBodyRequest request)
+        public async Task<TViewModel> GetPrintBasicsModel<TViewModel>(OverviewBodyRequest request)
             where TViewModel : PlatformBasicsVM, new()
         {
             var model = new PrintBasicsResult();
@@ -52,9 +51,9 @@ namespace Belneno.Web.Services
             // nulls instead of throwing.
             model ??= new();
 
-            var mediaHouses = model.InMediaHouses?.Select(x => GetLinkInformationAsync(x));
+            var mediaHouses = model.InMediaHouses?.Select(x => CreateLinkInformation<TViewModel>(x));
 
-            var packages = model.InPackages?.Select(x => GetPackageLinkInformationAsync(x));
+            var packages = model.InPackages?.Select(x => CreateLinkInformation<TViewModel>(x));
 
             // The lookups run concurrently. Task.WhenAll keeps the source order, so links appear
             // in the same order as the returned media houses and packages.

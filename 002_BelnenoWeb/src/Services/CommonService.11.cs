@@ -17,7 +17,7 @@ public partial class CommonService : ServiceBase, ICommonService
 
     #region Traffic
 
-    public async Task<TViewModel> GetReachDetails<TViewModel>(OverviewBodyRequest request, bool isPrint = false)
+    public async Task<TViewModel> GetReachModel<TViewModel>(OverviewBodyRequest request, bool isPrint = false)
         where TViewModel : ReachVM, new()
     {
         var queryString = request?.ObjectAsQueryString();
@@ -121,7 +121,7 @@ public partial class CommonService : ServiceBase, ICommonService
         return vm;
     }
 
-    public async Task<TViewModel> GetTrafficDetails<TViewModel>(OverviewBodyRequest request, string tableYear) where TViewModel : TrafficVM, new()
+    public async Task<TViewModel> GetTrafficBody<TViewModel>(OverviewBodyRequest request, string tableYear) where TViewModel : TrafficVM, new()
     {
         var result = new TrafficResult();
 

@@ -1,5 +1,6 @@
 using Belneno.Shared.Models.Requests;
 using Belneno.Shared.Models.Results;
+using Belneno.Shared.LegacyModels.Models.Advertising;
 using Belneno.Web.Extensions;
 using Belneno.Web.Models.ViewModels;
 
@@ -12,7 +13,7 @@ namespace Belneno.Web.Services
         /// Fills the booking and release rows of the view model in place; nothing is returned and
         /// nothing is cleared first.
         /// </summary>
-        public async Task LoadEditorialData(EditorialVM vm, OverviewBodyRequest request)
+        public async Task LoadEditorialTables(EditorialVM vm, OverviewBodyRequest request)
         {
             // A schedule id of zero means no schedule is picked, so no request is made and the
             // existing rows stay as they are.
@@ -25,7 +26,7 @@ namespace Belneno.Web.Services
                 string url = $"{EDITORIALS_URL}/{vm.EditorialScheduleId}{qs}";
                 // If the result or one of its lists is null, the matching row list is set to null
                 // rather than to an empty list.
-                var result = await this.api.GetData<EditorialResult>(url, false);
+                var result = await this.api.GetData<EditorialViewModel>(url, false);
 
                 //Booking rule
                 vm.BookingTableRows = result?.BookingRules?.Select(x => new BookingTableRow

@@ -1,6 +1,5 @@
 using Belneno.Web.Extensions;
 using Belneno.Web.Models.ViewModels;
-using Belneno.Web.Services.Services;
 using System.Net.NetworkInformation;
 using System.ServiceModel.Syndication;
 using System.Text;
@@ -8,7 +7,7 @@ using Belneno.Shared.Models.Requests;
 using Belneno.Shared.Models.Results;
 using Belneno.Web.Models;
 using Belneno.Web.Models.Partials;
-using Belneno.Web.Models.Args;
+using Belneno.Shared.LegacyModels.Models.Basics;
 
 namespace Belneno.Web.Services
 {
@@ -18,7 +17,7 @@ namespace Belneno.Web.Services
         /// Fills a view model of type TViewModel from the basics endpoint plus one audit call per
         /// audit row; any section whose source list is absent stays null rather than empty.
         /// </summary>
-        public async Task<TViewModel> GetBasics<TViewModel>(OverviewBodyRequest request) where TViewModel : BaseBasicsVM, new() 
+        public async Task<TViewModel> GetBaseBasicsModel<TViewModel>(OverviewBodyRequest request) where TViewModel : BaseBasicsVM, new() 
         {
             var res = new TViewModel();
 
@@ -60,7 +59,10 @@ namespace Belneno.Web.Services
 
                 return new AuditTableRow
                 {
-                    ClickUrl = x.ClickUrl,
+                    MediaId = x.MediaId,
+                    MediaName = x.MediaName,
+                    Href = x.ClickUrl,
+                    AuditCells = x.AuditCells?.Select(c => new AuditTableCell { Text = c.Text, Href = c.ClickUrl }).ToList(),
                     Channel = x.Label,
                     TopValues = x.TopValues.Select(x => new AuditTableRowValue
                     {

@@ -5,7 +5,6 @@ using Belneno.Web.Models.Partials;
 using Belneno.Web.Models.ViewModels;
 using System.Text;
 using Blazored.LocalStorage;
-using TableRow = Belneno.Web.Models.ViewModels.TableRow;
 using System.Web;
 
 namespace Belneno.Web.Services;
@@ -16,7 +15,7 @@ public partial class CommonService : ServiceBase, ICommonService
     /// This loads the audited circulation for one medium and maps every category onto the view
     /// model's table rows, info comments and visibility flag.
     /// </summary>
-    public async Task<TViewModel> GetCirculation<TViewModel>(OverviewBodyRequest request) where TViewModel : CirculationVM, new()
+    public async Task<TViewModel> GetCirculationModel<TViewModel>(OverviewBodyRequest request) where TViewModel : CirculationVM, new()
     {
         var media = new CirculationResult();
         var viewModel = new TViewModel();

@@ -8,7 +8,6 @@ using System.Text;
 using Belneno.Web.Models.Partials;
 using System.Security.Claims;
 using Microsoft.AspNetCore.Http;
-using Belneno.Web.Models.Statistics;
 
 namespace Belneno.Web.Services
 {
@@ -19,7 +18,7 @@ namespace Belneno.Web.Services
         /// yields a model, built from an empty result, so fields come out null, zero or empty
         /// rather than throwing.
         /// </summary>
-        public async Task<TViewModel> GetViewModelForPlatformBasics<TViewModel>(OverviewBodyRequest request) where TViewModel : PlatformBasicsVM, new()
+        public async Task<TViewModel> GetDigitalBasicsModel<TViewModel>(OverviewBodyRequest request) where TViewModel : PlatformBasicsVM, new()
         {
             // fetch the data from the backend
             var computedResult = new DigitalBasicsResult();
@@ -54,8 +53,8 @@ namespace Belneno.Web.Services
 
             // Select is lazy, so no link lookup starts until Task.WhenAll enumerates these
             // sequences; the Any checks only test for at least one element.
-            var inMediaHousesTasks = computedResult.InMediaHouses?.Select(GetMediaHouseLinkInformation);
-            var inMediaPackagesTasks = computedResult.InPackages?.Select(GetPackageLinkInformation);
+            var inMediaHousesTasks = computedResult.InMediaHouses?.Select(CreateLinkInformation<TViewModel>);
+            var inMediaPackagesTasks = computedResult.InPackages?.Select(CreateLinkInformation<TViewModel>);
 
             // Without any media houses the empty default stays, so MediaHouseInformation becomes
             // an empty list rather than null.

@@ -1,3 +1,4 @@
+using Belneno.Shared;
 using Belneno.Shared.Extensions;
 using Belneno.Shared.Models.Results;
 using Belneno.Shared.Models.Requests;
@@ -13,7 +14,7 @@ public partial class CommonService : ServiceBase, ICommonService
 {
 
     #region HOUSEHOLD
-    public async Task<HouseholdVM> BuildHouseholdVM(OverviewBodyRequest request)
+    public async Task<HouseholdVM> GetHouseholdModel(OverviewBodyRequest request)
     {
         var result = new CoverageResult();
         var vm = new HouseholdVM();
@@ -65,7 +66,7 @@ public partial class CommonService : ServiceBase, ICommonService
 
     #region PRINT
 
-    public async Task<EditorialVM> BuildEditorialVM(OverviewBodyRequest request, int mediaId)
+    public async Task<EditorialVM> GetEditorialSchedules(int mediaId, OverviewBodyRequest request)
     {
         var vm = new EditorialVM();
         var requestString = request?.ObjectAsQueryString();

@@ -1,6 +1,5 @@
 using Blazored.LocalStorage;
 using Belneno.Shared.Models.Requests;
-using Belneno.Shared.Models.Responses;
 using Belneno.Web.Builders;
 using Belneno.Web.Constants;
 using Belneno.Web.Extensions;

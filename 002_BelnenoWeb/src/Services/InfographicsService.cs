@@ -150,9 +150,9 @@ namespace Belneno.Web.Services
                 
                 // Filtered rows follow the total rows, and each source label ends with the
                 // outlet's URL name, e.g. "Survey - My-Paper".
-                return (IEnumerable<ReachItem>?)(fRes?.ReachItems == null 
+                return ((IEnumerable<ReachItem>?)(fRes?.ReachItems == null 
                     ? res.ReachItems 
-                    : res.ReachItems.Concat(fRes.ReachItems))
+                    : res.ReachItems.Concat(fRes.ReachItems)))
                        .Select(a => new ReachTableRow {
                             Reach          = a.Reach,
                             ReachPercentage = a.ReachPct,

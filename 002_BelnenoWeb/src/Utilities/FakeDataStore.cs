@@ -1,5 +1,6 @@
 using Bogus;
 using Belneno.Shared.Enums;
+using Belneno.Shared.LegacyModels.Models.Basics;
 using Belneno.Shared.Models.Requests;
 using Belneno.Shared.Models.Results;
 using Belneno.Web.Models;
@@ -228,7 +229,7 @@ namespace Belneno.Web.Utilities
 
             var genderAgePopulations = new Bogus.Faker<GenderAgePopulationResult>()
                 .RuleFor(x => x.Age, _ => _.Random.Int(18, 99).ToString())
-                .RuleFor(x => x.GenderType, _ => _.PickRandomWithout(GenderTypes.Unknown))
+                .RuleFor(x => x.GenderType, _ => _.PickRandomWithout(GenderTypes.Undefined))
                 .RuleFor(x => x.Population, _ => _.Random.Int(55, 550000))
                 .Generate(faker.Random.Int(1, 4));
 

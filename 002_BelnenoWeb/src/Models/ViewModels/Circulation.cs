@@ -33,6 +33,18 @@ namespace Belneno.Web.Models.ViewModels
         public string MediaName { get; set; }
         public string Href { get; set; }
         public IList<AuditTableCell> AuditCells { get; set; }
+        public string Channel { get; set; }
+        public IList<AuditTableRowValue> TopValues { get; set; }
+    }
+
+    /// <summary>
+    /// A chain's top figure with its audited values over time.
+    /// </summary>
+    public class AuditTableRowValue
+    {
+        public string Name { get; set; }
+        public decimal Value { get; set; }
+        public decimal?[] Values { get; set; }
     }
 
     public class AuditTableCell

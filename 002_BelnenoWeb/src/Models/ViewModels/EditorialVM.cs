@@ -25,3 +25,32 @@ public class EditorialVM
 
 	public EditorialSchedulesResult? EditorialSchedules { get; set; }
 }
+
+public class OrderTableRow
+{
+	public int Id { get; set; }
+	public string? Type { get; set; }
+	public string? Text { get; set; }
+}
+
+/// <summary>
+/// The days count how many days before publishing the material, booking or cancellation is due.
+/// </summary>
+public class BookingTableRow
+{
+	public string? Position { get; set; }
+	public string? Days { get; set; }
+	public int? MaterialDay { get; set; }
+	public int? BookingDay { get; set; }
+	public int? CancellationDay { get; set; }
+}
+
+public class ReleaseTableRow
+{
+	public string? Number { get; set; }
+	public string? DateName { get; set; }
+	public string? MaterialDay { get; set; }
+	public string? BookingDay { get; set; }
+	public string? CancellationDay { get; set; }
+	public string? Name { get; set; }
+}

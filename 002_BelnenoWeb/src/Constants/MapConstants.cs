@@ -1,0 +1,21 @@
+using Belneno.Web.Models;
+
+namespace Belneno.Web.Constants;
+
+/// <summary>
+/// The municipalities the heatmap draws, by municipality code. Each path is a plain square placed
+/// roughly where the municipality lies, in a 0 0 100 200 view box.
+/// </summary>
+public static class MapConstants
+{
+    public static readonly List<HeatmapNodeModel> HeatmapNodes = new()
+    {
+        new() { Code = "2584", Name = "Kiruna", Path = "M50 10h12v12h-12z" },
+        new() { Code = "2480", Name = "Umeå", Path = "M64 60h12v12h-12z" },
+        new() { Code = "2281", Name = "Sundsvall", Path = "M58 90h12v12h-12z" },
+        new() { Code = "0380", Name = "Uppsala", Path = "M62 128h12v12h-12z" },
+        new() { Code = "0180", Name = "Stockholm", Path = "M66 142h12v12h-12z" },
+        new() { Code = "1480", Name = "Göteborg", Path = "M22 160h12v12h-12z" },
+        new() { Code = "1280", Name = "Malmö", Path = "M30 186h12v12h-12z" },
+    };
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel;
+using System.Reflection;
+
+namespace Belneno.Web.Extensions;
+
+public static class EnumExtensions
+{
+    /// <summary>
+    /// The member's Description attribute, or its name when it has none.
+    /// </summary>
+    public static string GetDescription(this Enum value)
+        => value.GetType().GetField(value.ToString())?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
+}

@@ -1,0 +1,20 @@
+using System.Text.Json;
+using System.Web;
+
+namespace Belneno.Web.Extensions;
+
+public static class StringExtensions
+{
+    /// <summary>
+    /// Raises the first letter only, e.g. "city news" gives "City news"; null and empty stay as
+    /// they are.
+    /// </summary>
+    public static string? FirstCharToUpper(this string? text)
+        => string.IsNullOrEmpty(text) ? text : char.ToUpper(text[0]) + text[1..];
+
+    public static string UrlDecode(this string text) => HttpUtility.UrlDecode(text);
+
+    public static string Serialize<T>(this T value) => JsonSerializer.Serialize(value);
+
+    public static T Deserialize<T>(this string json) => JsonSerializer.Deserialize<T>(json)!;
+}
