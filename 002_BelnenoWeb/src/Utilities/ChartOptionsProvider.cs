@@ -1,5 +1,5 @@
 using Belneno.Web.Models.Charts;
-using static Belneno.Web.Enums;
+using Belneno.Web.Enums;
 
 namespace Belneno.Web.Utilities
 {
