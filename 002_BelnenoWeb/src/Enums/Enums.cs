@@ -86,3 +86,10 @@ public enum Time
 	Month,
 	Year
 }
+
+// Circulation day type sent as DayType to the chart routes
+public enum CirculationDayType
+{
+	Total,
+	Delivered
+}

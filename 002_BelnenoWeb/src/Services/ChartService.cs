@@ -355,7 +355,7 @@ namespace Belneno.Web.Services
             })
                 .OrderBy(x => x.Label).ToList() ?? new();
             foreach (var datapoint in data)
-                datapoint.Value = datapoint?.Percentage!.Value; // Set value to be percentage by default
+                datapoint.Value = datapoint.Percentage; // Set value to be percentage by default
             return data;
         }
 
