@@ -2,7 +2,6 @@ using Belneno.Web.Enums;
 using Belneno.Web.Extensions;
 using Belneno.Web.Models;
 using Belneno.Web.Models.ViewModels;
-using Belneno.Web.Shared.TimeLineChart;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 
