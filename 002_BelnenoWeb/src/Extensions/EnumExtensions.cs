@@ -10,4 +10,9 @@ public static class EnumExtensions
     /// </summary>
     public static string GetDescription(this Enum value)
         => value.GetType().GetField(value.ToString())?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
+
+    /// <summary>
+    /// A type code character as the enum member of that number, e.g. 'D' (68) gives Digital.
+    /// </summary>
+    public static T ToEnum<T>(this char code) where T : struct, Enum => (T)Enum.ToObject(typeof(T), (int)code);
 }

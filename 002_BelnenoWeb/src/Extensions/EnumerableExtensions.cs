@@ -25,4 +25,6 @@ public static class EnumerableExtensions
     /// </summary>
     public static IEnumerable<T> ConcatIfAny<T>(this IEnumerable<T> source, IEnumerable<T>? other)
         => other.IsNullOrEmpty() ? source : source.Concat(other!);
+
+    public static IEnumerable<T> TakeLastIf<T>(this IEnumerable<T> source, bool condition, int count) => condition ? source.TakeLast(count) : source;
 }

@@ -17,4 +17,8 @@ public static class StringExtensions
     public static string Serialize<T>(this T value) => JsonSerializer.Serialize(value);
 
     public static T Deserialize<T>(this string json) => JsonSerializer.Deserialize<T>(json)!;
+
+    public static string SwedishCharactersToEnglish(this string text) => text
+        .Replace('å', 'a').Replace('ä', 'a').Replace('ö', 'o')
+        .Replace('Å', 'A').Replace('Ä', 'A').Replace('Ö', 'O');
 }

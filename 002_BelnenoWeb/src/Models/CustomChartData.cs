@@ -52,7 +52,7 @@ public class BarChartData<TDataType> : ChartDataResult<TDataType>
     /// <summary>
     /// Stored for callers to fill; the Datasets getter below never reads it.
     /// </summary>
-    public List<(string labelName, long reach, double reachPct)> DatapointsReach = new();
+    public List<(string Label, double Reach, double ReachPct)> DatapointsReach = new();
 
     public BarChartData(float? barPercentage = 0.9f, int? maxBarThickness = null, long? totalReach = null)
     {

@@ -11,13 +11,13 @@ namespace Belneno.Web.Services;
 /// </summary>
 public interface IChartService
 {
-	Task<IEnumerable<BasicsDoughnutChartDatapoint>?> GetBasicsGenderChartData(OverviewBodyRequest request, bool isFiltered);
+	Task<IEnumerable<BasicsDoughnutChartDatapoint>?> GetBasicsGenderChartData(OverviewBodyRequest request, bool isFiltered = false);
 	/// <summary>
 	/// Not async: it only maps already fetched points, and accepts null input.
 	/// </summary>
 	GenderDoughnutChartData<long> MapBasicsGenderChartData(IEnumerable<BasicsDoughnutChartDatapoint>? datapoints, bool isMaleOption);
 
-	Task<BarChartData<long>?> GetBasicsAgeChart(OverviewBodyRequest request, bool isFiltered);
+	Task<BarChartData<long>?> GetBasicsAgeChart(OverviewBodyRequest request, bool isFiltered = false);
 	Task<BarChartData<long>?> GetAdvertiserChartResult(OverviewBodyRequest request);
 
 	Task<LineChartData<ChartTimeLineData<long>>?> GetPrintReachLineChart(OverviewBodyRequest request);
