@@ -70,7 +70,7 @@ namespace Belneno.Web.Services
             chart.Datapoints = datapoints;
             // Labels are distinct in the alphabetical order set by the datapoint step.
             chart.Labels = datapoints?.Select(x => x.Label).Distinct().ToArray();
-            chart.DatapointsReach = datapoints?.Select(x => (x.Label, x.Reach, x.ReachPct)).ToList();
+            chart.DatapointsReach = datapoints?.Select(x => (x.Label, (double)x.Reach, x.ReachPct)).ToList();
             // Total reach is taken from the first point, since every row returned by one request
             // is read as carrying the same total. It is 0 when there are no points.
             chart.TotalReach = datapoints?.FirstOrDefault()?.TotalReach ?? 0;

@@ -128,7 +128,7 @@ namespace Belneno.Web.Shared
             // Path segments map by position to base platform, friendly base name, media platform,
             // media name and area. Missing positions become null, so a short path leaves the later
             // fields unset.
-            var paths = NavigationManager.Paths(removeFirstEmptyEntry: false);
+            var paths = NavigationManager.Paths();
             // Query string values are read first; the path segments below then set the routing
             // fields on top of them.
             menuRequest = NavigationManager.QueryAsObject<OverviewMenuQuery>().ToApiModel();
