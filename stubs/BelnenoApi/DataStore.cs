@@ -24,9 +24,19 @@ public record ReachCell(string Gender, string Region, long[] Week, long[] Day);
 
 public record Platform(string Code, string Path, string Name, bool TopList);
 
-public record TargetOption(string Code, string Name);
+/// <summary>A content category and the media (by friendly name, on every platform) it holds.</summary>
+public record Category(string Code, string[] Media);
 
-public record Targets(TargetOption[] Genders, TargetOption[] Ages, TargetOption[] Regions);
+public record TargetOption(string Code, string Name, long Households = 0, long AverageIncome = 0);
+
+/// <summary>A municipality: its code starts with its region's, and Share is its part of the region's population.</summary>
+public record Municipality(string Code, string Name, string Region, double Share);
+
+/// <summary>Population of one gender in one region, one figure per age group.</summary>
+public record PopulationCell(string Gender, string Region, long[] Ages);
+
+public record Targets(TargetOption[] Genders, TargetOption[] Ages, TargetOption[] Regions,
+    Municipality[]? Municipalities = null, PopulationCell[]? Population = null);
 
 public record Period(string Code, string Source, int Year, string MonthName);
 
@@ -55,6 +65,8 @@ public class DataStore
     public Platform[] Platforms() => Load<Platform[]>("platforms.json");
 
     public Targets Targets() => Load<Targets>("targets.json");
+
+    public Category[] Categories() => Load<Category[]>("categories.json");
 
     public Period[] Periods() => Load<Period[]>("periods.json");
 

@@ -27,6 +27,7 @@ app.MapImageRoutes();
 RouteGroupBuilder data = app.MapGroup("").AddEndpointFilter(app.Services.GetRequiredService<Tokens>().Require);
 data.MapHomeRoutes();
 data.MapPodcastRoutes();
+data.MapSearchRoutes();
 
 app.Run();
 

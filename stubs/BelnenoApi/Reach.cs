@@ -10,27 +10,41 @@ namespace BelnenoApi;
 public class TargetFilter
 {
     private readonly HashSet<string> genders;
-    private readonly HashSet<string> regions;
+    private readonly Dictionary<string, double> regionShares;
     private readonly int[] ageIndexes;
 
     public TargetFilter(IQueryCollection query, Targets targets)
     {
         genders = Codes(query, "gender");
-        regions = Codes(query, "region");
+        // A region counts in full; a municipality counts as its share of its region's cells.
+        regionShares = Codes(query, "region")
+            .Select(code => targets.Municipalities?.FirstOrDefault(m => m.Code.Equals(code, StringComparison.OrdinalIgnoreCase))
+                is { } m ? (Region: m.Region, Share: m.Share) : (Region: code, Share: 1.0))
+            .GroupBy(x => x.Region, StringComparer.OrdinalIgnoreCase)
+            .ToDictionary(g => g.Key, g => Math.Min(1, g.Sum(x => x.Share)), StringComparer.OrdinalIgnoreCase);
         HashSet<string> ages = Codes(query, "age");
         ageIndexes = Enumerable.Range(0, targets.Ages.Length)
             .Where(i => ages.Count == 0 || ages.Contains(targets.Ages[i].Code))
             .ToArray();
     }
 
-    public long Week(Medium medium) => Sum(medium, cell => cell.Week);
+    public int[] AgeIndexes => ageIndexes;
 
-    public long Day(Medium medium) => Sum(medium, cell => cell.Day);
+    public long Week(Medium medium) => Sum(medium.Reach.Select(cell => (cell.Gender, cell.Region, cell.Week)));
 
-    private long Sum(Medium medium, Func<ReachCell, long[]> figures) => medium.Reach
-        .Where(cell => genders.Count == 0 || genders.Contains(cell.Gender))
-        .Where(cell => regions.Count == 0 || regions.Contains(cell.Region))
-        .Sum(cell => ageIndexes.Sum(i => figures(cell)[i]));
+    public long Day(Medium medium) => Sum(medium.Reach.Select(cell => (cell.Gender, cell.Region, cell.Day)));
+
+    public long Population(IEnumerable<PopulationCell> cells) => Sum(cells.Select(cell => (cell.Gender, cell.Region, cell.Ages)));
+
+    public bool Includes(string gender, string region) =>
+        (genders.Count == 0 || genders.Contains(gender)) && (regionShares.Count == 0 || regionShares.ContainsKey(region));
+
+    /// <summary>The part of a region's cells that the target group takes: 1 unless municipalities were chosen.</summary>
+    public double Share(string region) => regionShares.GetValueOrDefault(region, 1);
+
+    private long Sum(IEnumerable<(string Gender, string Region, long[] Figures)> cells) => (long)Math.Round(cells
+        .Where(cell => Includes(cell.Gender, cell.Region))
+        .Sum(cell => Share(cell.Region) * ageIndexes.Sum(i => cell.Figures[i])));
 
     private static HashSet<string> Codes(IQueryCollection query, string key) => query[key]
         .SelectMany(value => (value ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
