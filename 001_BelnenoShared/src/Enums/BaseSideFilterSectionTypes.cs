@@ -22,5 +22,15 @@ public enum BaseSideFilterSectionTypes
     [Description("Ålder")]
     Age,
     [Description("Kön och Ålder")]
-    GenderAge
+    GenderAge,
+    [Description("Prenumererade")]
+    Subscribed,
+    [Description("Genrer")]
+    Genres,
+    [Description("Plats")]
+    Location,
+    [Description("Personer")]
+    People,
+    [Description("Rekommendationer")]
+    Recommendations
 }

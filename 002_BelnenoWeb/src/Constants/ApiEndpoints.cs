@@ -170,6 +170,7 @@ public static class ApiEndpoints
 		public const string MediaMeta = $"{BaseUrl}/meta";
 		public const string SearchBase = $"{BaseUrl}/quicksearch";
 		public const string SearchRegion = $"{BaseUrl}/regions";
+		public const string SearchArea = $"{BaseUrl}/areas";
 	}
 
 	public static class PoddIndex

@@ -1,3 +1,5 @@
+// Both Belneno.Web.Enums and Belneno.Web.Shared hold an Alert; where both are imported, Alert is this component.
+global using Alert = Belneno.Web.Shared.Alert;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

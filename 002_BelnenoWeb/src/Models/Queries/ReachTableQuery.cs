@@ -36,7 +36,7 @@ namespace Belneno.Web.Models.Queries
                 Time = Time,
                 Size = Size,
                 SortBy = Sort,
-                SortDirection = Enum.TryParse(Direction, true, out SortDirections d) ? d : SortDirections.Descending,
+                SortDirection = Enum.TryParse(Direction, true, out SortDirections d) ? d : SortDirections.Desc,
                 SearchTerm = SearchTerm,
 
                 Platforms = Platform.SplitIf(!string.IsNullOrEmpty(Platform), ',')?.ToList(),
@@ -44,7 +44,7 @@ namespace Belneno.Web.Models.Queries
                 Categories = Category.SplitIf(!string.IsNullOrEmpty(Category), ',')?.ToList(),
                 Genders = Gender.SplitIf(!string.IsNullOrEmpty(Gender), ',')?.ToList(),
                 Regions = Region.SplitIf(!string.IsNullOrEmpty(Region), ',')?.ToList(),
-                AuditType = Enum.TryParse(Type, true, out AuditTypes a) ? a : AuditTypes.Weighted,
+                AuditType = Enum.TryParse(Type, true, out AuditTypes a) ? a : AuditTypes.Reach,
             };
 
             return request;
@@ -98,6 +98,11 @@ namespace Belneno.Web.Models.Queries
             .ForEach(x => queries.Add(x));
 
             return queries;
+        }
+
+        public override IEnumerable<string> ToValueList()
+        {
+            throw new NotSupportedException();
         }
     }
 }

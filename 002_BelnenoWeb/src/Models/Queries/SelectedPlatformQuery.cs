@@ -18,5 +18,15 @@ namespace Belneno.Web.Models.Queries
             // Null yields an empty sequence; an empty string still yields one empty value.
             return Platform?.Split(',') ?? Array.Empty<string>();
         }
+
+        public override SelectedPlatformQuery ToApiModel()
+        {
+            throw new NotSupportedException();
+        }
+
+        public override List<KeyValuePair<string, string>> ToKeyValueList()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

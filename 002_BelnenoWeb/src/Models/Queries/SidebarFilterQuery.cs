@@ -87,5 +87,10 @@ namespace Belneno.Web.Models.Queries
                 .ConcatIf(!string.IsNullOrEmpty(Gender), Gender?.Split(','))
                 .ConcatIf(!string.IsNullOrEmpty(Age), Age?.Split(','));
         }
+
+        public override SidebarFilterQuery ToApiModel()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -23,5 +23,15 @@ namespace Belneno.Web.Models.Queries
                 .ConcatIf(!string.IsNullOrEmpty(Gender), Gender?.Split(','))
                 .ConcatIf(!string.IsNullOrEmpty(Age), Age?.Split(','));
         }
+
+        public override TargetAudienceQuery ToApiModel()
+        {
+            throw new NotSupportedException();
+        }
+
+        public override List<KeyValuePair<string, string>> ToKeyValueList()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -27,5 +27,10 @@ namespace Belneno.Web.Models.Queries
                 new KeyValuePair<string, string>("view", View),
             };
         }
+
+        public override IEnumerable<string> ToValueList()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -77,8 +77,8 @@ namespace Belneno.Web.Models.ViewModels
 				// Genders other than male and female get no image, so the view must handle null.
 				return GenderType switch
 				{
-					GenderTypes.Male => "img/male.svg",
-					GenderTypes.Female => "img/female.svg",
+					GenderTypes.Men => "img/male.svg",
+					GenderTypes.Women => "img/female.svg",
 					_ => null
 				};
 			}
@@ -90,8 +90,8 @@ namespace Belneno.Web.Models.ViewModels
 			{
 				return GenderType switch
 				{
-					GenderTypes.Male => "male",
-					GenderTypes.Female => "female",
+					GenderTypes.Men => "male",
+					GenderTypes.Women => "female",
 					_ => null
 				};
 			}
@@ -148,14 +148,14 @@ namespace Belneno.Web.Models.ViewModels
 		{
             get
 			{
-                // Ip under 25 is Low, over 51 is High, and 25 to 51 inclusive is Medium.
+                // Ip under 25 is Danger, over 51 is Success, and 25 to 51 inclusive is Warning.
                 if (Ip < 25)
-                    return Foundations.Low;
+                    return Foundations.Danger;
 
                 if (Ip > 51)
-                    return Foundations.High;
+                    return Foundations.Success;
 
-                return Foundations.Medium;
+                return Foundations.Warning;
             }
 		}
 

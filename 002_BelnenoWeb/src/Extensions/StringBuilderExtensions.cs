@@ -1,0 +1,9 @@
+using System.Text;
+
+namespace Belneno.Web.Extensions;
+
+public static class StringBuilderExtensions
+{
+    public static StringBuilder AppendIf(this StringBuilder builder, bool condition, string? value) =>
+        condition ? builder.Append(value) : builder;
+}
