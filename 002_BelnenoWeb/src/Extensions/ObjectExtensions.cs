@@ -13,6 +13,7 @@ public static class ObjectExtensions
     public static string ObjectAsQueryString(this object obj)
     {
         var pairs = obj.GetType().GetProperties()
+            .Where(p => p.GetIndexParameters().Length == 0)
             .Select(p => (Name: JsonNamingPolicy.CamelCase.ConvertName(p.Name), Value: p.GetValue(obj)))
             .Where(p => p.Value != null)
             .SelectMany(p => p.Value is IEnumerable list and not string
