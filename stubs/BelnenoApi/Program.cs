@@ -29,6 +29,7 @@ RouteGroupBuilder data = app.MapGroup("").AddEndpointFilter(app.Services.GetRequ
 data.MapHomeRoutes();
 data.MapPodcastRoutes();
 data.MapRadioRoutes();
+data.MapSearchRoutes();
 
 app.Run();
 

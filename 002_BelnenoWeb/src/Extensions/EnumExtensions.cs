@@ -15,4 +15,7 @@ public static class EnumExtensions
     /// A type code character as the enum member of that number, e.g. 'D' (68) gives Digital.
     /// </summary>
     public static T ToEnum<T>(this char code) where T : struct, Enum => (T)Enum.ToObject(typeof(T), (int)code);
+
+    /// <summary>The member name in lower case, e.g. SortDirections.Desc gives "desc".</summary>
+    public static string ToLoweredString(this Enum value) => value.ToString().ToLower();
 }

@@ -27,4 +27,20 @@ public static class EnumerableExtensions
         => other.IsNullOrEmpty() ? source : source.Concat(other!);
 
     public static IEnumerable<T> TakeLastIf<T>(this IEnumerable<T> source, bool condition, int count) => condition ? source.TakeLast(count) : source;
+
+    /// <summary>Appends the second sequence only when the condition holds.</summary>
+    public static IEnumerable<T> ConcatIf<T>(this IEnumerable<T> first, bool condition, IEnumerable<T>? second) =>
+        condition && second != null ? first.Concat(second) : first;
+
+    /// <summary>Adds the items when there are any, otherwise the defaults.</summary>
+    public static void AddRangeIfAnyOrDefault<T>(this List<T> list, IEnumerable<T>? items, IEnumerable<T> defaults) =>
+        list.AddRange(items?.Any() == true ? items : defaults);
+
+    public static void ForEachIfAny<T>(this IEnumerable<T>? items, Action<T> action)
+    {
+        foreach (var item in items ?? Enumerable.Empty<T>())
+        {
+            action(item);
+        }
+    }
 }

@@ -16,9 +16,15 @@ public static class StringExtensions
 
     public static string Serialize<T>(this T value) => JsonSerializer.Serialize(value);
 
-    public static T Deserialize<T>(this string json) => JsonSerializer.Deserialize<T>(json)!;
+    /// <summary>JSON to T; property names match regardless of case.</summary>
+    public static T Deserialize<T>(this string json) =>
+        JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { PropertyNameCaseInsensitive = true })!;
 
     public static string SwedishCharactersToEnglish(this string text) => text
         .Replace('å', 'a').Replace('ä', 'a').Replace('ö', 'o')
         .Replace('Å', 'A').Replace('Ä', 'A').Replace('Ö', 'O');
+
+    /// <summary>Splits only when the condition holds; otherwise null.</summary>
+    public static string[]? SplitIf(this string value, bool condition, char separator) =>
+        condition ? value.Split(separator) : null;
 }

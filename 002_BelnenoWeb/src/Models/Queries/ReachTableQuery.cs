@@ -99,5 +99,10 @@ namespace Belneno.Web.Models.Queries
 
             return queries;
         }
+
+        public override IEnumerable<string> ToValueList()
+        {
+            throw new NotSupportedException();
+        }
     }
 }
