@@ -18,11 +18,6 @@ namespace Belneno.Web.Models.Queries
             };
         }
 
-        public override IEnumerable<string> ToValueList()
-        {
-            throw new NotSupportedException();
-        }
-
         public override List<KeyValuePair<string, string>> ToKeyValueList()
         {
             // Both pairs are always added, even when their values are null.
