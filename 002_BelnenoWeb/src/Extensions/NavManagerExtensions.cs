@@ -1,3 +1,4 @@
+using System.Text.Json;
 using System.Web;
 using Microsoft.AspNetCore.Components;
 
@@ -114,13 +115,13 @@ public static class NavManagerExtensions
     public static T QueryAsObject<T>(this NavigationManager nav)
     {
         var q = HttpUtility.ParseQueryString(new UriBuilder(nav.Uri).Query);
-        // Null and empty keys are dropped. The rest get an upper-case first letter to match
-        // property names, and every value reaches T as a string.
+        // Null and empty keys are dropped. The rest get an upper-case first letter and are matched
+        // to property names whatever their case, and every value reaches T as a string.
         var paramQuery = q.Cast<string>()
                 .Where(x => !string.IsNullOrEmpty(x))
                 .ToDictionary(x => x.FirstCharToUpper(), x => q[x])
             .Serialize<Dictionary<string, string>>();
-        return paramQuery.Deserialize<T>();
+        return JsonSerializer.Deserialize<T>(paramQuery, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
     }
 
     /// <summary>
