@@ -6,11 +6,12 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.JSInterop;
+using AppConfig = Belneno.Web.Constants.StorageKeys.AppConfig;
 
 namespace Belneno.Web.Shared;
 
 [Authorize]
-public class MinimalLayout : LayoutComponentBase, IDisposable
+public class MinimalLayout : OverviewLayout, IDisposable
 {
     private StreamCount streamCountRef;
     private bool isOpen;
@@ -110,7 +111,17 @@ public class MinimalLayout : LayoutComponentBase, IDisposable
 
         builder.OpenElement(10, "div");
         builder.AddAttribute(11, "class", "page-width-max");
-        builder.AddContent(12, Body);
+        // Pages report their errors to this layout, as they do to OverviewLayout.
+        builder.OpenComponent<CascadingValue<OverviewLayout>>(13);
+        builder.AddAttribute(14, "Value", this);
+        builder.AddAttribute(15, "ChildContent", (RenderFragment)(content =>
+        {
+            content.OpenComponent<Errors>(16);
+            content.AddAttribute(17, "ErrorMessages", errorMessages);
+            content.CloseComponent();
+            content.AddContent(18, Body);
+        }));
+        builder.CloseComponent();
         builder.CloseElement();
 
         builder.CloseElement();

@@ -27,7 +27,7 @@ namespace Belneno.Web.Shared
         private bool isMenuLoaded = false;
         private bool isLoading = false;
         Dictionary<string, string> breadcrumbs = new Dictionary<string, string>();
-        private List<string> errorMessages = new List<string>();
+        protected List<string> errorMessages = new List<string>();
         private StreamCount streamCountRef;
 
 

@@ -12,7 +12,7 @@ using Microsoft.AspNetCore.Authorization;
 namespace Belneno.Web.Shared;
 
 [Authorize]
-public class PodLayout : LayoutComponentBase, IDisposable
+public class PodLayout : OverviewLayout, IDisposable
 {
     [Inject] public NavigationManager NavigationManager { get; set; } = default!;
     [Inject] public IStorageHandler StorageHandler { get; set; } = default!;
@@ -129,7 +129,19 @@ public class PodLayout : LayoutComponentBase, IDisposable
         builder.AddAttribute(15, "Class", "mb-6");
         builder.CloseComponent();
         builder.AddMarkupContent(16, "\r\n                ");
-        builder.AddContent(17, Body);
+        // Pages report their errors to this layout, as they do to OverviewLayout.
+        builder.OpenRegion(17);
+        builder.OpenComponent<CascadingValue<OverviewLayout>>(0);
+        builder.AddAttribute(1, "Value", this);
+        builder.AddAttribute(2, "ChildContent", (RenderFragment)(content =>
+        {
+            content.OpenComponent<Errors>(3);
+            content.AddAttribute(4, "ErrorMessages", errorMessages);
+            content.CloseComponent();
+            content.AddContent(5, Body);
+        }));
+        builder.CloseComponent();
+        builder.CloseRegion();
         builder.CloseElement();
 
         builder.AddMarkupContent(18, "\r\n            \r\n            ");

@@ -22,7 +22,7 @@ namespace Belneno.Web.Shared
     /// Every page using this layout requires a signed-in user.
     /// </summary>
     [Authorize]
-    public class PodOverviewLayout : LayoutComponentBase, IDisposable
+    public class PodOverviewLayout : OverviewLayout, IDisposable
     {
         [Inject] public NavigationManager NavigationManager { get; set; } = default!;
         [Inject] public IAppService AppService { get; set; } = default!;
@@ -36,7 +36,6 @@ namespace Belneno.Web.Shared
         OverviewMenuRequest? menuRequest;
         OverviewLayoutVM model = new();
         Dictionary<string, string> breadcrumbs = new();
-        List<string> errorMessages = new();
 
         /// <summary>
         /// Sequence numbers are fixed literals tied to their source position so the renderer can
@@ -279,7 +278,7 @@ namespace Belneno.Web.Shared
         {
             // Segments map by position: 0 base platform, 1 friendly base name, 2 media platform, 3
             // media friendly name, 4 area. Missing segments become null.
-            var paths = NavigationManager.Paths(isServer: false);
+            var paths = NavigationManager.Paths();
             menuRequest = NavigationManager.QueryAsObject<OverviewMenuQuery>()
                 .ToApiModel();
 
@@ -330,7 +329,7 @@ namespace Belneno.Web.Shared
 
             if (AtPoddIndex)
             {
-                var bcLink = NavigationManager.Paths(isServer: false).ElementAtOrDefault(1)?.UrlDecode();
+                var bcLink = NavigationManager.Paths().ElementAtOrDefault(1)?.UrlDecode();
                 // The empty key is harmless because this crumb is always added last and therefore
                 // gets no href.
                 breadcrumbs.Add(string.Empty, LocalizedPath(bcLink!));
@@ -436,7 +435,7 @@ namespace Belneno.Web.Shared
         /// The root path has no segments.
         /// </summary>
         bool IsOverviewPage
-            => NavigationManager.Paths(isServer: false).Any()
+            => NavigationManager.Paths().Any()
             && NavigationManager.Path() != "/s"
             && NavigationManager.Path() != "/poddindex";
 
