@@ -9,7 +9,7 @@ using Microsoft.Extensions.Localization;
 namespace Belneno.Web.Shared
 {
     [Authorize]
-    public partial class PoddSidebar
+    public partial class PoddSidebar : ComponentBase
     {
         [Parameter]
         public EventCallback ToggleSidebarChanged { get; set; }
