@@ -508,15 +508,17 @@ public class PodService : ServiceBase, IPodService
         // then.
         var vmRequest = GetPodNetworkModel(query.NetworkId.ToString());
         var rowRequest = api.GetData<PagedResult<PodTargetRow>>(queryParams, true);
+        var reachChartRequest = chart.GetNetworkReachLineChart(filter);
         var streamChartRequest = chart.GetNetworkStreamLineChart(filter);
 
-        await Task.WhenAll(vmRequest, rowRequest, streamChartRequest);
+        await Task.WhenAll(vmRequest, rowRequest, reachChartRequest, streamChartRequest);
 
         vm = await vmRequest;
         rows = await rowRequest;
         streamChart = await streamChartRequest;
 
         vm.PagedTargetRows = rows;
+        vm.PodChartVM.ReachChart = await reachChartRequest;
         vm.PodChartVM.StreamChart = streamChart;
 
         if (vm.PagedTargetRows?.Items?.Any() ?? false)

@@ -323,7 +323,7 @@ namespace Belneno.Web.Features.PoddIndex
                 .SetPath("/poddindex/search")
                 .UpsertQuery("sort", "Reach")
                 .UpsertQuery("direction", SortDirections.Asc.ToString())
-                .UpsertQuery("searchTerm")
+                .UpsertQuery("searchTerm", null)
                 .UpsertQuery("week", week)
                 .UpsertQuery("year", year)
                 .UpsertQuery(param.Key, param.Value)

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Belneno.Shared.Exceptions;
 using Belneno.Web.Shared;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

@@ -1,6 +1,4 @@
-using Belneno.Shared.ViewModels;
 using Belneno.Web.Shared;
-using Belneno.Web.Types;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -7,15 +7,11 @@ using System.Web;
 using Belneno.Shared.Enums;
 using Belneno.Shared.Models;
 using Belneno.Web.Builders;
-using Belneno.Web.Components.Parameters;
 using Belneno.Web.Enums;
 using Belneno.Web.Extensions;
-using Belneno.Web.Models.Entities;
 using Belneno.Web.Models.Queries;
 using Belneno.Web.Models.ViewModels;
 using Belneno.Web.Shared;
-using Belneno.Web.Validators;
-using Button = Belneno.Web.Enums.Button;
 
 namespace Belneno.Web.Pages.PoddIndex
 {

@@ -1,4 +1,3 @@
-using Belneno.Web.Architecture;
 using Belneno.Web.Builders;
 using Belneno.Web.Enums;
 using Belneno.Web.Extensions;
@@ -222,9 +221,9 @@ namespace Belneno.Web.Pages.PoddIndex
             var previousDirection = NavigationManager.GetQueryParamValue("Direction");
 
             var direction = previousSortDirection.Equals(sortBy, StringComparison.InvariantCultureIgnoreCase) &&
-                           !previousDirection.Equals(SortDirections.Descending.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                ? SortDirections.Descending.ToString()
-                : SortDirections.Ascending.ToString();
+                           !previousDirection.Equals(SortDirections.Desc.ToString(), StringComparison.InvariantCultureIgnoreCase)
+                ? SortDirections.Desc.ToString()
+                : SortDirections.Asc.ToString();
 
             // UpsertQuery replaces only sort and direction, so the other filter parameters in the
             // current query are kept. The navigation then triggers LocationChanged, which reloads
@@ -431,7 +430,7 @@ namespace Belneno.Web.Pages.PoddIndex
                 arrow.AddAttribute(1, "IsActive", NavigationManager.GetQueryParamValueEquals("sort", sortBy));
                 // Direction applies to the whole query, so only IsActive limits the arrow to one
                 // column.
-                arrow.AddAttribute(2, "IsDecending", NavigationManager.GetQueryParamValueEquals("direction", SortDirections.Descending.ToLoweredString()));
+                arrow.AddAttribute(2, "IsDecending", NavigationManager.GetQueryParamValueEquals("direction", SortDirections.Desc.ToLoweredString()));
                 arrow.CloseComponent();
             }));
             builder.CloseComponent();
