@@ -32,13 +32,25 @@ public record Period(string Code, string Source, int Year, string MonthName);
 
 public record User(string Username, string Password);
 
-public record PodcastData(Supplier[] Suppliers, Podcast[] Podcasts);
+public record PodcastData(Supplier[] Suppliers, Network[] Networks, Podcast[] Podcasts, PodNews[] News, PodMenu Menu);
 
-public record Supplier(Guid Id, string Name);
+public record Supplier(Guid Id, string Name, string Website, string Description);
 
-public record Podcast(Guid Id, int ExternalId, string Name, Guid SupplierId, string Genre, PodcastWeek[] Weeks);
+/// <summary>A publicist; it belongs to one supplier.</summary>
+public record Network(Guid Id, string Name, Guid SupplierId, string Website, string Description);
+
+/// <summary>Rss names the podcast's feed file in data/; Frequency is its episodes a week (null: unknown).</summary>
+public record Podcast(Guid Id, int ExternalId, string Name, Guid SupplierId, string Genre, PodcastWeek[] Weeks,
+    Guid? NetworkId, bool IsCommercial, short? Frequency, string Rss);
 
 public record PodcastWeek(int Year, int Week, long Reach, long Streams);
+
+public record PodNews(Guid Id, string Title, string Summary, string HtmlText, string Author, DateTime PublishedOn);
+
+/// <summary>The menu of the Poddindex pages (shape of Belneno.Shared's OverviewMenuDetailedResult).</summary>
+public record PodMenu(PodMenuItem[] MenuItems);
+
+public record PodMenuItem(string Name, string Url);
 
 public class DataStore
 {
@@ -63,6 +75,8 @@ public class DataStore
     public User[] Users() => Load<User[]>("users.json");
 
     public PodcastData Podcasts() => Load<PodcastData>("podcasts.json");
+
+    public string Text(string file) => File.ReadAllText(Path.Combine(directory, file));
 
     public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));
 

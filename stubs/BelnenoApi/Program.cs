@@ -22,6 +22,7 @@ app.UseCors();
 
 app.MapLoginRoutes();
 app.MapImageRoutes();
+app.MapPodcastImageRoutes();
 
 // Data routes answer 401 without a token that this instance issued.
 RouteGroupBuilder data = app.MapGroup("").AddEndpointFilter(app.Services.GetRequiredService<Tokens>().Require);
