@@ -42,11 +42,16 @@ public record Period(string Code, string Source, int Year, string MonthName);
 
 public record User(string Username, string Password);
 
-public record PodcastData(Supplier[] Suppliers, Podcast[] Podcasts);
+public record PodcastData(Supplier[] Suppliers, Network[] Networks, Podcast[] Podcasts, PodNews[] News, PodMenu Menu);
 
-public record Supplier(Guid Id, string Name);
+public record Supplier(Guid Id, string Name, string Website, string Description);
 
-public record Podcast(Guid Id, int ExternalId, string Name, Guid SupplierId, string Genre, PodcastWeek[] Weeks);
+/// <summary>A publicist; it belongs to one supplier.</summary>
+public record Network(Guid Id, string Name, Guid SupplierId, string Website, string Description);
+
+/// <summary>Rss names the podcast's feed file in data/; Frequency is its episodes a week (null: unknown).</summary>
+public record Podcast(Guid Id, int ExternalId, string Name, Guid SupplierId, string Genre, PodcastWeek[] Weeks,
+    Guid? NetworkId, bool IsCommercial, short? Frequency, string Rss);
 
 public record PodcastWeek(int Year, int Week, long Reach, long Streams);
 
@@ -75,6 +80,12 @@ public record StationWeek(
     decimal? MinutesByAll,
     decimal? ShareTotal,
     decimal? ShareCommercial);
+public record PodNews(Guid Id, string Title, string Summary, string HtmlText, string Author, DateTime PublishedOn);
+
+/// <summary>The menu of the Poddindex pages (shape of Belneno.Shared's OverviewMenuDetailedResult).</summary>
+public record PodMenu(PodMenuItem[] MenuItems);
+
+public record PodMenuItem(string Name, string Url);
 
 public class DataStore
 {
@@ -103,6 +114,7 @@ public class DataStore
     public PodcastData Podcasts() => Load<PodcastData>("podcasts.json");
 
     public Station[] Stations() => Load<RadioData>("stations.json").Stations;
+    public string Text(string file) => File.ReadAllText(Path.Combine(directory, file));
 
     public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));
 

@@ -6,4 +6,8 @@ public static class BoolExtensions
     /// "true" or "false", as ARIA attributes expect.
     /// </summary>
     public static string ToLowerString(this bool value) => value ? "true" : "false";
+
+    public static string IfNull(this bool? value, string ifNull, string otherwise) => value is null ? ifNull : otherwise;
+
+    public static bool ValueOrDefault(this bool? value, bool defaultValue) => value ?? defaultValue;
 }

@@ -36,4 +36,18 @@ public static class ObjectExtensions
             property.SetValue(child, property.GetValue(parent));
         return child;
     }
+
+    /// <summary>
+    /// A new TChild holding the values of the same-named settable properties of the parent.
+    /// </summary>
+    public static TChild ToChild<TChild>(this object parent) where TChild : new()
+    {
+        var child = new TChild();
+        foreach (var property in parent.GetType().GetProperties().Where(p => p.CanRead && p.CanWrite))
+        {
+            typeof(TChild).GetProperty(property.Name)?.SetValue(child, property.GetValue(parent));
+        }
+
+        return child;
+    }
 }

@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Belneno.Shared.Models;
 using Belneno.Web.Enums;
-using Belneno.Web.Models.CommandModels;
 using Belneno.Web.Models.Queries;
 using Belneno.Web.Models.ViewModels;
 using Belneno.Web.Shared;

@@ -1,5 +1,4 @@
 using Belneno.Web.Shared;
-using Belneno.Web.Types;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

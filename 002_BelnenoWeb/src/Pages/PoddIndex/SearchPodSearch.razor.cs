@@ -1,4 +1,3 @@
-using Belneno.Web.Architecture;
 using Belneno.Web.Builders;
 using Belneno.Web.Enums;
 using Belneno.Web.Extensions;
