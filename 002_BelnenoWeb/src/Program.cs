@@ -1,4 +1,5 @@
 using Blazored.LocalStorage;
+using CurrieTechnologies.Razor.SweetAlert2;
 using Belneno.Web.Builders;
 using Belneno.Web.Providers;
 using Belneno.Web.Services;
@@ -41,5 +42,22 @@ public class Program
         services.AddScoped<ICookieService, CookieService>();
         services.AddScoped<IStorageHandler, StorageHandler>();
         services.AddScoped<IClassProvider, ClassProvider>();
+        services.AddScoped<IChartOptionsProvider, ChartOptionsProvider>();
+        services.AddScoped<FakeDataStore>();
+        services.AddScoped<IApiHandler, ApiHandler>();
+        services.AddScoped<IAuthService, AuthService>();
+        services.AddScoped<IAppService, AppService>();
+        services.AddScoped<IHomeService, HomeService>();
+        services.AddScoped<ILayoutService, LayoutService>();
+        services.AddScoped<ISearchService, SearchService>();
+        services.AddScoped<IMediaService, MediaService>();
+        services.AddScoped<IChartService, ChartService>();
+        services.AddScoped<ICommonService, CommonService>();
+        services.AddScoped<ITechnicalService, TechnicalService>();
+        services.AddScoped<IAdvertisingService, AdvertisingService>();
+        services.AddScoped<IInfographicsService, InfographicsService>();
+        services.AddScoped<IPodService, PodService>();
+        services.AddScoped<IRadioService, RadioService>();
+        services.AddScoped<SweetAlertService>();
     }
 }

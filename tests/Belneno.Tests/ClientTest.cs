@@ -1,6 +1,7 @@
 using Belneno.Web;
 using Bunit;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Xunit;
 
 namespace Belneno.Tests;
 

@@ -9,7 +9,7 @@ namespace Belneno.Shared.Models
     /// </summary>
     public class PagedResult<T>
     {
-        public IEnumerable<T> Items { get; set; }
+        public IList<T> Items { get; set; }
         public int CurrentPage { get; set; }
         public List<Uri> IndexPages { get; set; }
         public Uri FirstPage { get; set; }

@@ -55,6 +55,12 @@ public static class NavManagerExtensions
     public static string GetQueryParamValue(this NavigationManager nav, string paramName) 
         => HttpUtility.ParseQueryString(new UriBuilder(nav.Uri).Query)[paramName] ?? string.Empty;
 
+    /// <summary>
+    /// The value of one query parameter, or null when the address has none.
+    /// </summary>
+    public static string? QueryString(this NavigationManager nav, string name)
+        => HttpUtility.ParseQueryString(new UriBuilder(nav.Uri).Query)[name];
+
     public static bool IsQueryParamActive(this NavigationManager nav, string paramName)
     {
         var pName = paramName.ToLower();

@@ -27,4 +27,10 @@ public static class StringExtensions
     /// <summary>Splits only when the condition holds; otherwise null.</summary>
     public static string[]? SplitIf(this string value, bool condition, char separator) =>
         condition ? value.Split(separator) : null;
+
+    /// <summary>
+    /// Raises the first letter of each word, e.g. "audience stats" gives "Audience Stats".
+    /// </summary>
+    public static string CapitalizeWords(this string text)
+        => string.Join(' ', text.Split(' ').Select(word => word.FirstCharToUpper()));
 }

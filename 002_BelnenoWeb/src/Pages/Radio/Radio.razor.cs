@@ -418,9 +418,9 @@ namespace Belneno.Web.Pages.Radio
 
             // Query values filter, year and week restore a shared or reloaded view. int.Parse
             // throws on a non-numeric value.
-            string filter = NavigationManager.GetQueryParamValue("filter");
-            string queryYear = NavigationManager.GetQueryParamValue("year");
-            string queryWeek = NavigationManager.GetQueryParamValue("week");
+            string filter = NavigationManager.QueryString("filter");
+            string queryYear = NavigationManager.QueryString("year");
+            string queryWeek = NavigationManager.QueryString("week");
 
             if (!string.IsNullOrEmpty(filter)) {
                 int filterId = int.Parse(filter);

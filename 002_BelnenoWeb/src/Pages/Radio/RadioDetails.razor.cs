@@ -452,7 +452,7 @@ public class RadioDetails : RadioComponent
         }
         // An optional ?year= sets both ends of the range to that one year. It must parse as an
         // integer, or int.Parse throws during initialization.
-        var year = NavigationManager.GetQueryParamValue("year");
+        var year = NavigationManager.QueryString("year");
         if (!string.IsNullOrEmpty(year))
         {
             var yearInt = int.Parse(year);
