@@ -1,4 +1,10 @@
 using Belneno.Web;
+using Belneno.Web.Models;
+using Belneno.Web.Services;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using Bunit;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
@@ -27,7 +33,17 @@ public abstract class ClientTest : BunitContext, IClassFixture<StandIn>
         Http = new HttpClient(api.Server.CreateHandler()) { BaseAddress = new Uri(ApiUrl) };
         var settings = new AppSettings();
         settings.ClientConfigurations.Api.BaseUrl = ApiUrl;
+        // bunit's placeholders for authorization give way to the client's own.
+        Services.RemoveAll<IAuthorizationService>();
+        Services.RemoveAll<IAuthorizationPolicyProvider>();
         Belneno.Web.Program.AddServices(Services, settings, Http);
         JSInterop.Mode = JSRuntimeMode.Loose;
     }
+
+    protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
+
+    /// <summary>
+    /// Signs in as the stand-in's user through the client's own sign-in service.
+    /// </summary>
+    protected Task SignIn() => Services.GetRequiredService<IAuthService>().Login(new LoginModel { Username = "demo", Password = "belneno" });
 }

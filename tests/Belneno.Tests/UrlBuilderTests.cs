@@ -8,21 +8,21 @@ public class UrlBuilderTests
     [Fact]
     public void SetPath_KeepsQueryForSamePathAndClearsItForAnother()
     {
-        var same = new UrlBuilder().Begin("https://localhost/S?sort=name").SetPath("/s").ToUrl();
-        var other = new UrlBuilder().Begin("https://localhost/s?sort=name").SetPath("/Start").ToUrl();
+        var same = new UrlBuilder().Begin("https://127.0.0.1:5001/S?sort=name").SetPath("/s").ToUrl();
+        var other = new UrlBuilder().Begin("https://127.0.0.1:5001/s?sort=name").SetPath("/Start").ToUrl();
 
-        Assert.Equal("https://localhost/S?sort=name", same);
-        Assert.Equal("https://localhost/start", other);
+        Assert.Equal("https://127.0.0.1:5001/S?sort=name", same);
+        Assert.Equal("https://127.0.0.1:5001/start", other);
     }
 
     [Fact]
     public void UpsertQuery_LowersWritesAndRemovesEmptyValues()
     {
-        var url = new UrlBuilder().Begin("https://localhost/s?page=2&view=list")
+        var url = new UrlBuilder().Begin("https://127.0.0.1:5001/s?page=2&view=list")
             .UpsertQuery("Sort", "Reach")
             .UpsertQuery("page", "")
             .ToUrl();
 
-        Assert.Equal("https://localhost/s?view=list&sort=reach", url);
+        Assert.Equal("https://127.0.0.1:5001/s?view=list&sort=reach", url);
     }
 }
