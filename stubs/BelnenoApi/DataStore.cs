@@ -76,6 +76,16 @@ public record StationWeek(
     decimal? ShareTotal,
     decimal? ShareCommercial);
 
+/// <summary>Weekly site traffic: a medium's base levels times a week's index times a unit's share.</summary>
+public record TrafficData(TrafficUnit[] Units, TrafficSite[] Media, TrafficWeek[] Weeks);
+
+public record TrafficUnit(string Name, double Share);
+
+public record TrafficSite(string FriendlyName, string Platform, bool IsTSAssured, long PageViews, long UniqueBrowsers, long Visits);
+
+/// <summary>Index holds one factor for page views, unique browsers and visits, in that order.</summary>
+public record TrafficWeek(int Year, int Week, double[] Index);
+
 public class DataStore
 {
     private static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web)
@@ -103,6 +113,8 @@ public class DataStore
     public PodcastData Podcasts() => Load<PodcastData>("podcasts.json");
 
     public Station[] Stations() => Load<RadioData>("stations.json").Stations;
+
+    public TrafficData Traffic() => Load<TrafficData>("traffic.json");
 
     public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));
 
