@@ -87,6 +87,16 @@ public record PodMenu(PodMenuItem[] MenuItems);
 
 public record PodMenuItem(string Name, string Url);
 
+/// <summary>Weekly site traffic: a medium's base levels times a week's index times a unit's share.</summary>
+public record TrafficData(TrafficUnit[] Units, TrafficSite[] Media, TrafficWeek[] Weeks);
+
+public record TrafficUnit(string Name, double Share);
+
+public record TrafficSite(string FriendlyName, string Platform, bool IsTSAssured, long PageViews, long UniqueBrowsers, long Visits);
+
+/// <summary>Index holds one factor for page views, unique browsers and visits, in that order.</summary>
+public record TrafficWeek(int Year, int Week, double[] Index);
+
 public class DataStore
 {
     private static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web)
@@ -115,6 +125,8 @@ public class DataStore
 
     public Station[] Stations() => Load<RadioData>("stations.json").Stations;
     public string Text(string file) => File.ReadAllText(Path.Combine(directory, file));
+
+    public TrafficData Traffic() => Load<TrafficData>("traffic.json");
 
     public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));
 

@@ -31,6 +31,7 @@ data.MapHomeRoutes();
 data.MapPodcastRoutes();
 data.MapRadioRoutes();
 data.MapSearchRoutes();
+data.MapDigitalRoutes();
 
 app.Run();
 
