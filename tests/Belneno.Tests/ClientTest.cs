@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Bunit;
+using Bunit.TestDoubles;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
 
@@ -41,6 +42,19 @@ public abstract class ClientTest : BunitContext, IClassFixture<StandIn>
     }
 
     protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
+
+    /// <summary>
+    /// Path and query of the last navigation. Links built by UrlBuilder name the port (localhost:80),
+    /// which bunit counts as leaving the app, so it keeps them in its history only.
+    /// </summary>
+    protected string LastNavigation
+    {
+        get
+        {
+            var uri = Services.GetRequiredService<BunitNavigationManager>().History.First().Uri;
+            return new Uri(new Uri(Navigation.BaseUri), uri.ToString()).PathAndQuery;
+        }
+    }
 
     /// <summary>
     /// Signs in as the stand-in's user through the client's own sign-in service.
