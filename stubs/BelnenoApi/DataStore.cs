@@ -76,7 +76,7 @@ public record StationWeek(
     decimal? ShareTotal,
     decimal? ShareCommercial);
 
-public class DataStore
+public partial class DataStore
 {
     private static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web)
     {
