@@ -96,9 +96,10 @@ public static class OverviewRoutes
         app.MapGet("charts/genderBar", (HttpRequest request, DataStore data) => Chart(request, data, (medium, filter, figures) =>
             data.Targets().Genders.Select(g => (g.Name, Reach: Reach(medium, filter, figures, g.Code, filter.AgeIndexes)))));
 
-        // The same for the age groups of the target group (all of them without one).
+        // The same for the age groups of the target group (all of them without one), in percent
+        // of that total (TotalReach 100): the client draws these on a 0–100 axis.
         app.MapGet("charts/questionBar", (HttpRequest request, DataStore data) => Chart(request, data, (medium, filter, figures) =>
-            filter.AgeIndexes.Select(i => (data.Targets().Ages[i].Name, Reach: Reach(medium, filter, figures, null, [i])))));
+            filter.AgeIndexes.Select(i => (data.Targets().Ages[i].Name, Reach: Reach(medium, filter, figures, null, [i]))), inPercent: true));
 
         // Query: friendlyMediaName, platform. The medium's ten largest advertisers.
         app.MapGet("charts/ExpenseBarChart", (string friendlyMediaName, string platform, DataStore data) =>
@@ -274,10 +275,11 @@ public static class OverviewRoutes
 
     /// <summary>
     /// A gender or age chart of the medium the query names: each option's reach from the given
-    /// function, of the medium's total reach or (with a target group) of the group's population.
+    /// function, of the medium's total reach or (with a target group) of the group's population;
+    /// inPercent gives the reach in percent of that total.
     /// </summary>
     private static IResult Chart(HttpRequest request, DataStore data,
-        Func<Medium, TargetFilter, Func<ReachCell, long[]>, IEnumerable<(string Name, double Reach)>> options)
+        Func<Medium, TargetFilter, Func<ReachCell, long[]>, IEnumerable<(string Name, double Reach)>> options, bool inPercent = false)
     {
         IQueryCollection query = request.Query;
         if (Find(data, query["friendlyMediaName"], query["platform"]) is not { } medium)
@@ -293,8 +295,9 @@ public static class OverviewRoutes
         string source = data.Source("REACH");
 
         return Results.Ok(new DoughnutChartResult(options(medium, filter, figures)
-            .Select(o => new DoughnutChartResultDatapoint(medium.Name, source, "Räckvidd", o.Name, (int)Math.Round(o.Reach), (int)total,
-                total == 0 ? 0 : 100 * o.Reach / total))
+            .Select(o => (o.Name, o.Reach, Pct: total == 0 ? 0 : 100 * o.Reach / total))
+            .Select(o => new DoughnutChartResultDatapoint(medium.Name, source, "Räckvidd", o.Name,
+                (int)Math.Round(inPercent ? o.Pct : o.Reach), inPercent ? 100 : (int)total, o.Pct))
             .ToArray()));
     }
 
