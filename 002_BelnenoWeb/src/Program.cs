@@ -41,5 +41,12 @@ public class Program
         services.AddScoped<ICookieService, CookieService>();
         services.AddScoped<IStorageHandler, StorageHandler>();
         services.AddScoped<IClassProvider, ClassProvider>();
+        services.AddScoped<IApiHandler, ApiHandler>();
+        services.AddScoped<IAppService, AppService>();
+        services.AddScoped<ILayoutService, LayoutService>();
+        services.AddScoped<IChartOptionsProvider, ChartOptionsProvider>();
+        services.AddScoped<IChartService, ChartService>();
+        services.AddScoped<FakeDataStore>();
+        services.AddScoped<ICommonService, CommonService>();
     }
 }

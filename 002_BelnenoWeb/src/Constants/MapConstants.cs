@@ -17,5 +17,11 @@ public static class MapConstants
         new() { Code = "0180", Name = "Stockholm", Path = "M66 142h12v12h-12z" },
         new() { Code = "1480", Name = "Göteborg", Path = "M22 160h12v12h-12z" },
         new() { Code = "1280", Name = "Malmö", Path = "M30 186h12v12h-12z" },
+        new() { Code = "2580", Name = "Luleå", Path = "M76 40h12v12h-12z" },
+        new() { Code = "0181", Name = "Södertälje", Path = "M66 156h12v12h-12z" },
+        new() { Code = "0182", Name = "Nacka", Path = "M80 142h12v12h-12z" },
+        new() { Code = "0184", Name = "Solna", Path = "M80 128h12v12h-12z" },
+        new() { Code = "1488", Name = "Trollhättan", Path = "M22 146h12v12h-12z" },
+        new() { Code = "1490", Name = "Borås", Path = "M36 160h12v12h-12z" },
     };
 }

@@ -6,4 +6,9 @@ public static class BoolExtensions
     /// "true" or "false", as ARIA attributes expect.
     /// </summary>
     public static string ToLowerString(this bool value) => value ? "true" : "false";
+
+    /// <summary>
+    /// The value, or the given default when it is null.
+    /// </summary>
+    public static bool ValueOrDefault(this bool? value, bool defaultValue) => value ?? defaultValue;
 }

@@ -12,6 +12,12 @@ public static class StringExtensions
     public static string? FirstCharToUpper(this string? text)
         => string.IsNullOrEmpty(text) ? text : char.ToUpper(text[0]) + text[1..];
 
+    /// <summary>
+    /// Each space-separated word with its first letter in upper case, e.g. "audience stats" gives "Audience Stats".
+    /// </summary>
+    public static string CapitalizeWords(this string text) =>
+        string.Join(' ', text.Split(' ').Select(word => word.FirstCharToUpper()));
+
     public static string UrlDecode(this string text) => HttpUtility.UrlDecode(text);
 
     public static string Serialize<T>(this T value) => JsonSerializer.Serialize(value);

@@ -1,4 +1,3 @@
-using Belneno.Web.Client;
 using Belneno.Web.Enums;
 using Belneno.Web.Extensions;
 using Belneno.Web.Models;

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 namespace Belneno.Web.Shared
 {
     [Authorize]
-    public partial class PlatformBasicsAsideCoverPartial
+    public partial class PlatformBasicsAsideCoverPartial : ComponentBase
     {
         [Parameter] public PlatformBasicsVM Model { get; set; } = new PlatformBasicsVM();
         [Parameter] public bool IsLoading { get; set; }

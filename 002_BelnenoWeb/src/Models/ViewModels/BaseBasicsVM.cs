@@ -125,8 +125,8 @@ namespace Belneno.Web.Models.ViewModels
 
 
 
-        public InterestTable InterestTable { get; set; }
-        public SpendingTable SpendingTable { get; set; }
+        public InterestTable InterestTable { get; set; } = new();
+        public SpendingTable SpendingTable { get; set; } = new();
 
         public bool IsGoldStandard { get; set; }
     }
