@@ -86,7 +86,7 @@ public static class OverviewRoutes
                 ? Results.Ok(new MediaMetaResult(m.FriendlyName, m.Platform))
                 : Results.NotFound());
 
-        // Query: genders, ages, regions (the target group of the filtered tables), time (daily).
+        // Query: genders, ages, regions (the target group of the filtered tables).
         app.MapGet("basics/print/{friendly}/{platform}", (string friendly, string platform, HttpRequest request, DataStore data) =>
             Find(data, friendly, platform) is { } medium ? Results.Ok(PrintBasics(data, medium, request.Query)) : Results.NotFound());
 
