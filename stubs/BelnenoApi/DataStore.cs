@@ -97,7 +97,7 @@ public record TrafficSite(string FriendlyName, string Platform, bool IsTSAssured
 /// <summary>Index holds one factor for page views, unique browsers and visits, in that order.</summary>
 public record TrafficWeek(int Year, int Week, double[] Index);
 
-public class DataStore
+public partial class DataStore
 {
     private static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web)
     {

@@ -9,5 +9,8 @@ public static class BoolExtensions
 
     public static string IfNull(this bool? value, string ifNull, string otherwise) => value is null ? ifNull : otherwise;
 
+    /// <summary>
+    /// The value, or the given default when it is null.
+    /// </summary>
     public static bool ValueOrDefault(this bool? value, bool defaultValue) => value ?? defaultValue;
 }

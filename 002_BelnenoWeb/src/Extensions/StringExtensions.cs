@@ -12,6 +12,12 @@ public static class StringExtensions
     public static string? FirstCharToUpper(this string? text)
         => string.IsNullOrEmpty(text) ? text : char.ToUpper(text[0]) + text[1..];
 
+    /// <summary>
+    /// Each space-separated word with its first letter in upper case, e.g. "audience stats" gives "Audience Stats".
+    /// </summary>
+    public static string CapitalizeWords(this string text) =>
+        string.Join(' ', text.Split(' ').Select(word => word.FirstCharToUpper()));
+
     public static string UrlDecode(this string text) => HttpUtility.UrlDecode(text);
 
     public static string Serialize<T>(this T value) => JsonSerializer.Serialize(value);
@@ -27,10 +33,4 @@ public static class StringExtensions
     /// <summary>Splits only when the condition holds; otherwise null.</summary>
     public static string[]? SplitIf(this string value, bool condition, char separator) =>
         condition ? value.Split(separator) : null;
-
-    /// <summary>
-    /// Raises the first letter of each word, e.g. "audience stats" gives "Audience Stats".
-    /// </summary>
-    public static string CapitalizeWords(this string text)
-        => string.Join(' ', text.Split(' ').Select(word => word.FirstCharToUpper()));
 }
