@@ -104,6 +104,8 @@ public class DataStore
 
     public Station[] Stations() => Load<RadioData>("stations.json").Stations;
 
+    public Routes.BaseData Bases() => Load<Routes.BaseData>("bases.json");
+
     public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));
 
     private T Load<T>(string file)

@@ -30,6 +30,7 @@ data.MapHomeRoutes();
 data.MapPodcastRoutes();
 data.MapRadioRoutes();
 data.MapSearchRoutes();
+data.MapBaseRoutes();
 
 app.Run();
 

@@ -9,5 +9,7 @@ public static class ImageRoutes
     {
         // Media logos, as the client's cover images name them (any host): ?mediaId=
         app.MapGet("Api/Pictures/MediaLogotype", (DataStore data) => Results.File(data.PlaceholderPng(), "image/png"));
+        // Grid tiles: ?mediaId=
+        app.MapGet("Api/Pictures/MediaGrid", (DataStore data) => Results.File(data.PlaceholderPng(), "image/png"));
     }
 }
