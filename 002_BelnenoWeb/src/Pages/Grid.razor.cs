@@ -1,6 +1,5 @@
 using Belneno.Web.Enums;
 using Belneno.Web.Extensions;
-using Belneno.Web.Models.Contracts;
 using Belneno.Web.Models.ViewModels;
 using Belneno.Web.Shared;
 using Belneno.Web.Services;
