@@ -41,5 +41,13 @@ public class Program
         services.AddScoped<ICookieService, CookieService>();
         services.AddScoped<IStorageHandler, StorageHandler>();
         services.AddScoped<IClassProvider, ClassProvider>();
+        services.AddScoped<IApiHandler, ApiHandler>();
+        services.AddScoped<FakeDataStore>();
+        services.AddScoped<IChartService, ChartService>();
+        services.AddScoped<ICommonService, CommonService>();
+        services.AddScoped<ILayoutService, LayoutService>();
+        services.AddScoped<IInfographicsService, InfographicsService>();
+        services.AddScoped<IAdvertisingService, AdvertisingService>();
+        services.AddScoped<ITechnicalService, TechnicalService>();
     }
 }
