@@ -126,9 +126,9 @@ namespace Belneno.Web.Pages
 
                 var response = await LayoutService.GetOverviewLayout(req);
 
-                // Only MenuItems is set here, but LoadData reads menu.SubMenuItems. A null
-                // SubMenuItems makes both daily flags false through GetValueOrDefault.
+                // LoadData reads the sub-items for the household and circulation views.
                 menu.MenuItems = response.Menu?.MenuItems ?? Array.Empty<MenuItem>();
+                menu.SubMenuItems = response.Menu?.SubMenuItems ?? Array.Empty<MenuItem>();
             }
             catch (Exception ex)
             {
