@@ -33,6 +33,7 @@ data.MapRadioRoutes();
 data.MapSearchRoutes();
 data.MapDigitalRoutes();
 data.MapOverviewRoutes();
+data.MapBaseRoutes();
 
 app.Run();
 
