@@ -29,6 +29,12 @@ public abstract class ClientTest : BunitContext, IClassFixture<StandIn>
 
     protected readonly HttpClient Http;
 
+    static ClientTest()
+    {
+        // The stand-in starts with the first test of a class; the first answers take a while.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+    }
+
     protected ClientTest(StandIn api)
     {
         Http = new HttpClient(api.Server.CreateHandler()) { BaseAddress = new Uri(ApiUrl) };

@@ -1,3 +1,4 @@
+using Microsoft.Extensions.DependencyInjection;
 using System.Net.Http.Json;
 using System.Text.Json.Nodes;
 using Belneno.Web.Pages;
@@ -11,13 +12,16 @@ public class SidebarTests : ClientTest
 {
     public SidebarTests(StandIn api) : base(api)
     {
+        // A search started by Beräkna shows the full calculation modal; the short one closes on a
+        // timer thread, which bunit's renderer does not accept.
+        JSInterop.Setup<string>("getSessionItem", "IsSearchLoad").SetResult("1");
     }
 
     private static void Pick(IRenderedComponent<Sidebar> bar, string placeholder, string term, string hit)
     {
         bar.Find($"input[placeholder^='{placeholder}']").Input(term);
         bar.WaitForAssertion(() => Assert.Contains(bar.FindAll("ul.search-hits li"), li => li.TextContent.Contains(hit)));
-        bar.FindAll("ul.search-hits li").First(li => li.TextContent.Contains(hit)).Click();
+        bar.WaitForAssertion(() => bar.FindAll("ul.search-hits li").First(li => li.TextContent.Contains(hit)).Click());
     }
 
     private static void Press(IRenderedComponent<Sidebar> bar, string text) =>
@@ -31,10 +35,10 @@ public class SidebarTests : ClientTest
         var bar = Render<Sidebar>();
 
         bar.Find("input[placeholder^='Titel']").Input("zzzz");
-        Assert.Empty(bar.FindAll("ul.search-hits li"));
+        bar.WaitForAssertion(() => Assert.Equal(new[] { "Inga träffar" }, bar.FindAll("ul.search-hits li").Select(li => li.TextContent)));
 
         Pick(bar, "Titel", "morg", "Morgonposten (Dagspress)");
-        Assert.Equal("/basep/basefr/daily/morgonposten/basics", LastNavigation);
+        bar.WaitForAssertion(() => Assert.Equal("/basep/basefr/daily/morgonposten/basics", LastNavigation));
     }
 
     [Fact]
@@ -76,31 +80,52 @@ public class SidebarTests : ClientTest
         page.FindAll("tr[role=row]").Where(tr => tr.QuerySelector("td a") != null)
             .Select(tr => $"{tr.QuerySelector("td a")!.TextContent} {tr.QuerySelectorAll("td.text-right")[0].TextContent}").ToList();
 
+    /// <summary>
+    /// Acts until the page navigates to an address holding the expected text: an act that lands
+    /// while the page renders again after loading is lost.
+    /// </summary>
+    private void Until(IRenderedComponent<Search> page, Action act, string expected) =>
+        page.WaitForAssertion(() =>
+        {
+            act();
+            Assert.Contains(expected, LastNavigation);
+        });
+
+    /// <summary>
+    /// Follows the page's last navigation and renders the page anew at that address.
+    /// </summary>
+    private async Task<IRenderedComponent<Search>> Follow()
+    {
+        Navigation.NavigateTo(LastNavigation);
+        await DisposeComponentsAsync();
+        var page = Render<Search>();
+        page.WaitForAssertion(() => Assert.NotEmpty(Rows(page)));
+        return page;
+    }
+
     [Fact]
     public async Task SearchPage_SortPageSizeAndWeekDaySwitch_EachChangeTheTable()
     {
         await SignIn();
         Navigation.NavigateTo("/s?platform=p06,p07&size=25&sort=räckvidd&direction=desc");
         var page = Render<Search>();
-        page.WaitForAssertion(() => Assert.True(Rows(page).Count > 5));
+        page.WaitForAssertion(() => Assert.True(Rows(page).Count > 10));
         var weekly = Rows(page);
 
-        page.FindAll("th").First(th => th.TextContent.Trim().StartsWith("Medie")).Click();
-        Navigation.NavigateTo(LastNavigation);
-        page.WaitForAssertion(() =>
-        {
-            var names = Rows(page).Select(r => r[..r.LastIndexOf(' ', r.Length - 5)]).ToList();
-            Assert.Equal(names.OrderBy(n => n, StringComparer.Create(new System.Globalization.CultureInfo("sv-SE"), false)), names);
-        });
+        Until(page, () => page.FindAll("a.col-head").First(a => a.TextContent.Trim() == "Medie").Click(), "sort=medie");
+        page = await Follow();
+        var names = page.FindAll("tr[role=row] td a").Select(a => a.TextContent).ToList();
+        Assert.Equal(names.OrderByDescending(n => n, StringComparer.Create(new System.Globalization.CultureInfo("sv-SE"), false)), names);
 
-        page.Find("select").Change("5");
-        Navigation.NavigateTo(LastNavigation);
-        page.WaitForAssertion(() => Assert.Equal(5, Rows(page).Count));
+        Until(page, () => page.Find("select").Change("10"), "size=10");
+        page = await Follow();
+        Assert.Equal(10, Rows(page).Count);
 
-        page.FindAll("button").First(b => b.TextContent.Trim() == "Dag").Click();
-        Navigation.NavigateTo(LastNavigation);
+        Until(page, () => page.FindAll("button").First(b => b.TextContent.Trim() == "Dag").Click(), "time=daily");
+        page = await Follow();
         Assert.Contains("time=daily", Navigation.Uri);
-        page.WaitForAssertion(() => Assert.Empty(Rows(page).Intersect(weekly)));
+        Assert.NotEqual(weekly.Take(10), Rows(page));
+        Assert.All(page.FindAll("tr[role=row] td:nth-child(5)"), td => Assert.Equal("Dag", td.TextContent));
     }
 
     [Fact]

@@ -81,7 +81,9 @@ public static class HomeRoutes
                     b.week,
                     b.day,
                     b.brand.MediaUrl,
+                    // One row per platform: the brand's first medium on it.
                     media.Where(m => m.Brand == b.brand.FriendlyName)
+                        .DistinctBy(m => m.Platform)
                         .OrderBy(m => Array.FindIndex(platforms, p => p.Path == m.Platform))
                         .Select(m => new HomeBrandResultPlatform(
                             platforms.Single(p => p.Path == m.Platform).Name,
