@@ -41,5 +41,11 @@ public class Program
         services.AddScoped<ICookieService, CookieService>();
         services.AddScoped<IStorageHandler, StorageHandler>();
         services.AddScoped<IClassProvider, ClassProvider>();
+        services.AddScoped<IApiHandler, ApiHandler>();
+        services.AddScoped<FakeDataStore>();
+        services.AddScoped<IChartService, ChartService>();
+        services.AddScoped<ICommonService, CommonService>();
+        services.AddScoped<ITechnicalService, TechnicalService>();
+        services.AddScoped<IAdvertisingService, AdvertisingService>();
     }
 }

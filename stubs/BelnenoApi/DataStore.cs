@@ -106,7 +106,7 @@ public class DataStore
 
     public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));
 
-    private T Load<T>(string file)
+    public T Load<T>(string file)
     {
         using FileStream stream = File.OpenRead(Path.Combine(directory, file));
         return JsonSerializer.Deserialize<T>(stream, Options)

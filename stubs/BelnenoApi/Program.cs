@@ -30,6 +30,8 @@ data.MapHomeRoutes();
 data.MapPodcastRoutes();
 data.MapRadioRoutes();
 data.MapSearchRoutes();
+data.MapPrintRoutes();
+data.MapAdvertisingRoutes();
 
 app.Run();
 
