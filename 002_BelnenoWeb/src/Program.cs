@@ -44,6 +44,7 @@ public class Program
         services.AddScoped<IApiHandler, ApiHandler>();
         services.AddScoped<FakeDataStore>();
         services.AddScoped<IChartService, ChartService>();
+        services.AddScoped<IChartOptionsProvider, ChartOptionsProvider>();
         services.AddScoped<ICommonService, CommonService>();
         services.AddScoped<ITechnicalService, TechnicalService>();
         services.AddScoped<IAdvertisingService, AdvertisingService>();

@@ -91,7 +91,7 @@ public partial class CommonService : ServiceBase, ICommonService
             // The latest period is taken from the base call only, never from the filtered call's
             // items.
             var mostRecentItem = result.ReachItems.OrderByDescending(a => a.Period).FirstOrDefault()
-                .Period;
+                ?.Period;
 
             var date1 = Convert.ToDateTime(period);
             var date2 = Convert.ToDateTime(mostRecentItem);

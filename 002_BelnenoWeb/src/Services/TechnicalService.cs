@@ -77,13 +77,12 @@ namespace Belneno.Web.Services
             })
             .ToList();
 
-            // RasterPerUnit is filled from RasterUnit, so both columns show the same name.
             ret.MediaFileTableRows = result.MediaFileTypes?.Select(x => new MediaFileTableRow()
             {
                 FileType = x.FileType?.Name,
                 Raster = x.Raster?.ToString(),
                 RasterUnit = x.RasterUnit?.Name,
-                RasterPerUnit = x.RasterUnit?.Name,
+                RasterPerUnit = x.RasterPerUnit?.Name,
                 ColorType = x.ColorType?.Name,
                 Text = x.Text
             })

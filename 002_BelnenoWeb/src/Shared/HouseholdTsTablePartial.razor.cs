@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace Belneno.Web.Shared
 {
     [Authorize]
-    public partial class HouseholdTsTablePartial
+    public partial class HouseholdTsTablePartial : ComponentBase
     {
         [Parameter]
         public HouseholdVM Model { get; set; } = new HouseholdVM();

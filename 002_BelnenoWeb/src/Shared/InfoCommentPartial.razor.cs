@@ -9,7 +9,7 @@ using System.Collections.Generic;
 namespace Belneno.Web.Shared
 {
     [Authorize]
-    public partial class InfoCommentPartial
+    public partial class InfoCommentPartial : ComponentBase
     {
         [Parameter]
         public InfoCommentPartialModel Model { get; set; }

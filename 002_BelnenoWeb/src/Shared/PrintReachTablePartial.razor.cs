@@ -7,6 +7,6 @@ namespace Belneno.Web.Shared;
 /// Declares no members of its own; only the authorization attribute applies.
 /// </summary>
 [Authorize]
-public class PrintReachTablePartial : ComponentBase
+public partial class PrintReachTablePartial : ComponentBase
     {
     }

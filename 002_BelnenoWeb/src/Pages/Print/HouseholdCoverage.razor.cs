@@ -4,7 +4,6 @@ using Belneno.Web.Enums;
 using Belneno.Web.Models;
 using Belneno.Web.Services;
 using Belneno.Web.Shared;
-using BelneNo.Data.Models;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -3,7 +3,6 @@ using Belneno.Shared.Models.Requests;
 using Belneno.Web.Enums;
 using Belneno.Web.Services;
 using Belneno.Web.Shared;
-using BelneNo.Data.Models;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -2,7 +2,6 @@ using Belneno.Shared;
 using Belneno.Shared.Models.Requests;
 using Belneno.Web.Services;
 using Belneno.Web.Shared;
-using BelneNo.Data.Models;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
