@@ -34,6 +34,8 @@ data.MapSearchRoutes();
 data.MapDigitalRoutes();
 data.MapOverviewRoutes();
 data.MapBaseRoutes();
+data.MapPrintRoutes();
+data.MapAdvertisingRoutes();
 
 app.Run();
 
