@@ -35,26 +35,22 @@ public record SearchStationRequest(int Size, int Page, int? FromWeek, int? ToWee
 
 public static class RadioRoutes
 {
-    // Nested, since these general shapes may be needed by other areas' routes too.
-    /// <summary>Shape of Belneno.Shared's PagedResult.</summary>
-    public record PagedResult<T>(T[] Items, int CurrentPage, int[] IndexPages, int FirstPage, int LastPage);
-
-    /// <summary>Shape of Belneno.Shared's FileResult (the bytes travel as base64).</summary>
-    public record FileResult(byte[] FileContents, string ContentType, string FileDownloadName);
-
     public static void MapRadioRoutes(this IEndpointRouteBuilder app)
     {
         // Query: Size, Page, and a period: FromYear/FromWeek up to ToYear/ToWeek. A missing ToYear is
         // FromYear; a missing week covers the whole year, except that FromWeek alone means that one
         // week. Without FromYear, the latest week in the data. Optional StationId.
         app.MapGet("stations/rows", (int? size, int? page, int? fromWeek, int? toWeek, int? fromYear, int? toYear,
-            Guid? stationId, DataStore data) =>
+            Guid? stationId, DataStore data, HttpRequest request) =>
         {
             StationTargetRowResult[] rows = Rows(data, new SearchStationRequest(0, 0, fromWeek, toWeek, fromYear, toYear, stationId));
             int pageSize = Math.Max(size ?? 500, 1), current = Math.Max(page ?? 1, 1);
             int last = Math.Max((rows.Length + pageSize - 1) / pageSize, 1);
+            // The page links (Belneno.Shared's PagedResult holds absolute URIs) keep the other query values.
+            Uri Link(int p) => new($"{request.Scheme}://{request.Host}{request.PathBase}{request.Path}?" + string.Join('&',
+                request.Query.Where(q => !q.Key.Equals("page", StringComparison.OrdinalIgnoreCase)).Select(q => $"{q.Key}={q.Value}").Append($"Page={p}")));
             return new PagedResult<StationTargetRowResult>(
-                rows.Skip((current - 1) * pageSize).Take(pageSize).ToArray(), current, Enumerable.Range(1, last).ToArray(), 1, last);
+                rows.Skip((current - 1) * pageSize).Take(pageSize).ToArray(), current, Enumerable.Range(1, last).Select(Link).ToList(), Link(1), Link(last));
         });
 
         app.MapGet("stations/details", (Guid id, DataStore data) =>
