@@ -80,6 +80,7 @@ public record StationWeek(
     decimal? MinutesByAll,
     decimal? ShareTotal,
     decimal? ShareCommercial);
+
 public record PodNews(Guid Id, string Title, string Summary, string HtmlText, string Author, DateTime PublishedOn);
 
 /// <summary>The menu of the Poddindex pages (shape of Belneno.Shared's OverviewMenuDetailedResult).</summary>
