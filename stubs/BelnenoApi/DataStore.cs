@@ -128,6 +128,8 @@ public partial class DataStore
 
     public TrafficData Traffic() => Load<TrafficData>("traffic.json");
 
+    public Routes.Survey[] Surveys() => Load<Routes.Survey[]>("reach.json");
+
     public Routes.BaseData Bases() => Load<Routes.BaseData>("bases.json");
 
     public byte[] PlaceholderPng() => File.ReadAllBytes(Path.Combine(directory, "placeholder.png"));

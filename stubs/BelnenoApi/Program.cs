@@ -32,6 +32,7 @@ data.MapPodcastRoutes();
 data.MapRadioRoutes();
 data.MapSearchRoutes();
 data.MapDigitalRoutes();
+data.MapReachRoutes();
 data.MapOverviewRoutes();
 data.MapBaseRoutes();
 

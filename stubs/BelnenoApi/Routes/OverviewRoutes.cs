@@ -307,7 +307,7 @@ public static class OverviewRoutes
         .Sum(c => filter.Share(c.Region) * ages.Sum(i => figures(c)[i]));
 
     /// <summary>The target group of the client's body request (plural keys), with the given region codes.</summary>
-    private static TargetFilter Group(IQueryCollection query, Targets targets, StringValues regions) => new(
+    internal static TargetFilter Group(IQueryCollection query, Targets targets, StringValues regions) => new(
         new QueryCollection(new Dictionary<string, StringValues>
         {
             ["gender"] = query["genders"],
