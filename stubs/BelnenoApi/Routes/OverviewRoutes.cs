@@ -289,7 +289,8 @@ public static class OverviewRoutes
 
         Targets targets = data.Targets();
         TargetFilter filter = Group(query, targets, query["regions"]);
-        Func<ReachCell, long[]> figures = string.Equals(query["time"], "daily", StringComparison.OrdinalIgnoreCase) ? c => c.Day : c => c.Week;
+        // The filtered charts send time twice (with the sidebar's filters again): the first counts.
+        Func<ReachCell, long[]> figures = string.Equals(query["time"].FirstOrDefault(), "daily", StringComparison.OrdinalIgnoreCase) ? c => c.Day : c => c.Week;
         bool grouped = query.ContainsKey("genders") || query.ContainsKey("ages") || query.ContainsKey("regions");
         long total = grouped ? filter.Population(targets.Population ?? []) : (long)Reach(medium, filter, figures, null, filter.AgeIndexes);
         string source = data.Source("REACH");
