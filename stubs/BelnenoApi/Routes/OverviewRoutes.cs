@@ -289,7 +289,8 @@ public static class OverviewRoutes
 
         Targets targets = data.Targets();
         TargetFilter filter = Group(query, targets, query["regions"]);
-        Func<ReachCell, long[]> figures = string.Equals(query["time"], "daily", StringComparison.OrdinalIgnoreCase) ? c => c.Day : c => c.Week;
+        // The filtered charts send time twice (with the sidebar's filters again): the first counts.
+        Func<ReachCell, long[]> figures = string.Equals(query["time"].FirstOrDefault(), "daily", StringComparison.OrdinalIgnoreCase) ? c => c.Day : c => c.Week;
         bool grouped = query.ContainsKey("genders") || query.ContainsKey("ages") || query.ContainsKey("regions");
         long total = grouped ? filter.Population(targets.Population ?? []) : (long)Reach(medium, filter, figures, null, filter.AgeIndexes);
         string source = data.Source("REACH");
@@ -307,7 +308,7 @@ public static class OverviewRoutes
         .Sum(c => filter.Share(c.Region) * ages.Sum(i => figures(c)[i]));
 
     /// <summary>The target group of the client's body request (plural keys), with the given region codes.</summary>
-    private static TargetFilter Group(IQueryCollection query, Targets targets, StringValues regions) => new(
+    internal static TargetFilter Group(IQueryCollection query, Targets targets, StringValues regions) => new(
         new QueryCollection(new Dictionary<string, StringValues>
         {
             ["gender"] = query["genders"],
