@@ -84,7 +84,7 @@ public class DigitalTests : ClientTest
         Assert.Equal(await Gender("desktop", "time=weekly", "reach"), Shown(page, ".female .quantity"));
     }
 
-    [Fact(Skip = "needs printtabs routes")]
+    [Fact]
     public async Task DigitalAdvertising_PriceListRowsAndTheOtherTabs()
     {
         await SignIn();
