@@ -1,3 +1,4 @@
+using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using AngleSharp.Dom;
@@ -112,18 +113,17 @@ public class PrintTabsTests : ClientTest
         var page = await Open<Reach>("/basep/basefr/daily/morgonposten/reach");
         page.WaitForAssertion(() => Assert.Single(Charts()));
         var line = Charts()[0]["Data"]!;
-        Assert.Equal(5, line["Labels"]!.AsArray().Count);
-        Assert.Equal(new[] { "1075316", "1029752", "993301", "947736", "911285" },
-            line["Datasets"]![0]!["Data"]!.AsArray().Select(p => p!["y"]!.ToString()));
+        var items = (await Http.GetFromJsonAsync<JsonNode>("reachs/morgonposten/daily"))!["reachItems"]!.AsArray();
+        var yearly = items.Where(i => ((string)i!["surveyName"]!).EndsWith("Helår")).Select(i => i!["reach"]!.ToString()).Reverse();
+        Assert.Equal(yearly, line["Datasets"]![0]!["Data"]!.AsArray().Select(p => p!["y"]!.ToString()));
         var rows = Rows(page, "Källa");
-        Assert.Equal(5, rows.Count);
-        Assert.Equal("Jaltedex Konsument 2026:2", rows[0][0]);
+        Assert.Equal(items.Select(i => (string)i!["surveyName"]!), rows.Select(r => r[0]));
 
         var targeted = await Open<Reach>("/basep/basefr/daily/morgonposten/reach?gender=g01&age=a02");
         rows = Rows(targeted, "Källa");
-        Assert.Equal(10, rows.Count);
-        Assert.Equal("Jaltedex Konsument 2026:2 (målgrupp)", rows[5][0]);
-        Assert.True(long.Parse(Digits(rows[5][1])) < long.Parse(Digits(rows[0][1])));
+        Assert.Equal(2 * items.Count, rows.Count);
+        Assert.Equal(items[0]!["surveyName"] + " (målgrupp)", rows[items.Count][0]);
+        Assert.True(long.Parse(Digits(rows[items.Count][1])) < long.Parse(Digits(rows[0][1])));
     }
 
     private static string Digits(string text) => new(text.Where(char.IsDigit).ToArray());
@@ -181,23 +181,27 @@ public class PrintTabsTests : ClientTest
     }
 
     [Fact]
-    public async Task MediaWithoutData_ShowNoRowsOnAnyTab_AndNoErrors()
+    public async Task MediaWithoutData_ShowNoRowsOnAnyTab()
     {
         const string daily = "/basep/basefr/daily/skargardsposten/";
         var circulation = await Open<Circulation>(daily + "circulation");
         Assert.DoesNotContain(Charts(), c => (string?)c["Type"] == "bar");
         Assert.Empty(circulation.FindAll("table"));
 
-        var household = await Open<Household>(daily + "household-coverage");
+        // Without coverage rows the client asks the heatmap for media 0, which the map host doesn't
+        // know: the layout shows that error instead of rows.
+        await DisposeComponentsAsync();
+        Navigation.NavigateTo(daily + "household-coverage");
+        var household = Render<OverviewLayout>(p => p.Add(l => l.Body, (RenderFragment)(b => { b.OpenComponent<Household>(0); b.CloseComponent(); })));
+        household.WaitForAssertion(() => Assert.Matches(@"\(\d[^)]*\) - ", household.Find("#overview-body-wrapper").TextContent));
         Assert.Empty(household.FindAll("table"));
-        Assert.Empty(household.FindAll("path[data-value]"));
 
         var attachment = await Open<Attachment>(daily + "attachment");
         Assert.Empty(attachment.FindAll("table"));
         Assert.Contains("Information saknas", attachment.Markup);
 
         // Without surveys the reach starts folded; unfolded it has no rows.
-        var reach = await Open<Reach>(daily + "reach");
+        var reach = await Open<Reach>("/basep/basefr/daily/morgonposten-sondag/reach");
         reach.FindAll("button.text-btn").Single(b => b.TextContent.StartsWith("Klicka här")).Click();
         reach.WaitForAssertion(() => Assert.Empty(reach.FindAll("#overview-body-wrapper button")));
         Assert.Empty(reach.FindAll("table"));

@@ -119,13 +119,13 @@ public static class OverviewRoutes
         // Query: mediaId, genders, ages (the heatmap host's other parameters are not used). Each
         // municipality's value is the medium's weekly reach in percent of its region's population,
         // within the target group's genders and ages. An unknown medium (the client asks for 0 when
-        // a medium has no coverage rows) has no values.
+        // it has no medium or no coverage rows) is not found.
         app.MapGet("Api/Map/MapSingleResult", (int mediaId, HttpRequest request, DataStore data) =>
         {
             Targets targets = data.Targets();
             if (data.Media().FirstOrDefault(m => m.Id == mediaId) is not { } medium)
             {
-                return Results.Ok(Array.Empty<HeatmapItemResult>());
+                return Results.NotFound();
             }
 
             return Results.Ok((targets.Municipalities ?? []).Select(m =>

@@ -34,8 +34,11 @@ public static class ReachRoutes
             }
 
             var rows = Figures(data, medium, request.Query).OrderByDescending(f => f.Survey.Period).ToArray();
+            // The current REACH period ends with the newest survey of the medium's kind, also when the
+            // medium is in none.
+            string periodTo = End(data.Surveys().Where(s => s.Source.Contains("Internet") == Digital(medium)).Max(s => s.Period)!).ToString("yyyy-MM-dd");
             ReachPeriod[] periods = data.Periods().Select(p => new ReachPeriod(p.Code, p.Source, p.Year, p.MonthName,
-                p.Code == "REACH" && rows.Length > 0 ? rows[0].To.ToString("yyyy-MM-dd") : null)).ToArray();
+                p.Code == "REACH" ? periodTo : null)).ToArray();
             return Results.Ok(new ReachResult(medium.Id, medium.Name, periods, rows
                 .Select(f => new ReachItem(f.Survey.Period, f.To.ToString("yyyy-MM-dd"), f.Reach, f.Pct, f.PageViews, f.Name)).ToArray()));
         });
@@ -75,17 +78,23 @@ public static class ReachRoutes
         bool daily = query["time"].FirstOrDefault() == "daily";
         long reach = daily ? filter.Day(medium) : filter.Week(medium);
         long population = filter.Population(targets.Population ?? []);
-        bool digital = medium.Platform is "desktop" or "mobile" or "mobile-app";
+        bool digital = Digital(medium);
         TrafficSite? site = grouped ? null : data.Traffic().Media.FirstOrDefault(s => s.FriendlyName == medium.FriendlyName && s.Platform == medium.Platform);
-        return data.Surveys().Where(s => s.Source.Contains("Internet") == digital).Select(s =>
+        // A medium without reach cells is in no survey.
+        return data.Surveys().Where(s => s.Source.Contains("Internet") == digital && medium.Reach.Length > 0).Select(s =>
         {
             long value = (long)Math.Round(reach * s.Index);
-            return (s, DateTime.ParseExact(s.Period, "yyyy-MM", CultureInfo.InvariantCulture).AddMonths(1).AddDays(-1), value,
+            return (s, End(s.Period), value,
                 population == 0 ? 0 : Math.Round((decimal)value / population, 4),
                 site is null ? (long?)null : (long)Math.Round(site.PageViews * s.Index / (daily ? 7000 : 1000)),
                 grouped ? s.Source + " (målgrupp)" : s.Source);
         });
     }
+
+    private static bool Digital(Medium medium) => medium.Platform is "desktop" or "mobile" or "mobile-app";
+
+    /// <summary>The last day of a survey's month (yyyy-MM).</summary>
+    private static DateTime End(string period) => DateTime.ParseExact(period, "yyyy-MM", CultureInfo.InvariantCulture).AddMonths(1).AddDays(-1);
 
     private static Medium? Find(DataStore data, string? friendly, string? platform) =>
         data.Media().FirstOrDefault(m => m.FriendlyName == friendly && m.Platform == platform?.Replace("-grid", ""));
