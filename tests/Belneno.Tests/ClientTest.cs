@@ -10,6 +10,9 @@ using Bunit.TestDoubles;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
 
+// The pages wait on timers and on the stand-in; one test at a time keeps their timing steady.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Belneno.Tests;
 
 /// <summary>
