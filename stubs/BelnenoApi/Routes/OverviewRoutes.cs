@@ -177,7 +177,7 @@ public static class OverviewRoutes
             .OrderBy(m => Array.FindIndex(platforms, p => p.Path == m.Platform))
             .Select(m => new MenuItem(m.Platform, $"{basePath}/{m.Platform}/{m.FriendlyName}/basics"))
             .ToArray();
-        MenuItem[] tabs = data.Tabs().GetValueOrDefault(medium.Platform, [])
+        MenuItem[] tabs = data.Tabs().GetValueOrDefault(mediaPlatform, data.Tabs().GetValueOrDefault(medium.Platform, []))
             .Select(tab => new MenuItem(tab, $"{pagePath}/{tab}"))
             .ToArray();
 
@@ -317,7 +317,7 @@ public static class OverviewRoutes
         targets);
 
     private static Medium? Find(DataStore data, string? friendly, string? platform) =>
-        data.Media().FirstOrDefault(m => m.FriendlyName == friendly && m.Platform == platform?.Replace("-grid", ""));
+        friendly is null || platform is null ? null : data.Media().Find(friendly, platform.Replace("-grid", ""));
 
     private static PrintFacts? Facts(DataStore data, Medium medium) => data.Print().FirstOrDefault(p => p.Id == medium.Id);
 

@@ -138,9 +138,8 @@ public static class PrintRoutes
         });
     }
 
-    /// <summary>The medium with this friendly name on this platform (the URL segment), or null.</summary>
-    public static Medium? Find(DataStore data, string friendly, string platform) =>
-        data.Media().FirstOrDefault(m => m.FriendlyName == friendly && m.Platform == platform);
+    /// <summary>The medium with this friendly name (or name with hyphens) on this platform (the URL segment), or null.</summary>
+    public static Medium? Find(DataStore data, string friendly, string platform) => data.Media().Find(friendly, platform);
 
     private static CirculationData? Circulation(DataStore data, Medium medium) =>
         data.Load<CirculationData[]>("circulation.json").FirstOrDefault(c => c.Medium == medium.Id);
