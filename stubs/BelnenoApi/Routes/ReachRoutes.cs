@@ -97,5 +97,5 @@ public static class ReachRoutes
     private static DateTime End(string period) => DateTime.ParseExact(period, "yyyy-MM", CultureInfo.InvariantCulture).AddMonths(1).AddDays(-1);
 
     private static Medium? Find(DataStore data, string? friendly, string? platform) =>
-        data.Media().FirstOrDefault(m => m.FriendlyName == friendly && m.Platform == platform?.Replace("-grid", ""));
+        data.Media().Find(friendly ?? "", platform?.Replace("-grid", "") ?? "");
 }
