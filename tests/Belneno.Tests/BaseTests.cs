@@ -154,7 +154,8 @@ public class BaseTests : ClientTest
         };
         foreach (var (label, shown) in views)
         {
-            void Toggle() => page.FindAll(".sidebar-sub--check").First(d => d.TextContent.Trim() == label).QuerySelector("input")!.Change(true);
+            // A change that lands while the view renders again is lost with its handler: try again.
+            void Toggle() => page.WaitForAssertion(() => page.FindAll(".sidebar-sub--check").First(d => d.TextContent.Trim() == label).QuerySelector("input")!.Change(true));
             List<string> Lines() => page.FindAll(".overview-content .card--large-header, .overview-content tbody tr")
                 .Select(e => System.Text.RegularExpressions.Regex.Replace(e.TagName == "TR" ? string.Join(" ", e.Children.Select(td => td.TextContent)) : e.TextContent, @"\s+", " ").Trim()).ToList();
             Toggle();

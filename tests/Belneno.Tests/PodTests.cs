@@ -61,6 +61,11 @@ public class PodTests : ClientTest
         var page = Render<SearchPodTop>();
         page.WaitForAssertion(() => Assert.Equal(Week49, Names(page)));
         Assert.Equal("/poddindex?week=49&year=2026", LastNavigation);
+        // The redirect loads the page a second time; the rest works on the page at that address.
+        await DisposeComponentsAsync();
+        Navigation.NavigateTo(LastNavigation);
+        page = Render<SearchPodTop>();
+        page.WaitForAssertion(() => Assert.Equal(Week49, Names(page)));
         Assert.Contains("Topp 20 år 2026 vecka 49", page.Find("h1").TextContent);
         var cells = page.FindAll("tbody tr")[1].QuerySelectorAll("td").Select(td => td.TextContent.Trim()).ToArray();
         Assert.Equal(new[] { "2", "Brottsplatsen", "1", $"{82229:n0}", $"{0.1223m:P1}", $"{135874:n0}", $"{-0.3062m:P1}" }, cells[3..].Prepend(cells[0]));
