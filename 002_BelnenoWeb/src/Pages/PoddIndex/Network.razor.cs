@@ -1,13 +1,9 @@
-using Belneno.Shared.Models.Radio.Requests;
-using Belneno.Shared.Models.Requests;
-using Belneno.Web.Extensions;
+using Belneno.Shared.Models;
 using Belneno.Web.Models.Queries;
 using Belneno.Web.Models.ViewModels;
-using Belneno.Web.Services;
 using Belneno.Web.Shared;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Routing;
 
 namespace Belneno.Web.Pages.PoddIndex;
 
@@ -18,46 +14,11 @@ namespace Belneno.Web.Pages.PoddIndex;
 [AllowAnonymous]
 [Layout(typeof(PodOverviewLayout))]
 [Route("/poddindex/network/{Id:guid}")]
-public partial class Network : PageComponent, IDisposable
+public partial class Network : PodPage<PodNetworkVM>
 {
-    [Inject]
-    public IPodService PodService { get; set; } = default!;
+    protected override string Kind => "network";
 
-    [Parameter]
-    public Guid Id { get; set; }
-
-    private bool isLoading = true;
-    private PodNetworkVM model = new();
-    private FilterRadio filter = new();
-
-    protected override void OnInitialized()
-    {
-        NavigationManager.LocationChanged += LocationChanged;
-    }
-
-    protected override async Task OnInitializedAsync()
-    {
-        var podPeriod = await PodService.GetCurrentPodPeriod();
-        filter.FromWeek = podPeriod?.Week;
-        filter.FromYear = podPeriod?.Year;
-        await LoadData();
-        isLoading = false;
-    }
-
-    /// <summary>
-    /// Another publicist's page reuses this component: reload for its Id.
-    /// </summary>
-    protected async void LocationChanged(object? sender, LocationChangedEventArgs e)
-    {
-        if (!NavigationManager.PathAtEquals(1, "network")) return;
-        isLoading = true;
-        StateHasChanged();
-        await LoadData();
-        isLoading = false;
-        StateHasChanged();
-    }
-
-    private async Task LoadData()
+    protected override Task<PodNetworkVM?> Fetch()
     {
         var query = new PodFilterQuery().ToApiModel();
         query.NetworkId = Id;
@@ -65,59 +26,13 @@ public partial class Network : PageComponent, IDisposable
         query.FromYear = filter.FromYear;
         query.ToWeek = filter.ToWeek;
         query.ToYear = filter.ToYear;
-
-        if (IsDebugging)
-        {
-            model = await PodService.GetPodNetworkVM(query) ?? new();
-            return;
-        }
-
-        try
-        {
-            model = await PodService.GetPodNetworkVM(query) ?? new();
-        }
-        catch (Exception ex)
-        {
-            await Layout.AddErrorMessage(ex);
-        }
+        return PodService.GetPodNetworkVM(query);
     }
 
-    private async Task Filter()
+    protected override Task<FileResult?> ExportFile(bool isFiltered) => PodService.Export(isFiltered, new PodFilterQuery
     {
-        isLoading = true;
-        await LoadData();
-        isLoading = false;
-    }
-
-    private async Task ResetFilter()
-    {
-        filter = new FilterRadio();
-        await Filter();
-    }
-
-    private async Task Export(bool isFiltered)
-    {
-        try
-        {
-            var file = await PodService.Export(isFiltered, new PodFilterQuery
-            {
-                Networkid = Id.ToString(),
-                Week = filter.FromWeek?.ToString(),
-                Year = filter.FromYear?.ToString()
-            });
-            if (file is not null)
-            {
-                await DownloadFile(file);
-            }
-        }
-        catch (Exception ex)
-        {
-            await Layout.AddErrorMessage(ex);
-        }
-    }
-
-    public void Dispose()
-    {
-        NavigationManager.LocationChanged -= LocationChanged;
-    }
+        Networkid = Id.ToString(),
+        Week = filter.FromWeek?.ToString(),
+        Year = filter.FromYear?.ToString()
+    });
 }
