@@ -66,6 +66,21 @@ public abstract class ClientTest : BunitContext, IClassFixture<StandIn>
     }
 
     /// <summary>
+    /// Waits until the page's markup stays the same for a moment: pages that load twice (once
+    /// for their address and again after redirecting) are then done with both loads.
+    /// </summary>
+    protected static void Settle<TComponent>(IRenderedComponent<TComponent> page) where TComponent : IComponent
+    {
+        string last;
+        do
+        {
+            last = page.Markup;
+            Thread.Sleep(300);
+        }
+        while (last != page.Markup);
+    }
+
+    /// <summary>
     /// Signs in as the stand-in's user through the client's own sign-in service.
     /// </summary>
     protected Task SignIn() => Services.GetRequiredService<IAuthService>().Login(new LoginModel { Username = "demo", Password = "belneno" });

@@ -66,6 +66,7 @@ public class PodTests : ClientTest
         Navigation.NavigateTo(LastNavigation);
         page = Render<SearchPodTop>();
         page.WaitForAssertion(() => Assert.Equal(Week49, Names(page)));
+        Settle(page);
         Assert.Contains("Topp 20 år 2026 vecka 49", page.Find("h1").TextContent);
         var cells = page.FindAll("tbody tr")[1].QuerySelectorAll("td").Select(td => td.TextContent.Trim()).ToArray();
         Assert.Equal(new[] { "2", "Brottsplatsen", "1", $"{82229:n0}", $"{0.1223m:P1}", $"{135874:n0}", $"{-0.3062m:P1}" }, cells[3..].Prepend(cells[0]));
@@ -261,8 +262,10 @@ public class PodTests : ClientTest
         Navigation.NavigateTo("/poddindex/sr?size=3");
         var ranking = Render<SRIFrame>();
         ranking.WaitForAssertion(() => Assert.Equal(Week49[..3], Names(ranking)));
+        Settle(ranking);
         Assert.All(ranking.FindAll("tbody a"), a => Assert.Equal("_blank", a.GetAttribute("target")));
-        Navigation.NavigateTo(ranking.FindAll("ul.paginate a").First(a => a.TextContent == "2").GetAttribute("href")!);
+        var second = ranking.FindAll("ul.paginate a").First(a => a.TextContent == "2").GetAttribute("href")!;
+        Navigation.NavigateTo(new Uri(new Uri(Navigation.BaseUri), second).PathAndQuery);
         Assert.StartsWith("/poddindex/sr?page=2", new Uri(Navigation.Uri).PathAndQuery);
         ranking.WaitForAssertion(() => Assert.Equal(Week49[3..6], Names(ranking)));
         Navigation.NavigateTo("/poddindex/sr?searchterm=zzzz");

@@ -142,8 +142,9 @@ public class PrintTabsTests : ClientTest
         Assert.Contains("Bredd (inkl mellanrum) 41.5 85.2 128.9 172.6 216.3 260", string.Join(" ", widths));
     }
 
+    /// <summary>A click that lands while the page renders again is lost with its handler: try again.</summary>
     private static void Tab(IRenderedComponent<OverviewLayout> page, string name) =>
-        page.FindAll(".toolbar button.text-btn").First(b => b.TextContent == name).Click();
+        page.WaitForAssertion(() => page.FindAll(".toolbar button.text-btn").First(b => b.TextContent == name).Click());
 
     /// <summary>One cell of each row of the tables with the column, under the tab.</summary>
     private static string[] Column(IRenderedComponent<OverviewLayout> page, string tab, string column, int cell = 0)

@@ -25,7 +25,7 @@ public class SidebarTests : ClientTest
     }
 
     private static void Press(IRenderedComponent<Sidebar> bar, string text) =>
-        bar.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
+        bar.WaitForAssertion(() => bar.FindAll("button").First(b => b.TextContent.Trim() == text).Click());
 
     [Fact]
     public async Task QuickSearch_ListsMatchingTitles_AndOpensTheChosenMedium()

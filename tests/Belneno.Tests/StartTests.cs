@@ -19,9 +19,10 @@ public class StartTests : ClientTest
     private static void Login(IRenderedComponent<Home> home, string user, string password)
     {
         home.WaitForAssertion(() => Assert.Empty(home.FindAll(".skeleton-container")));
-        home.FindAll("input.theme")[0].Change(user);
-        home.FindAll("input.theme")[1].Change(password);
-        home.FindAll("a.btn").First(a => a.TextContent == "Logga in").Click();
+        // An event that lands while the page renders again is lost with its handler: try again.
+        home.WaitForAssertion(() => home.FindAll("input.theme")[0].Change(user));
+        home.WaitForAssertion(() => home.FindAll("input.theme")[1].Change(password));
+        home.WaitForAssertion(() => home.FindAll("a.btn").First(a => a.TextContent == "Logga in").Click());
     }
 
     [Fact]
