@@ -24,12 +24,13 @@ app.MapLoginRoutes();
 app.MapImageRoutes();
 app.MapRadioImageRoutes();
 app.MapPodcastImageRoutes();
+// The Poddindex and radio pages are open to signed-out visitors, and so are the routes they read.
+app.MapPodcastRoutes();
+app.MapRadioRoutes();
 
 // Data routes answer 401 without a token that this instance issued.
 RouteGroupBuilder data = app.MapGroup("").AddEndpointFilter(app.Services.GetRequiredService<Tokens>().Require);
 data.MapHomeRoutes();
-data.MapPodcastRoutes();
-data.MapRadioRoutes();
 data.MapSearchRoutes();
 data.MapDigitalRoutes();
 data.MapReachRoutes();

@@ -133,6 +133,12 @@ public class BaseTests : ClientTest
         await DisposeComponentsAsync();
         page = Open<Grid>("/brand/dagens-affarer/daily-grid/dagens-affarer/basics");
         page.WaitForState(() => LastNavigation.EndsWith("/brand/dagens-affarer/daily/dagens-affarer/basics"));
+
+        // A package has no daily of its own name: the grid's header and tabs are the package's.
+        await DisposeComponentsAsync();
+        page = Open<Grid>("/package/storstadspaketet/daily-grid/storstadspaketet/basics");
+        page.WaitForAssertion(() => Assert.Contains("Storstadspaketet - kod: 600", page.Markup));
+        Assert.Contains("Grundfakta", page.Markup);
     }
 
     [Fact]
@@ -152,17 +158,26 @@ public class BaseTests : ClientTest
             ("Upplaga", name => $"- {name}"),
             ("Hushållstäckning", name => $"{name} 3 580 000"),
         };
+        // A change that lands while the view renders again is lost with its handler: try again.
+        void Toggle(string label) => page.WaitForAssertion(() => page.FindAll(".sidebar-sub--check").First(d => d.TextContent.Trim() == label).QuerySelector("input")!.Change(true));
+        List<string> Lines() => page.FindAll(".overview-content .card--large-header, .overview-content tbody tr")
+            .Select(e => System.Text.RegularExpressions.Regex.Replace(e.TagName == "TR" ? string.Join(" ", e.Children.Select(td => td.TextContent)) : e.TextContent, @"\s+", " ").Trim()).ToList();
         foreach (var (label, shown) in views)
         {
-            // A change that lands while the view renders again is lost with its handler: try again.
-            void Toggle() => page.WaitForAssertion(() => page.FindAll(".sidebar-sub--check").First(d => d.TextContent.Trim() == label).QuerySelector("input")!.Change(true));
-            List<string> Lines() => page.FindAll(".overview-content .card--large-header, .overview-content tbody tr")
-                .Select(e => System.Text.RegularExpressions.Regex.Replace(e.TagName == "TR" ? string.Join(" ", e.Children.Select(td => td.TextContent)) : e.TextContent, @"\s+", " ").Trim()).ToList();
-            Toggle();
+            Toggle(label);
             page.WaitForAssertion(() => Assert.All(media, name => Assert.Contains(Lines(), l => l.EndsWith(shown(name)) || l.Contains(shown(name) + " "))));
             // Switched off, the view goes away.
-            Toggle();
+            Toggle(label);
             page.WaitForAssertion(() => Assert.DoesNotContain(Lines(), l => media.Any(name => l.EndsWith(shown(name)) || l.Contains(shown(name) + " "))));
+        }
+
+        // A name with "&" goes whole into the chart queries: Hem & Trädgård gets its reach and circulation.
+        await DisposeComponentsAsync();
+        page = Open<Infographics>("/package/livsstilspaketet/infographics/livsstilspaketet/basics");
+        foreach (var (label, shown) in views[2..4])
+        {
+            Toggle(label);
+            page.WaitForAssertion(() => Assert.Contains(Lines(), l => l.Contains(shown("Hem & Trädgård"))));
         }
     }
 

@@ -56,7 +56,7 @@ public class PodTests : ClientTest
     [Fact]
     public async Task TopList_ShowsTheWeeksTop20_ViewButtonsSortPagingExportChartsAndNews()
     {
-        await SignIn();
+        // Signed out: the Poddindex pages are open to every visitor.
         Navigation.NavigateTo("/poddindex");
         var page = Render<SearchPodTop>();
         page.WaitForAssertion(() => Assert.Equal(Week49, Names(page)));
@@ -224,6 +224,10 @@ public class PodTests : ClientTest
         await Press(network, "Visa");
         network.WaitForAssertion(() => Assert.Equal(new[] { "Brottsplatsen 46", "Brottsplatsen 47", "Sportsnack 46", "Sportsnack 47" },
             network.FindAll("tbody tr").Skip(1).Select(tr => $"{tr.Children[0].TextContent} {tr.Children[3].TextContent}")));
+        // The filtered export holds every week of the range, as the table does.
+        await Press(network, "Exportera filtrerade");
+        network.WaitForAssertion(() => Assert.Equal(new[] { "46 Brottsplatsen", "46 Sportsnack", "47 Brottsplatsen", "47 Sportsnack" },
+            Csv().Select(row => $"{row[2]} {row[5]}").Order()));
     }
 
     [Fact]
@@ -258,7 +262,6 @@ public class PodTests : ClientTest
         Assert.Equal("Om Poddindex", about.Find("h1").TextContent);
         Assert.Equal(3, about.FindAll(".pod--news").Count);
 
-        await SignIn();
         Navigation.NavigateTo("/poddindex/sr?size=3");
         var ranking = Render<SRIFrame>();
         ranking.WaitForAssertion(() => Assert.Equal(Week49[..3], Names(ranking)));

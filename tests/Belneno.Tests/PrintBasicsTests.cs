@@ -134,19 +134,25 @@ public class PrintBasicsTests : ClientTest
         page.WaitForAssertion(() => Assert.Equal(4, page.Find($".modal#{shown}").QuerySelectorAll("tbody tr").Length));
         var rows = page.Find($".modal#{shown}").QuerySelectorAll("tbody tr").Select(Text).ToList();
         Assert.Contains("Uppslag Lör 7 10 12", rows);
-        Assert.Contains("1 2026-03-14 2026-03-07 2026-03-04 2026-03-02", rows);
-        Assert.Contains("2 2026-09-12 2026-09-05 2026-09-02 2026-08-31", rows);
+        Assert.Contains("1 2026-03-14 2026-03-07 2026-03-04 2026-03-02 Vår", rows);
+        Assert.Contains("2 2026-09-12 2026-09-05 2026-09-02 2026-08-31 Höst", rows);
     }
 
     [Fact]
-    public async Task UnknownMedium_ShowsTheLayoutsErrorMessage()
+    public async Task UnknownMedium_ShowsNoMenuNorFigures_AndAMediumWithoutReachNoGenderSplit()
     {
         await SignIn();
         var page = Page("/basep/basefr/daily/finns-inte/basics", charts: 0);
 
-        page.WaitForAssertion(() => Assert.Matches(@"^\(.+\) - \S", Text(page.Find("#overview-body-wrapper > .card-light"))));
-        Assert.Empty(page.FindAll(".overview-nav a"));
+        Settle(page);
+        Assert.Empty(page.FindAll(".overview-nav a, #overview-body-wrapper > .card-light"));
         Assert.DoesNotContain("Topp 10", page.Markup);
+
+        await DisposeComponentsAsync();
+        page = Page("/brand/morgonposten/daily/morgonposten-sondag/basics", charts: 0);
+        Settle(page);
+        Assert.Contains("Morgonposten - kod: 206", page.Markup);
+        Assert.Empty(page.FindAll("#overview-body-wrapper > .card-light"));
     }
 
     [Fact]

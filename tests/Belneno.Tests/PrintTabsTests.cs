@@ -189,13 +189,9 @@ public class PrintTabsTests : ClientTest
         Assert.DoesNotContain(Charts(), c => (string?)c["Type"] == "bar");
         Assert.Empty(circulation.FindAll("table"));
 
-        // Without coverage rows the client asks the heatmap for media 0, which the map host doesn't
-        // know: the layout shows that error instead of rows.
-        await DisposeComponentsAsync();
-        Navigation.NavigateTo(daily + "household-coverage");
-        var household = Render<OverviewLayout>(p => p.Add(l => l.Body, (RenderFragment)(b => { b.OpenComponent<Household>(0); b.CloseComponent(); })));
-        household.WaitForAssertion(() => Assert.Matches(@"\(\d[^)]*\) - ", household.Find("#overview-body-wrapper").TextContent));
-        Assert.Empty(household.FindAll("table"));
+        // Without coverage rows the client asks the heatmap for media 0: no municipalities, no rows.
+        var household = await Open<Household>(daily + "household-coverage");
+        Assert.Empty(household.FindAll("tbody tr"));
 
         var attachment = await Open<Attachment>(daily + "attachment");
         Assert.Empty(attachment.FindAll("table"));

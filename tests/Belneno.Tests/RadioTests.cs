@@ -35,7 +35,7 @@ public class RadioTests : ClientTest
     [Fact]
     public async Task StationList_YearAndWeekChooseTheTable_EachMetricButtonShowsItsMetric_SortingAndTypeDividers()
     {
-        await SignIn();
+        // Signed out: the radio pages are open to every visitor.
         Navigation.NavigateTo("/radio");
         var page = Render<Radio>();
         page.WaitForAssertion(() => Assert.Equal("2026 vecka 49 - Daglig rv %", page.Find("h1").TextContent));

@@ -103,6 +103,10 @@ public class StartTests : ClientTest
             Assert.Equal(daily.OrderByDescending(x => x), daily);
             Assert.NotEqual(weekly.OrderByDescending(x => x), Reaches(start, ".small-brand--left .small-brand--data"));
         });
+
+        // The logo's link back to /start reloads the week ranking.
+        Navigation.NavigateTo("/start");
+        start.WaitForAssertion(() => Assert.Equal(weekly, Reaches(start, ".small-brand--left .small-brand--data")));
     }
 
     private static List<int> Reaches(IRenderedComponent<Belneno.Web.Pages.Index> page, string selector) =>

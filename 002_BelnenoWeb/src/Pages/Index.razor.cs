@@ -59,7 +59,7 @@ public class Index : PageComponent, IDisposable
     {
         // Only reloads while the current path is one of the start paths, so navigating on to "/s"
         // does not fetch this page's data again.
-        if (!NavigationManager.PathEquals("/", "/b")) return;
+        if (!NavigationManager.PathEquals("/start", "/b")) return;
         // Renders before the fetch so the toggle buttons and the card layout, which read the query
         // directly, reflect the new address right away. The data shown is still the old model.
         StateHasChanged();
@@ -125,11 +125,11 @@ public class Index : PageComponent, IDisposable
             .Begin(NavigationManager.Uri)
             .SetPath("/s")
             .UpsertConcatQuery(BaseSideFilterSectionTypes.Platform.ToLoweredString(), platformCode)
-            .UpsertQueryIf(NavigationManager.PathEquals("/", "/b"), "size", "all")
-            .UpsertQueryIf(NavigationManager.PathEquals("/", "/b"), "view", "detailed")
-            .UpsertQueryIf(NavigationManager.PathEquals("/", "/b"), "sort", "räckvidd")
-            .UpsertQueryIf(NavigationManager.PathEquals("/", "/b"), "time", "weekly")
-            .UpsertQueryIf(NavigationManager.PathEquals("/", "/b"), "direction", SortDirections.Desc.ToString())
+            .UpsertQueryIf(NavigationManager.PathEquals("/start", "/b"), "size", "all")
+            .UpsertQueryIf(NavigationManager.PathEquals("/start", "/b"), "view", "detailed")
+            .UpsertQueryIf(NavigationManager.PathEquals("/start", "/b"), "sort", "räckvidd")
+            .UpsertQueryIf(NavigationManager.PathEquals("/start", "/b"), "time", "weekly")
+            .UpsertQueryIf(NavigationManager.PathEquals("/start", "/b"), "direction", SortDirections.Desc.ToString())
             .ToUrl();
         NavigationManager.NavigateTo(url, false, false);
     }

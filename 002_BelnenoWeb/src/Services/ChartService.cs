@@ -403,7 +403,7 @@ namespace Belneno.Web.Services
             // includes whereof rows so digital parts can be subtracted from print.
             const int years = 5;
             var path = new StringBuilder("charts/CirculationColumn")
-                .Append($"?friendlyMediaName={friendlyMediaName}")
+                .Append($"?friendlyMediaName={Uri.EscapeDataString(friendlyMediaName)}")
                 .Append($"&platform={request.MediaPlatform.Replace("-grid", "")}")
                 .Append($"&DayType={ (int)CirculationDayType.Total }")
                 .Append($"&FromYear={ (DateTime.Now.AddYears(-years).Year) }")
@@ -487,7 +487,7 @@ namespace Belneno.Web.Services
             const int years = 1;
             var path = new StringBuilder()
                 .Append("charts/CirculationArea?")
-                .Append($"friendlyMediaName={friendlyMediaName}")
+                .Append($"friendlyMediaName={Uri.EscapeDataString(friendlyMediaName)}")
                 .Append($"&platform={request.MediaPlatform.Replace("-grid", "")}")
                 .Append($"&DayType={ (int)CirculationDayType.Delivered }")
                 .Append($"&FromYear={ (DateTime.Now.AddYears(-years).Year) }")
@@ -511,7 +511,7 @@ namespace Belneno.Web.Services
             var friendlyMediaName = !String.IsNullOrEmpty(request.MediaFriendly) ? request.MediaFriendly : request.FriendlyBaseName;
             var path = new StringBuilder()
                 .Append("charts/CirculationArea?")
-                .Append($"friendlyMediaName={friendlyMediaName}")
+                .Append($"friendlyMediaName={Uri.EscapeDataString(friendlyMediaName)}")
                 .Append($"&platform={request.MediaPlatform.Replace("-grid", "")}")
                 .ToString();
             var obj = await api.GetData<PieChartResult>(path, true);

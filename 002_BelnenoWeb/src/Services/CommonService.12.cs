@@ -44,7 +44,7 @@ namespace Belneno.Web.Services
                     BookingDay = x.BookingDay?.DateName,
                     CancellationDay = x.CancellationDay?.DateName,
                     DateName = x.DateName,
-                    Name = null,
+                    Name = x.Name,
                     Number = x.Number,
                     MaterialDay = x.MaterialDay?.DateName,
                 }).ToList();

@@ -172,7 +172,7 @@ namespace Belneno.Web.Services
                 // The chart covers the date five years before today up to today's date.
                 var chartYears        = 5;
 				var relativeUrl   = new StringBuilder("charts/ReachSpline")
-                                            .Append($"?{nameof(friendlyMediaName)}={friendlyMediaName}")
+                                            .Append($"?{nameof(friendlyMediaName)}={Uri.EscapeDataString(friendlyMediaName)}")
                                             .Append($"&{nameof(platform)}={platform}")
                                             .Append($"&FromDate={DateTime.Now.AddYears(-chartYears).Date}")
                                             .Append($"&ToDate={DateTime.Now.Date}")

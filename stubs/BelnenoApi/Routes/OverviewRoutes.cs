@@ -92,9 +92,10 @@ public static class OverviewRoutes
 
         // Query: friendlyMediaName, platform, time; the filtered chart adds genders, ages, regions.
         // Without a target group: each gender's reach of the medium's total reach. With one: each
-        // gender's reach within the group, of the group's population.
+        // gender's reach within the group, of the group's population. A medium without reach cells has no reach.
         app.MapGet("charts/genderBar", (HttpRequest request, DataStore data) => Chart(request, data, (medium, filter, figures) =>
-            data.Targets().Genders.Select(g => (g.Name, Reach: Reach(medium, filter, figures, g.Code, filter.AgeIndexes)))));
+            data.Targets().Genders.Where(_ => medium.Reach.Length > 0)
+                .Select(g => (g.Name, Reach: Reach(medium, filter, figures, g.Code, filter.AgeIndexes)))));
 
         // The same for the age groups of the target group (all of them without one), in percent
         // of that total (TotalReach 100): the client draws these on a 0–100 axis.
@@ -119,13 +120,13 @@ public static class OverviewRoutes
         // Query: mediaId, genders, ages (the heatmap host's other parameters are not used). Each
         // municipality's value is the medium's weekly reach in percent of its region's population,
         // within the target group's genders and ages. An unknown medium (the client asks for 0 when
-        // it has no medium or no coverage rows) is not found.
+        // it has no medium or no coverage rows) has no municipalities.
         app.MapGet("Api/Map/MapSingleResult", (int mediaId, HttpRequest request, DataStore data) =>
         {
             Targets targets = data.Targets();
             if (data.Media().FirstOrDefault(m => m.Id == mediaId) is not { } medium)
             {
-                return Results.NotFound();
+                return Results.Ok(Array.Empty<HeatmapItemResult>());
             }
 
             return Results.Ok((targets.Municipalities ?? []).Select(m =>
@@ -161,8 +162,8 @@ public static class OverviewRoutes
         Medium? baseMedium = basePlatform is null
             ? media.FirstOrDefault(m => m.Platform == "brand" && m.FriendlyName == medium?.Brand) ?? medium
             : media.FirstOrDefault(m => m.Platform == basePlatform && m.FriendlyName == baseFriendly);
-        // The infographics page is a platform of the base itself.
-        medium ??= mediaPlatform == "infographics" ? baseMedium : null;
+        // The infographics page and a grid are platforms of the base itself.
+        medium ??= mediaPlatform == "infographics" || mediaPlatform.EndsWith("-grid") ? baseMedium : null;
         if (medium is null || baseMedium is null)
         {
             return Results.NotFound();

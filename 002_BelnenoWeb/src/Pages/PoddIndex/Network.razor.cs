@@ -1,4 +1,5 @@
 using Belneno.Shared.Models;
+using Belneno.Shared.Models.Requests;
 using Belneno.Web.Models.Queries;
 using Belneno.Web.Models.ViewModels;
 using Belneno.Web.Shared;
@@ -18,7 +19,14 @@ public partial class Network : PodPage<PodNetworkVM>
 {
     protected override string Kind => "network";
 
-    protected override Task<PodNetworkVM?> Fetch()
+    protected override Task<PodNetworkVM?> Fetch() => PodService.GetPodNetworkVM(Query());
+
+    /// <summary>The filtered export covers the chosen weeks, as the table does; the other every week.</summary>
+    protected override Task<FileResult?> ExportFile(bool isFiltered) =>
+        PodService.Export(isFiltered ? Query() : new PodFilterQuery { Networkid = Id.ToString() }.ToApiModel());
+
+    /// <summary>The publicist's podcasts in the chosen weeks.</summary>
+    private SearchPodRequest Query()
     {
         var query = new PodFilterQuery().ToApiModel();
         query.NetworkId = Id;
@@ -26,13 +34,6 @@ public partial class Network : PodPage<PodNetworkVM>
         query.FromYear = filter.FromYear;
         query.ToWeek = filter.ToWeek;
         query.ToYear = filter.ToYear;
-        return PodService.GetPodNetworkVM(query);
+        return query;
     }
-
-    protected override Task<FileResult?> ExportFile(bool isFiltered) => PodService.Export(isFiltered, new PodFilterQuery
-    {
-        Networkid = Id.ToString(),
-        Week = filter.FromWeek?.ToString(),
-        Year = filter.FromYear?.ToString()
-    });
 }
