@@ -47,13 +47,18 @@ public class DigitalTests : ClientTest
         $"{(long)(await Json($"charts/genderBar?friendlyMediaName=morgonposten&platform={platform}&{query}", "dataPoints"))[0]![field]!:n0}";
 
     [Fact]
-    public async Task DigitalBasics_OfADesktopSiteAndAnApp_DayWeekToggleChangesTheFigures()
+    public async Task DigitalBasics_OfADesktopSiteAndAnApp_ShowInterestsAndFacts_DayWeekToggleChangesTheFigures()
     {
         await SignIn();
         var page = InLayout<Basics>("/brand/morgonposten/desktop/morgonposten/basics");
         string week = await Gender("desktop", "time=weekly", "totalReach"), day = await Gender("desktop", "time=daily", "totalReach");
         page.WaitForAssertion(() => Assert.Equal($"Total räckvidd: {week}", Header(page, "Total")));
         Assert.Equal(await Gender("desktop", "time=weekly", "reach"), Shown(page, ".female .quantity"));
+        var basics = (await Http.GetFromJsonAsync<JsonNode>("basics/digital/morgonposten/desktop"))!;
+        var interests = page.FindAll(".card--large").First(c => c.TextContent.Contains("Topp 10 Intressen")).QuerySelectorAll("tbody tr td:first-child");
+        Assert.Equal(basics["sesameInterests"]!.AsArray().Select(i => (string?)i!["name"]), interests.Select(td => td.TextContent.Trim()));
+        Assert.NotEmpty(interests);
+        Assert.Contains($"Grundad år {basics["media"]!["founded"]}", string.Join(" ", Shown(page, ".overview-content--aside").Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries)));
 
         Press(page, "Dag");
         page.WaitForAssertion(() => Assert.Equal($"Total räckvidd: {day}", Header(page, "Total")));

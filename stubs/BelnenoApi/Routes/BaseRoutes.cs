@@ -186,7 +186,7 @@ public static class BaseRoutes
                 _ => [],
             };
 
-    private static IEnumerable<Medium> Descendants(Medium medium, Medium[] media, BaseData bases) => Children(medium, media, bases)
+    internal static IEnumerable<Medium> Descendants(Medium medium, Medium[] media, BaseData bases) => Children(medium, media, bases)
         .SelectMany(child => Descendants(child, media, bases).Prepend(child))
         .DistinctBy(m => m.Id);
 

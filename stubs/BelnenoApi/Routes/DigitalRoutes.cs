@@ -4,8 +4,31 @@ using System.Globalization;
 
 namespace BelnenoApi.Routes;
 
-/// <summary>The fields of Belneno.Shared's DigitalBasicsResult that the stand-in's data holds.</summary>
-public record DigitalBasicsResult(int MediaId, string MediaName, bool IsGoldStandard, Period[] CurrentPeriods);
+/// <summary>
+/// Shape of Belneno.Shared's DigitalBasicsResult, as far as the client reads it: a print medium's basics
+/// (PrintBasicsResult) with the contacts as OtherContacts (label as Task.Name), the category as Category
+/// and the media houses that hold the medium.
+/// </summary>
+public record DigitalBasicsResult(
+    int MediaId,
+    string MediaName,
+    int CustomerRoles,
+    bool IsGoldStandard,
+    List<Period> CurrentPeriods,
+    object[]? Comments,
+    object[]? OtherContacts,
+    object Audit,
+    object[] InPackages,
+    object[] InMediaHouses,
+    object Media,
+    object? Category,
+    object? TargetMediaText,
+    SesameItem[] SesameInterests,
+    SesameItem[]? FilteredSesameInterests,
+    SesameItem[] SesameSpending,
+    SesameItem[]? FilteredSesameSpending,
+    string SesameInterestsSource,
+    string SesameSpendingSource);
 
 /// <summary>Shapes of Belneno.Shared's TrafficResult and SiteTrafficItem; deltas are fractions, IsTSAssured 0 or 1.</summary>
 public record TrafficResult(int MediaId, string MediaName, SiteTrafficItem[] SiteTrafficItems);
@@ -18,11 +41,42 @@ public static class DigitalRoutes
 {
     public static void MapDigitalRoutes(this IEndpointRouteBuilder app)
     {
-        // The medium by friendly name and platform, 404 when unknown.
-        app.MapGet("basics/digital/{friendly}/{platform}", (string friendly, string platform, DataStore data) =>
-            Find(data, friendly, platform) is { } m
-                ? Results.Ok(new DigitalBasicsResult(m.Id, m.Name, m.IsGoldStandard, data.Periods()))
-                : Results.NotFound());
+        // The medium by friendly name and platform, 404 when unknown. Query: genders, ages, regions (the
+        // target group of the filtered tables). Computed as the print basics are (facts from print.json,
+        // audit, packages, interests and spending from the reach cells); the media houses are those that
+        // hold the medium through their members (bases.json).
+        app.MapGet("basics/digital/{friendly}/{platform}", (string friendly, string platform, HttpRequest request, DataStore data) =>
+        {
+            if (Find(data, friendly, platform) is not { } m)
+            {
+                return Results.NotFound();
+            }
+
+            PrintBasicsResult basics = OverviewRoutes.PrintBasics(data, m, request.Query);
+            Medium[] media = data.Media();
+            BaseData bases = data.Bases();
+            return Results.Ok(new DigitalBasicsResult(
+                m.Id,
+                m.Name,
+                basics.CustomerRoles,
+                m.IsGoldStandard,
+                basics.CurrentPeriods,
+                basics.Comments,
+                basics.Contacts?.Select(c => (object)new { Task = new { Name = c.Label }, c.Text, c.Email, c.Phone, c.PostalCode, c.City }).ToArray(),
+                basics.Audit,
+                basics.InPackages,
+                media.Where(h => h.Platform == "media-house" && BaseRoutes.Descendants(h, media, bases).Any(d => d.Id == m.Id))
+                    .Select(h => (object)new { h.Id, h.Name }).ToArray(),
+                basics.Media,
+                basics.PeriodicalCategory,
+                basics.TargetMediaText,
+                basics.SesameInterests,
+                basics.FilteredSesameInterests,
+                basics.SesameSpending,
+                basics.FilteredSesameSpending,
+                basics.SesameInterestsSource,
+                basics.SesameSpendingSource));
+        });
 
         // The weeks of one year (without a year, the latest in the data) for every unit, each
         // week's change against the week before it (none when the data lacks it); 404 for a

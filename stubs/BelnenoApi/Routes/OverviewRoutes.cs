@@ -186,7 +186,7 @@ public static class OverviewRoutes
             medium.Id.ToString(), $"Api/Pictures/MediaLogotype?mediaId={baseMedium.Id}", $"{baseMedium.Name} logotyp", menuItems, tabs));
     }
 
-    private static PrintBasicsResult PrintBasics(DataStore data, Medium medium, IQueryCollection query)
+    internal static PrintBasicsResult PrintBasics(DataStore data, Medium medium, IQueryCollection query)
     {
         Targets targets = data.Targets();
         PrintFacts? facts = Facts(data, medium);
