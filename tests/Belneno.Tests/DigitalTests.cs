@@ -55,9 +55,10 @@ public class DigitalTests : ClientTest
         page.WaitForAssertion(() => Assert.Equal($"Total räckvidd: {week}", Header(page, "Total")));
         Assert.Equal(await Gender("desktop", "time=weekly", "reach"), Shown(page, ".female .quantity"));
         var basics = (await Http.GetFromJsonAsync<JsonNode>("basics/digital/morgonposten/desktop"))!;
-        var interests = page.FindAll(".card--large").First(c => c.TextContent.Contains("Topp 10 Intressen")).QuerySelectorAll("tbody tr td:first-child");
-        Assert.Equal(basics["sesameInterests"]!.AsArray().Select(i => (string?)i!["name"]), interests.Select(td => td.TextContent.Trim()));
+        var interests = basics["sesameInterests"]!.AsArray().Select(i => (string?)i!["name"]).ToList();
         Assert.NotEmpty(interests);
+        page.WaitForAssertion(() => Assert.Equal(interests, page.FindAll(".card--large").First(c => c.TextContent.Contains("Topp 10 Intressen"))
+            .QuerySelectorAll("tbody tr td:first-child").Select(td => td.TextContent.Trim())));
         Assert.Contains($"Grundad år {basics["media"]!["founded"]}", string.Join(" ", Shown(page, ".overview-content--aside").Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries)));
 
         Press(page, "Dag");
