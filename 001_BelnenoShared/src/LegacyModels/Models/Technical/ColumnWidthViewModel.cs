@@ -55,7 +55,7 @@ namespace Belneno.Shared.LegacyModels.Models.Technical
 
                 // Throws if two entries share the previous Serial. A null Serial finds no entry,
                 // so the first entry gets null.
-                var tmp = column.ColumnWidths.SingleOrDefault(x => x.Serial == (Serial - 1));
+                var tmp = column.ColumnWidths.SingleOrDefault(x => Serial != null && x.Serial == (Serial - 1));
 
                 if (tmp == null)
                 {
