@@ -132,13 +132,12 @@ public class UrlBuilder : IUrlBuilder
         // Empty segments are dropped, so "a,,b" is read as two items.
         var values = paramValue.Split(separator).Where(x => !string.IsNullOrEmpty(x)).ToList();
 
-        // The match is case-sensitive against stored lowercased items, so a mixed-case valueToAdd
-        // is never found and gets appended again.
-        var valueExists = values.Any(x => x == valueToAdd);
+        // The value is lowercased before matching, since stored items are lowercased.
+        var valueExists = values.Any(x => x == valueToAdd.ToLower());
 
         if (removeIfExists && valueExists)
         {
-            values.Remove(valueToAdd);
+            values.Remove(valueToAdd.ToLower());
         }
         else
         {
