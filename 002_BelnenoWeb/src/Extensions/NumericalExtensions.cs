@@ -57,6 +57,17 @@ public static class NumericalExtensions
     {
         var strValue = value.ToString();
         var fullStop = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
+        var expIndex = strValue.IndexOf('E');
+        if (expIndex >= 0)
+        {
+            var exponent = int.Parse(strValue.Substring(expIndex + 1), CultureInfo.CurrentCulture);
+            if (exponent >= 0) return value;
+            var mantissa = strValue.Substring(0, expIndex);
+            var negativeSign = CultureInfo.CurrentCulture.NumberFormat.NegativeSign;
+            var digits = new string(mantissa.Where(char.IsDigit).ToArray());
+            strValue = (mantissa.StartsWith(negativeSign) ? negativeSign : "") + "0" + fullStop +
+                       new string('0', -exponent - 1) + digits;
+        }
         if (strValue.Contains(fullStop))
         {
             if (!double.TryParse(TrySubstring(strValue, strValue.LastIndexOf(fullStop) + fractionsDigits + 1) ?? "0",
