@@ -8,9 +8,10 @@ public static class UriExtensions
     {
         var uriBuilder = new UriBuilder(uri);
         var q = HttpUtility.ParseQueryString(uriBuilder.Query);
-        // Keys are not filtered here. A bare parameter such as "?flag" has a null key, and
-        // ToDictionary throws.
+        // Keys are filtered here. A bare parameter such as "?flag" has a null key, and
+        // it is skipped.
         var paramQuery = q.Cast<string>()
+                .Where(x => x != null)
                 .ToDictionary(x => x.FirstCharToUpper(), x => q[x])
             .Serialize<Dictionary<string, string>>();
         return paramQuery.Deserialize<T>();
