@@ -17,14 +17,13 @@ namespace Belneno.Web.Models.ViewModels
         /// The null-forgiving operator relies on AnyAdPriceGroups having already proven the list
         /// non-null.
         /// </summary>
-        public bool AnyAdPriceTables => AnyAdPriceGroups && AdPriceGroups!.Any(x => x.AnyTables);
+        public bool AnyAdPriceTables => AnyAdPriceGroups && AdPriceGroups!.Any(x => x.AdPriceTables?.Any() ?? false);
 
         /// <summary>
-        /// SelectMany assumes every group has a non-null AdPriceTables once AnyAdPriceTables is
-        /// true; a group with null tables beside one with tables throws here.
+        /// Groups whose AdPriceTables is null are skipped.
         /// </summary>
         public bool AnyAdPriceTableRows
-            => AnyAdPriceTables && AdPriceGroups!.SelectMany(x => x.AdPriceTables!).Any(x => x.AnyRows);
+            => AnyAdPriceTables && AdPriceGroups!.SelectMany(x => x.AdPriceTables ?? Enumerable.Empty<DigitalAdPriceTable>()).Any(x => x.AnyRows);
     }
 
     public class DigitalAdPriceGroup : PrintAdPriceGroup
