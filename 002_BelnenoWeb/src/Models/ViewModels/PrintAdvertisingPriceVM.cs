@@ -36,7 +36,7 @@ namespace Belneno.Web.Models.ViewModels
 		}
 
         /// <summary>
-        /// Assumes every group's AdPriceTables is set, since SelectMany would throw on a null table
+        /// Groups whose AdPriceTables is null are skipped, since SelectMany would throw on a null table
         /// list.
         /// </summary>
         public bool AnyAdPriceTableRows
@@ -46,7 +46,7 @@ namespace Belneno.Web.Models.ViewModels
                 if(AnyAdPriceTables)
 				{
                     return AdPriceGroups
-                        .SelectMany(x => x.AdPriceTables)
+                        .SelectMany(x => x.AdPriceTables ?? Enumerable.Empty<PrintAdPriceTable>())
                         .Any(x => x.AnyRows);
 				}
 
@@ -121,9 +121,9 @@ namespace Belneno.Web.Models.ViewModels
 
         public string Name { get; set; }
         /// <summary>
-        /// Strips the short name, brackets and "mm". Throws when Name is set but ShortName is null.
+        /// Strips the short name, brackets and "mm". A null or empty ShortName leaves Name as is before the rest.
         /// </summary>
-        public string FormattedFormat => Name?.Replace(ShortName, "").Replace('(', ' ').Replace(')', ' ').Replace("mm", "").Trim();
+        public string FormattedFormat => (string.IsNullOrEmpty(ShortName) ? Name : Name?.Replace(ShortName, ""))?.Replace('(', ' ').Replace(')', ' ').Replace("mm", "").Trim();
         /// <summary>
         /// Removes " x " so a format such as "250 x 380" sorts as 250380; anything not fully
         /// numeric sorts as 0.
