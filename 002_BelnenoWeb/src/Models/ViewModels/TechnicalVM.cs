@@ -156,11 +156,10 @@ namespace Belneno.Web.Models.ViewModels
         {
             get
             {
-                // The negation applies to All, so the column is empty as soon as any single row
-                // lacks one of the three raster parts. Only null counts as missing here, so empty
-                // strings pass as filled. With a non-null but empty list, All is true and the
-                // result is false, so the column counts as filled.
-                return !MediaFileTableRows?.All(x => x.Raster != null && x.RasterUnit != null && x.RasterPerUnit != null) ?? true;
+                // The column is empty only when every row lacks at least one of the three raster
+                // parts. Only null counts as missing here, so empty strings pass as filled. With a
+                // non-null but empty list, All is true, so the column counts as empty.
+                return MediaFileTableRows?.All(x => x.Raster == null || x.RasterUnit == null || x.RasterPerUnit == null) ?? true;
             }
         }
 
