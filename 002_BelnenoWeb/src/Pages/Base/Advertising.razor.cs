@@ -64,10 +64,20 @@ namespace Belneno.Web.Pages.Base
         private async Task RefreshEditorial(ChangeEventArgs e)
         {
             isLoadingEditorial = true;
-            // A missing or non-numeric selection becomes schedule id 0.
-            model.EditorialVM.EditorialScheduleId = int.TryParse(e.Value?.ToString(), out int val) ? val : 0;
-            await CommonService.LoadEditorialTables(model.EditorialVM, bodyRequest);
-            isLoadingEditorial = false;
+            try
+            {
+                // A missing or non-numeric selection becomes schedule id 0.
+                model.EditorialVM.EditorialScheduleId = int.TryParse(e.Value?.ToString(), out int val) ? val : 0;
+                await CommonService.LoadEditorialTables(model.EditorialVM, bodyRequest);
+            }
+            catch (Exception ex)
+            {
+                await Layout.AddErrorMessage(ex);
+            }
+            finally
+            {
+                isLoadingEditorial = false;
+            }
         }
 
         private async Task RefreshVMs(ChangeEventArgs e)
@@ -76,11 +86,21 @@ namespace Belneno.Web.Pages.Base
             isLoading = true;
             // Set before the reload because LoadAdvertisingVMs receives the whole model.
             model.ActivePriceListId = e.Value?.ToString()!;
-            await AdvertisingService.LoadAdvertisingVMs(model);
-            // Keeps the current tab if the new price list still offers it, otherwise falls back to
-            // Prices.
-            activeTab = model.Tabs.Contains(activeTab) ? activeTab : Enums.AdvertisingTabs.Prices;
-            isLoading = false;
+            try
+            {
+                await AdvertisingService.LoadAdvertisingVMs(model);
+                // Keeps the current tab if the new price list still offers it, otherwise falls back to
+                // Prices.
+                activeTab = model.Tabs.Contains(activeTab) ? activeTab : Enums.AdvertisingTabs.Prices;
+            }
+            catch (Exception ex)
+            {
+                await Layout.AddErrorMessage(ex);
+            }
+            finally
+            {
+                isLoading = false;
+            }
         }
         private void SelectTab(Enums.AdvertisingTabs tab) => activeTab = tab;
         /// <summary>
