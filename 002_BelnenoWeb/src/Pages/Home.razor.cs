@@ -155,6 +155,11 @@ public class Home : PageComponent, IDisposable
 
             var returnUrl = NavigationManager.QueryString("returnUrl") ?? "/start";
 
+            if (!NavigationManager.ToAbsoluteUri(returnUrl).AbsoluteUri.StartsWith(NavigationManager.BaseUri, StringComparison.OrdinalIgnoreCase))
+            {
+                returnUrl = "/start";
+            }
+
             NavigationManager.NavigateTo(returnUrl, false);
         }
         catch (Exception ex)
