@@ -243,10 +243,17 @@ namespace Belneno.Web.Pages.PoddIndex
             var c = isCommercial == null ? string.Empty : isCommercial.ToString();
             var filter = NavigationManager.QueryAsObject<Models.Queries.PodFilterQuery>()!;
             filter.Iscommercial = c;
-            // Unlike LoadData, this call has no try/catch, so a service failure propagates out of
-            // the click handler.
-            model = await PodService.GetSearchBody(filter);
-            rows = model.PagedTargetRows?.Items.ToList()!;
+            // A service failure is reported through the layout and the previous model stays in
+            // place.
+            try
+            {
+                model = await PodService.GetSearchBody(filter);
+                rows = model.PagedTargetRows?.Items.ToList()!;
+            }
+            catch (Exception ex)
+            {
+                await Layout.AddErrorMessage(ex);
+            }
             isLoading = false;
         }
 
