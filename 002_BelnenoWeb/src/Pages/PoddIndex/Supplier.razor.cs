@@ -47,7 +47,7 @@ public class Supplier : PageComponent, IDisposable
 
     protected async void LocationChanged(object sender, LocationChangedEventArgs e)
     {
-        if (!NavigationManager.PathAtEquals(1, "podcast")) return;
+        if (!NavigationManager.PathAtEquals(1, "supplier")) return;
         isLoading = true;
         StateHasChanged();
         await LoadData();
