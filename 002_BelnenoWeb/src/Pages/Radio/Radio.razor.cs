@@ -373,6 +373,7 @@ namespace Belneno.Web.Pages.Radio
             // The list is reset to the service's order, which is the order the type dividers rely
             // on.
             sortedItems = results.Items.ToList();
+            activeOrder = "";
 
             if (year == 0 && week == 0) {
                 // Year and week are taken from the first row, so in this case the returned list is
