@@ -56,7 +56,7 @@ public class RadioDetails : RadioComponent
 
     List<StationTargetRowResult> sortedResults = default!;
 
-    private string LogoUrl => $"{AppSettings.ClientConfigurations.Api.BaseUrl}stations/{details!.Id}/logo";
+    private string LogoUrl(Guid stationId) => $"{AppSettings.ClientConfigurations.Api.BaseUrl}stations/{stationId}/logo";
 
     private string ImageUrl => $"{AppSettings.ClientConfigurations.Api.BaseUrl}stations/{details!.Id}/image";
 
@@ -89,7 +89,7 @@ public class RadioDetails : RadioComponent
             builder.AddAttribute(9, "href", $"/radio/{details.Parents[0].Id}/{activeFilterId}");
             builder.AddAttribute(10, "target", "_blank");
             builder.OpenElement(11, "img");
-            builder.AddAttribute(12, "src", LogoUrl);
+            builder.AddAttribute(12, "src", LogoUrl(details.Parents[0].Id));
             builder.AddAttribute(13, "alt", details.Parents[0].Name);
             builder.CloseElement();
             builder.CloseElement();
