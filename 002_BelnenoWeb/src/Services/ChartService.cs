@@ -71,9 +71,10 @@ namespace Belneno.Web.Services
             // Labels are distinct in the alphabetical order set by the datapoint step.
             chart.Labels = datapoints?.Select(x => x.Label).Distinct().ToArray();
             chart.DatapointsReach = datapoints?.Select(x => (x.Label, (double)x.Reach, x.ReachPct)).ToList();
-            // Total reach is taken from the first point, since every row returned by one request
-            // is read as carrying the same total. It is 0 when there are no points.
-            chart.TotalReach = datapoints?.FirstOrDefault()?.TotalReach ?? 0;
+            // Total reach is taken from the point with the largest total, since every row returned
+            // by one request carries the same total and padded rows carry 1. It is 0 when there
+            // are no points.
+            chart.TotalReach = datapoints?.OrderByDescending(x => x.TotalReach).FirstOrDefault()?.TotalReach ?? 0;
 
             return chart;
         }
