@@ -344,9 +344,9 @@ public partial class CommonService : ServiceBase, ICommonService
             .Append($"&dayType={0}")
             .Append($"&regionType={3}");
 
-        // A null response from GetData would throw here, because Select is called on it without a
-        // null check.
-        mapItems = (await api.GetData<List<HeatmapItemResult>>(heatmapUrl.ToString(), true))
+        // A null response from GetData gives a null result here, which the caller treats as no
+        // heatmap data.
+        mapItems = (await api.GetData<List<HeatmapItemResult>>(heatmapUrl.ToString(), true))?
             .Select(x => new HeatmapNodeModel
             {
                 Code = x.RegionCode,
