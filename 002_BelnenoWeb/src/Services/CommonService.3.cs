@@ -627,7 +627,7 @@ namespace Belneno.Web.Services
                         // Codes are sorted before they are compared, so two categories whose
                         // children have the same codes in a different order are treated alike.
                         category1.Codes = category1.Codes.OrderBy(x => x).ToList();
-                        if (category1.Codes == category2.Codes && category1.Id != category2.Id)
+                        if (category1.Codes.SequenceEqual(category2.Codes.OrderBy(x => x)) && category1.Id != category2.Id)
                         {
                             category2.Id = category1.Id;
                         }
@@ -719,7 +719,7 @@ namespace Belneno.Web.Services
             await server.ApplyState();
             // First throws when no endpoint has the key code.
             string endPoint = state.APIEndPoints.First(x => x.Code == ServicesManager.Key)!.EndPoint;
-            using HttpResponseMessage response = await http.GetAsync($"heatmap/{endPoint}{(await http.GetStringAsync("url?id=3"))}");
+            using HttpResponseMessage response = await http.GetAsync($"heatmap/{endPoint}?{(await http.GetStringAsync("url?id=3"))}");
             response.EnsureSuccessStatusCode();
             var result = await response.Content.ReadFromJsonAsync<HeatmapResponse>();
             NetworkException? networkError = NetworkException.Create(result.Status);
