@@ -68,7 +68,7 @@ namespace Belneno.Web.Services
                     {
                         Name = x.Name,
                         Value = x.Value,
-                        Values = auditRowResult.AuditResult?.FirstOrDefault(a => a.Chain?.ToLower() == x.Name?.ToLower())?.Times.Select(x => (decimal?)x).ToArray() ?? Array.Empty<decimal?>()
+                        Values = auditRowResult?.AuditResult?.FirstOrDefault(a => a.Chain?.ToLower() == x.Name?.ToLower())?.Times.Select(x => (decimal?)x).ToArray() ?? Array.Empty<decimal?>()
                     }).ToList()
                 };
             });
