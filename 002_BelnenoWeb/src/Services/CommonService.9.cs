@@ -25,7 +25,7 @@ public partial class CommonService : ServiceBase, ICommonService
         result = await api.GetData<CoverageResult>(coverageUrl);
 
         // The 2018 fallback applies when the result or its period list is null.
-        vm.CurrentPeriod = result?.CurrentPeriods?.First( a => a.Code == "CIRCULATION").Year ?? 2018;
+        vm.CurrentPeriod = result?.CurrentPeriods?.FirstOrDefault( a => a.Code == "CIRCULATION")?.Year ?? 2018;
 
         // TsTableRows stays null, not empty, when the result or its coverage items are null.
         vm.TsTableRows = result?.CoverageItems?.Select(x =>
@@ -105,7 +105,7 @@ public partial class CommonService : ServiceBase, ICommonService
         };
 
         // Null comments become an empty list, so the partial always gets a list, never null.
-        var comments = result.Comments ?? new List<Comment>();
+        var comments = result?.Comments ?? new List<Comment>();
         vm.InformationPartial = new InfoCommentPartialModel
         {
             Informations = comments.Select(x => new InfoComment()
