@@ -83,14 +83,14 @@ namespace Belneno.Web.Services
             filteredAgeChartModel = await filteredAgeChartModelRequest;
 
 
-            // Rescaling runs only when both gender reach figures are known; otherwise the
-            // doughnuts keep the values mapped from the response.
-            if (mediaMaleChartModel.Reach != null && mediaFemaleChartModel.Reach != null)
+            // Rescaling runs only when both gender reach figures are known and their sum is not
+            // zero; otherwise the doughnuts keep the values mapped from the response.
+            if (mediaMaleChartModel.Reach != null && mediaFemaleChartModel.Reach != null && mediaMaleChartModel.Reach + mediaFemaleChartModel.Reach != 0)
             {
                 var totalGenderReach = mediaMaleChartModel.Reach + mediaFemaleChartModel.Reach;
                 // Scale factor that makes the male and female reach add up to the medium's
                 // TotalReach, e.g. TotalReach 1,200 over 400 + 600 = 1,000 gives 1.2. A zero sum
-                // makes this divide by zero and yields infinity or NaN in double arithmetic.
+                // never reaches this line, as the condition above excludes it.
                 var medianTotalReach = (double)mediaMaleChartModel.TotalReach! / totalGenderReach;
                 var medianTotalMale = (double)mediaMaleChartModel.Reach * medianTotalReach;
                 var medianTotalFemale = (double)mediaFemaleChartModel.Reach * medianTotalReach;
@@ -194,7 +194,7 @@ namespace Belneno.Web.Services
             heatmapChartDatapoints = await GetHeatmapResult(request, vm.MediaId);
 
 
-            if (mediaMaleChartModel.Reach != null && mediaFemaleChartModel.Reach != null)
+            if (mediaMaleChartModel.Reach != null && mediaFemaleChartModel.Reach != null && mediaMaleChartModel.Reach + mediaFemaleChartModel.Reach != 0)
             {
                 var totalGenderReach = mediaMaleChartModel.Reach + mediaFemaleChartModel.Reach;
                 var medianTotalReach = (double)mediaMaleChartModel.TotalReach! / totalGenderReach;
