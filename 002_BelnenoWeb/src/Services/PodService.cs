@@ -267,9 +267,9 @@ public class PodService : ServiceBase, IPodService
 
     public async Task<Dictionary<Uri, string>> GetSearched(string searchTerm)
     {
-        // The search term is appended without URL encoding, so characters such as '&' or '#'
-        // change the query that is sent.
-        var url = "podcast/v1/selections?filter=" + searchTerm;
+        // The search term is URL encoded, so characters such as '&' or '#' stay part of the
+        // filter value.
+        var url = "podcast/v1/selections?filter=" + Uri.EscapeDataString(searchTerm ?? string.Empty);
 
         var result = await api.GetData<Dictionary<string, string>>(url, true) ?? new Dictionary<string, string>();
 
@@ -606,7 +606,7 @@ public class PodService : ServiceBase, IPodService
                     Date = x.PublishDate.LocalDateTime.ToShortDateString(),
                     ThumbnailSrc =
                         ReadAttribute(x, "image", "http://www.itunes.com/dtds/podcast-1.0.dtd", "href")?.Value ??
-                        feed.ImageUrl.ToString()
+                        feed.ImageUrl?.ToString()
                 }).ToList();
             }
         }
