@@ -51,9 +51,9 @@ public class BaseBasicsAsideCoverPartial : ComponentBase
             card.AddAttribute(10, "Class", "layout-row-margin");
             card.AddAttribute(11, "ChildContent", (RenderFragment)(body =>
             {
-                // Model is not null-checked here; the guard relies on Hidden, yet the ChildContent
+                // Model is null-checked here; the guard does not rely on Hidden, as the ChildContent
                 // fragment may still be built when Model is null.
-                if (!string.IsNullOrEmpty(Model.CoverSrc))
+                if (!string.IsNullOrEmpty(Model?.CoverSrc))
                 {
                     // Without a cover source no image wrapper is emitted, leaving an empty card
                     // body.
