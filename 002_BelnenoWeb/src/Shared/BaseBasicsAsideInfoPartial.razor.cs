@@ -61,6 +61,11 @@ public class BaseBasicsAsideInfoPartial : ComponentBase
     /// </summary>
     private void BuildRows(RenderTreeBuilder body)
     {
+        if (Model == null)
+        {
+            return;
+        }
+
         // Each row appears only when its value is non-empty, so the card shrinks to the fields
         // that exist.
         if (!string.IsNullOrEmpty(Model.Owner))
