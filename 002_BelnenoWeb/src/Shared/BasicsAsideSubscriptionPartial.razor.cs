@@ -17,6 +17,11 @@ public class BasicsAsideSubscriptionPartial : ComponentBase
     /// Reach line chart component
     /// </summary>
     private LineChart<long> lineChart = default!;
+
+    /// <summary>
+    /// Flag set once the loaded data has been pushed into the line chart
+    /// </summary>
+    private bool isLineChartFilled;
     #endregion
 
     #region Parameters
@@ -107,12 +112,14 @@ public class BasicsAsideSubscriptionPartial : ComponentBase
     protected override async Task OnAfterRenderAsync(
         bool firstRender)
     {
-        // Data is pushed into the chart only on the first render and only if the card is visible
-        // at that moment; later changes to Model or IsLoading do not reload the chart here.
-        if (firstRender
+        // Data is pushed into the chart once, on the first render after loading has finished, and
+        // only if the card is visible at that moment; later changes do not reload the chart here.
+        if (!isLineChartFilled
+            && !IsLoading
             && !IsSubscriptionChartCardHidden)
         {
-            // Relies on lineChart having been captured during this first render; the chart
+            isLineChartFilled = true;
+            // Relies on lineChart having been captured during the first render; the chart
             // receives the labels and datasets from the model at this time.
             await lineChart.AddLabelsDatasetsAndUpdate(
                 Model.SubscriptionLineChart.Labels,
