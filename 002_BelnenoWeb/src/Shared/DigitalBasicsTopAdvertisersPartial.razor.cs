@@ -16,15 +16,21 @@ public partial class DigitalBasicsTopAdvertisersPartial
 
     private HorizontalBarChart<long> topAdHorizontalBarChart;
 
+    private PlatformBasicsVM renderedModel;
+
+    private bool renderedIsLoading;
+
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        if (firstRender)
+        if (firstRender || !ReferenceEquals(renderedModel, Model) || renderedIsLoading != IsLoading)
         {
-            // Data is pushed once, after the first render, because the chart reference exists only
-            // then; later model changes are not redrawn here.
+            renderedModel = Model;
+            renderedIsLoading = IsLoading;
+            // Data is pushed after a render, because the chart reference exists only
+            // then; it is pushed again whenever the model or the loading state changes.
             if (!IsChartCardHidden)
             {
-                await topAdHorizontalBarChart.AddLabelsDatasetsAndUpdate(Model.AdvertiserHBarChart.Labels, Model.AdvertiserHBarChart.Datasets);
+                await topAdHorizontalBarChart.RebuildLabelsDatasets(Model.AdvertiserHBarChart.Labels, Model.AdvertiserHBarChart.Datasets);
             }
         }
     }
