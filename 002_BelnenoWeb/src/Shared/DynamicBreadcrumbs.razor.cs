@@ -65,7 +65,7 @@ namespace Belneno.Web.Shared
             // loop below.
             if (!string.IsNullOrEmpty(PageTitle))
             {
-                currentPath += $"/{PageTitle}";
+                currentPath += $"/{paths[0]}";
                 breadcrumbs.Add(UrlTo(currentPath), PageTitle);
                 paths.RemoveAt(0);
             }
