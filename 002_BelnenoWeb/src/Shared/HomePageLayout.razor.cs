@@ -24,9 +24,9 @@ public class HomePageLayout : LayoutComponentBase
     }
 
     /// <summary>
-    /// This is async void, so exceptions from the awaits below are not observed by the caller.
+    /// The framework awaits this task, so exceptions from the awaits below reach the caller.
     /// </summary>
-    protected override async void OnInitialized()
+    protected override async Task OnInitializedAsync()
     {
         // Plain connections are sent to the secure address first, and nothing else runs in that
         // case.
