@@ -70,7 +70,7 @@ namespace Belneno.Web.Shared
             body.OpenElement(2, "div");
             body.AddAttribute(3, "class", "layout-table");
             body.OpenComponent<Table<TsTableRow>>(4);
-            body.AddAttribute(5, "Items", Model.TsTableRows);
+            body.AddAttribute(5, "Items", Model?.TsTableRows);
             body.AddAttribute(6, "HeadContent", (RenderFragment)(head =>
             {
                 head.OpenElement(0, "tr");
