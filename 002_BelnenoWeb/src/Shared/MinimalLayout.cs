@@ -26,6 +26,7 @@ public class MinimalLayout : OverviewLayout, IDisposable
         {
             NavigationManager.NavigateTo(NavigationManager.GetSecureConnection());
         }
+        NavigationManager.LocationChanged += LocationChanged;
     }
 
     protected override async Task OnInitializedAsync()
