@@ -53,8 +53,7 @@ namespace Belneno.Web.Shared
             var baseUri = "https://poddindex.example/";
             var redirectTo = baseUri + "poddIndex";
 
-            // Only a request to the bare base address is sent on to the poddIndex start page; any
-            // deeper path is left alone.
+            // On the poddindex site every overview page is sent on to the poddIndex start page.
             if (NavigationManager.BaseUri.Equals(baseUri))
             {
                 NavigationManager.NavigateTo(redirectTo, false);
@@ -185,7 +184,8 @@ namespace Belneno.Web.Shared
                 // empty URL and is therefore shown as the current page.
                 var lastSegmentPath = NavigationManager.Paths().ElementAtOrDefault(1)?.UrlDecode();
                 var lastSegmentName = lastSegmentPath;
-                breadcrumbs.Add(string.Empty, LocalizedPath(lastSegmentName));
+                if (lastSegmentName != null)
+                    breadcrumbs.Add(string.Empty, LocalizedPath(lastSegmentName));
                 return;
             }
     
