@@ -43,6 +43,8 @@ namespace Belneno.Web.Shared
             body.AddAttribute(1, "IsLoading", IsLoading);
             body.CloseComponent();
 
+            if (Model == null) return;
+
             // The cover block is optional. Its frames keep the fixed numbers 2 to 7, so the diff
             // sees it appear or vanish without shifting the contact list at 8.
             if (!string.IsNullOrEmpty(Model.CoverSrc))
