@@ -10,6 +10,7 @@ namespace Belneno.Web.Shared;
 public class PodChartCardPartial : ComponentBase
 {
     private LineChart<long> reachLineChart;
+    private bool reachChartFilled;
 
     [Parameter]
     public ReachChartCard CardItem { get; set; }
@@ -67,11 +68,14 @@ public class PodChartCardPartial : ComponentBase
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        // The chart is filled only on the first render, so data that arrives after loading
-        // finishes is never pushed to it. A card hidden at first render is still rendered, so its
-        // chart reference is captured.
-        if (firstRender && !isReachCardHidden)
+        // The chart is filled once, on the first render after loading finishes, so data that
+        // arrives after the first render is still pushed to it. A card hidden at first render is
+        // still rendered, so its chart reference is captured.
+        if (!reachChartFilled && !IsLoading && !isReachCardHidden)
+        {
+            reachChartFilled = true;
             await reachLineChart.AddLabelsDatasetsAndUpdate(CardItem.ReachChart.Labels, CardItem.ReachChart.Datasets);
+        }
     }
 
     /// <summary>
