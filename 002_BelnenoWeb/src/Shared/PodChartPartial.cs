@@ -11,6 +11,7 @@ public class PodChartPartial : ComponentBase
 {
     private LineChart<long> reachLineChart;
     private LineChart<long> streamLineChart;
+    private bool chartsFilled;
 
     [Parameter]
     public PodChartVM Model { get; set; }
@@ -122,13 +123,14 @@ public class PodChartPartial : ComponentBase
     }
 
     /// <summary>
-    /// Each chart gets data once, on the first render only; later parameter changes do not refill
-    /// it.
+    /// Each chart gets data once, on the first render after loading has finished; later parameter
+    /// changes do not refill it.
     /// </summary>
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        if (firstRender)
+        if (!chartsFilled && !IsLoading)
         {
+            chartsFilled = true;
             // Each card checks its own flag, so one chart can be filled while the other stays
             // empty and hidden.
             if (!isReachCardHidden)
