@@ -233,10 +233,10 @@ namespace Belneno.Web.Shared
             // before the service call starts.
             StateHasChanged();
 
+            errorMessages.Clear();
             await LoadMenu(isDetailed: false);
 
             isMenuLoaded = true;
-            errorMessages.Clear();
 
             LoadBreadcrumbs();
             StateHasChanged();
@@ -332,7 +332,10 @@ namespace Belneno.Web.Shared
                 var bcLink = NavigationManager.Paths().ElementAtOrDefault(1)?.UrlDecode();
                 // The empty key is harmless because this crumb is always added last and therefore
                 // gets no href.
-                breadcrumbs.Add(string.Empty, LocalizedPath(bcLink!));
+                if (bcLink is not null)
+                {
+                    breadcrumbs.Add(string.Empty, LocalizedPath(bcLink));
+                }
 
                 return;
             }
@@ -378,9 +381,10 @@ namespace Belneno.Web.Shared
                         ? menuRequest.FriendlyBaseName!
                         : menuRequest.MediaFriendly!;
 
-                    // string.Replace swaps every occurrence of friendlyName in baseUrl, and the
+                    // Only the friendly name segment before /basics is swapped, and the
                     // changed baseUrl is carried into the area crumb.
-                    baseUrl = baseUrl.Replace(friendlyName, menuRequest.MediaFriendly);
+                    baseUrl = baseUrl.Substring(0, baseUrl.LastIndexOf($"/{friendlyName}/basics"))
+                        + $"/{menuRequest.MediaFriendly}/basics";
                     breadcrumbs.Add(UrlTo(baseUrl, path: null), model.Menu.MediaName);
                 }
             }
