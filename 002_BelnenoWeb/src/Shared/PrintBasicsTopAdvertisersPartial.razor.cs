@@ -16,13 +16,20 @@ public partial class PrintBasicsTopAdvertisersPartial
 
     private HorizontalBarChart<long>? topAdHorizontalBarChart;
 
+    private PlatformBasicsVM? pushedModel;
+
+    private HorizontalBarChart<long>? pushedChart;
+
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        // The chart reference exists only after the first render, and only when the card is
-        // rendered visible; data is pushed once, so later Model changes are not redrawn.
-        if (firstRender && !IsChartCardHidden)
+        // The chart reference exists only after a render in which the card is visible; data is
+        // pushed again whenever the Model or the chart instance changes.
+        if (!IsChartCardHidden && topAdHorizontalBarChart is not null
+            && (!ReferenceEquals(Model, pushedModel) || !ReferenceEquals(topAdHorizontalBarChart, pushedChart)))
         {
-            await topAdHorizontalBarChart!.AddLabelsDatasetsAndUpdate(Model.AdvertiserHBarChart.Labels,
+            pushedModel = Model;
+            pushedChart = topAdHorizontalBarChart;
+            await topAdHorizontalBarChart.RebuildLabelsDatasets(Model.AdvertiserHBarChart.Labels,
                 Model.AdvertiserHBarChart.Datasets);
         }
     }
