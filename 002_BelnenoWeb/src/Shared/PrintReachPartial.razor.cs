@@ -15,6 +15,8 @@ public class PrintReachPartial : ComponentBase
     {
         private TimeLineChart<ChartTimeLineData<long>> lineChart;
 
+        private TimeLineChart<ChartTimeLineData<long>> pushedLineChart;
+
         [Parameter]
         public LineChartData<ChartTimeLineData<long>> Chart { get; set; }
 
@@ -140,11 +142,12 @@ public class PrintReachPartial : ComponentBase
 
         protected override async Task OnAfterRenderAsync(bool firstRender)
         {
-            // Only the first render pushes data, and only when the chart branch rendered;
+            // Data is pushed once per rendered chart instance, and only when the chart branch rendered;
             // otherwise lineChart was never captured and stays null. Later Chart changes are not
             // pushed here.
-            if (firstRender && !isReachCardHidden && anyReachChartDatapoints)
+            if (!isReachCardHidden && anyReachChartDatapoints && lineChart != null && !ReferenceEquals(pushedLineChart, lineChart))
             {
+                pushedLineChart = lineChart;
                 await lineChart.AddLabelsDatasetsAndUpdate(Chart.Labels, Chart.Datasets);
             }
         }
