@@ -37,7 +37,7 @@ namespace Belneno.Web.Shared
         /// be built first.
         /// </summary>
         List<ListItem> ListItems =>
-                listItems.Where(x => string.IsNullOrEmpty(typedInput) ? true
+                listItems?.Where(x => string.IsNullOrEmpty(typedInput) ? true
                                  : x.Value.ToLower().Contains($"{typedInput?.ToLower()}")).ToList();
 
         protected override void OnParametersSet()
@@ -94,10 +94,10 @@ namespace Belneno.Web.Shared
             if (!StayOpen) { ClearTyped(); }
             foreach (var i in listItems)
             {
-                // Items are matched by the string form of their keys, so distinct keys with the
-                // same ToString result are marked as selected together.
-                i.IsSelected = i.Key.ToString() == item.Key.ToString();
+                // Items are matched by their keys under the default comparer.
+                i.IsSelected = EqualityComparer<TItem>.Default.Equals(i.Key, item.Key);
             }
+            SelectedChanged.InvokeAsync(Selected);
         }
         void OnFocusInput()
         {
@@ -127,12 +127,13 @@ namespace Belneno.Web.Shared
         {
             foreach (var i in listItems)
             {
-                i.IsFocused = i.Key.ToString() == item.Key.ToString();
+                i.IsFocused = EqualityComparer<TItem>.Default.Equals(i.Key, item.Key);
             }
         }
         void ResetItems()
         {
             typedInput = string.Empty;
+            if (listItems == null) return;
             listItems.ForEach(x => { x.IsFocused = false; });
             var first = listItems.SingleOrDefault(x => x.IsSelected);
             if (first == null)
