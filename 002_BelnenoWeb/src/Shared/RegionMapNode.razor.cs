@@ -54,15 +54,14 @@ public class RegionMapNode : ComponentBase
 
     #region Private methods
     /// <summary>
-    /// The callback is invoked with its default value, so subscribers receive an empty key/value
-    /// pair rather than this region's name and code.
+    /// The callback is invoked with a key/value pair of this region's name and code.
     /// </summary>
     private void OnSelect()
     {
         if (!IsDisabled)
         {
             // The returned task is not awaited.
-            OnSelectedChanged.InvokeAsync();
+            OnSelectedChanged.InvokeAsync(new KeyValuePair<string, string>(Region.Name, Region.Code));
         }
     }
     #endregion
