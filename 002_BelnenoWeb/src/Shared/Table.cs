@@ -114,6 +114,35 @@ namespace Belneno.Web.Shared
             base.OnInitialized();
         }
 
+        private IList<TItem> givenItems;
+
+        public override Task SetParametersAsync(ParameterView parameters)
+        {
+            // A new list from the parent comes in its own order, so the sort state is cleared.
+            if (parameters.TryGetValue<IList<TItem>>(nameof(Items), out var items) && items != givenItems)
+            {
+                givenItems = items;
+                CurrentSortColumn = null;
+            }
+
+            return base.SetParametersAsync(parameters);
+        }
+
+        protected override void OnParametersSet()
+        {
+            // A parent re-render passes its unsorted list again, so the current sort is applied
+            // again to keep the rows in line with the sort state.
+            if (CurrentSortColumn != null && Items != null)
+            {
+                var columnName = CurrentSortColumn;
+                Items = IsSortedAscending
+                    ? Items.OrderBy(x => x.GetType().GetProperty(columnName).GetValue(x, null)).ToList()
+                    : Items.OrderByDescending(x => x.GetType().GetProperty(columnName).GetValue(x, null)).ToList();
+            }
+
+            base.OnParametersSet();
+        }
+
         /// <summary>
         /// A new column sorts ascending; clicking the same column again flips the direction.
         /// </summary>
