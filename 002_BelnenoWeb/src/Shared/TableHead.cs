@@ -53,7 +53,7 @@ namespace Belneno.Web.Shared
                 __builder.AddAttribute(8, "class", "col-head");
                 // This uses the cascaded Table without a null check, so a header placed outside a
                 // Table throws on click.
-                __builder.AddAttribute(9, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Table.SortTable(Field)));
+                __builder.AddAttribute(9, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { if(Field != null) Table.SortTable(Field); }));
                 __builder.AddAttribute(10, "onmouseover", EventCallback.Factory.Create<MouseEventArgs>(this, () => HandleMouseOver()));
                 __builder.AddAttribute(11, "onmouseout", EventCallback.Factory.Create<MouseEventArgs>(this, () => HandleMouseOut()));
                 __builder.OpenElement(12, "span");
@@ -115,8 +115,8 @@ namespace Belneno.Web.Shared
         {
             get
             {
-                // With no Table and a null Field this is true, because both sides are null.
-                return Field == Table?.CurrentSortColumn;
+                // A header with no Field is never the sorted column.
+                return Field != null && Field == Table?.CurrentSortColumn;
             }
         }
 
