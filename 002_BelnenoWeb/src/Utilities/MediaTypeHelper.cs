@@ -52,13 +52,13 @@ namespace Belneno.Web.Utilities
             return mediaTypes[mediaTypeId];
         }
         /// <summary>
-        /// This casts the raw id instead of using the map, so it depends on the enum's own numeric
-        /// values. For example, -5 is not turned into Package here. With no types passed, the
+        /// This maps the raw id through GetMediaType, so it does not depend on the enum's own numeric
+        /// values. For example, -5 is turned into Package here. With no types passed, the
         /// result is false.
         /// </summary>
         public static bool IsMediaType(int mediaTypeId, params MediaTypes[] types)
         {
-            return types.Contains((MediaTypes)mediaTypeId);
+            return types.Contains(GetMediaType(mediaTypeId));
         }
     }
 }
