@@ -209,9 +209,9 @@ namespace Belneno.Web.Services
                 ["0", "1", "0"] => GetTopicComments(topicId),
                 _ => GetCombinedComments(mediaId, topicId, serviceId)
             });
-            // ValidFrom and ValidTo are read as Unix milliseconds and shown as UTC dates. A value
-            // that ExtractLong cannot read throws here.
-            return new InfoModalModel { WaitingTime = waitingTime, Comments = result.Data.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"), ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd") }).ToList() };
+            // ValidFrom and ValidTo are read as Unix milliseconds and shown as UTC dates. A missing
+            // or unreadable value gives no date.
+            return new InfoModalModel { WaitingTime = waitingTime, Comments = result.Data.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList() };
         }
 
         private async Task<string[]> GetCommentCounts(int? mediaId, int? topicId, int serviceId)
@@ -445,7 +445,7 @@ namespace Belneno.Web.Services
                     result.MediaName = response.Header.MediaName;
                     result.Title = response.Title;
                     result.UploadTime = response.UploadTime;
-                    result.Comments = response.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"), ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd") }).ToList();
+                    result.Comments = response.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
                 }
                 else
                 {
@@ -546,7 +546,7 @@ namespace Belneno.Web.Services
                     result.UploadTime = responseAudience.UploadTime;
                     result.MediaName = responseAudience.MetaData.MediaName;
                     result.Title = responseAudience.Title;
-                    result.Comments = responseAudience.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"), ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd") }).ToList();
+                    result.Comments = responseAudience.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
                 }
                 else
                 {
@@ -683,7 +683,7 @@ namespace Belneno.Web.Services
                     result.XValueFormatter = x => x.Date.ToShortDateString() ?? "";
                     result.ScatterTooltipFormatter = y => y.Date.ToShortDateString() ?? "";
                     result.TooltipFormatter = y => y.Date.ToShortDateString() ?? "";
-                    result.Comments = response.Content.Comments.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"), ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd") }).ToList();
+                    result.Comments = response.Content.Comments.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
                 }
                 else
                 {

@@ -197,8 +197,8 @@ public partial class CommonService : ServiceBase, ICommonService
                 Text = x.Text,
                 Code = x.Code,
                 TypeName = x.TypeName,
-                ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"),
-                ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd"),
+                ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null,
+                ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null,
             }).ToList()
         };
 

@@ -145,8 +145,8 @@ namespace Belneno.Web.Services
                         Text = x.Text,
                         Code = x.Code,
                         TypeName = x.TypeName,
-                        ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong().Value).ToString("yyyy-MM-dd"),
-                        ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong().Value).ToString("yyyy-MM-dd"),
+                        ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null,
+                        ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null,
                     })?.ToList()
                 },
                 IsGoldStandard = computedResult.IsGoldStandard
@@ -155,8 +155,8 @@ namespace Belneno.Web.Services
             // The cover text falls back to the friendly name with '-' turned into spaces and the
             // first letter raised, e.g. "city-news" becomes "City news". Category names list the
             // direct children first, then the grandchildren. Comment dates are read as Unix
-            // milliseconds and shown as "yyyy-MM-dd" in UTC, e.g. 0 becomes "1970-01-01"; a value
-            // that ExtractLong cannot read throws on .Value.
+            // milliseconds and shown as "yyyy-MM-dd" in UTC, e.g. 0 becomes "1970-01-01"; a missing
+            // or unreadable value gives no date.
             return viewModelResult;
         }
     }
