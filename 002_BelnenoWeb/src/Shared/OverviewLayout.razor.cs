@@ -86,9 +86,9 @@ namespace Belneno.Web.Shared
 
             // Later navigations request the non-detailed menu; only the first load asks for the
             // detailed one.
+            errorMessages.Clear();
             await LoadMenu(isDetailed: false);
             isMenuLoaded = true;
-            errorMessages.Clear();
             LoadBreadcrumbs();
             StateHasChanged();
             await streamCountRef.LogContentPath();
@@ -220,10 +220,11 @@ namespace Belneno.Web.Shared
                     if(menuRequest.FriendlyBaseName != menuRequest.MediaFriendly)
                     {
                         var replace = menuRequest.MediaPlatform.Contains("-grid") ? menuRequest.FriendlyBaseName : menuRequest.MediaFriendly;
-                        // The base name in the platform URL is swapped for the media name. For
+                        // The base name before /basics is swapped for the media name. For
                         // example, ".../svt/tv-grid/svt/basics" with media "svt2" becomes
-                        // ".../svt2/tv-grid/svt2/basics", because every occurrence is replaced.
-                        relativeUrl = relativeUrl.Replace(replace, menuRequest.MediaFriendly);
+                        // ".../svt/tv-grid/svt2/basics".
+                        relativeUrl = relativeUrl.Substring(0, relativeUrl.LastIndexOf($"/{replace}/basics"))
+                            + $"/{menuRequest.MediaFriendly}/basics";
                         breadcrumbs.Add(UrlTo(relativeUrl), Model.Menu.MediaName);
                     }
                 }
