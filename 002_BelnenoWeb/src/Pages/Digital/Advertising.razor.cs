@@ -69,11 +69,20 @@ namespace Belneno.Web.Pages.Digital
             // Only the editorial partial shows this spinner; the rest of the page stays rendered.
             isLoadingEditorial = true;
 
-            // A value that is not an integer selects schedule 0.
-            model.EditorialVM.EditorialScheduleId = int.TryParse(e.Value.ToString(), out var iValue) ? iValue : 0;
-            await CommonService.LoadEditorialTables(model.EditorialVM, bodyRequest);
-
-            isLoadingEditorial = false;
+            try
+            {
+                // A value that is not an integer selects schedule 0.
+                model.EditorialVM.EditorialScheduleId = int.TryParse(e.Value.ToString(), out var iValue) ? iValue : 0;
+                await CommonService.LoadEditorialTables(model.EditorialVM, bodyRequest);
+            }
+            catch (Exception ex)
+            {
+                await Layout.AddErrorMessage(ex);
+            }
+            finally
+            {
+                isLoadingEditorial = false;
+            }
         }
 
         private async Task RefreshVMs(ChangeEventArgs e)
@@ -81,14 +90,23 @@ namespace Belneno.Web.Pages.Digital
             isLoading = true;
 
             model.ActivePriceListId = e.Value.ToString();
-            await AdvertisingService.LoadAdvertisingVMs(model);
+            try
+            {
+                await AdvertisingService.LoadAdvertisingVMs(model);
 
-            // Keep the open tab when the new price list still offers it, else fall back to Prices.
-            activeTab = model.Tabs.Contains(activeTab)
-                ? activeTab
-                : AdvertisingTabs.Prices;
-
-            isLoading = false;
+                // Keep the open tab when the new price list still offers it, else fall back to Prices.
+                activeTab = model.Tabs.Contains(activeTab)
+                    ? activeTab
+                    : AdvertisingTabs.Prices;
+            }
+            catch (Exception ex)
+            {
+                await Layout.AddErrorMessage(ex);
+            }
+            finally
+            {
+                isLoading = false;
+            }
         }
 
         private void SelectTab(AdvertisingTabs tab)

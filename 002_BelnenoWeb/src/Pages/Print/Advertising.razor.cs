@@ -83,10 +83,20 @@ public class Advertising : PageComponent
     private async Task RefreshEditorial(ChangeEventArgs e)
     {
         isLoadingEditorial = true;
-        // A value that is not an integer, such as an empty selection, becomes schedule id 0.
-        model.EditorialVM.EditorialScheduleId = int.TryParse(e.Value.ToString(), out int result) ? result : 0;
-        await CommonService.LoadEditorialTables(model.EditorialVM, bodyRequest);
-        isLoadingEditorial = false;
+        try
+        {
+            // A value that is not an integer, such as an empty selection, becomes schedule id 0.
+            model.EditorialVM.EditorialScheduleId = int.TryParse(e.Value.ToString(), out int result) ? result : 0;
+            await CommonService.LoadEditorialTables(model.EditorialVM, bodyRequest);
+        }
+        catch (Exception ex)
+        {
+            await Layout.AddErrorMessage(ex);
+        }
+        finally
+        {
+            isLoadingEditorial = false;
+        }
     }
 
     /// <summary>
@@ -96,11 +106,21 @@ public class Advertising : PageComponent
     {
         isLoading = true;
         model.ActivePriceListId = e.Value.ToString();
-        await AdvertisingService.LoadAdvertisingVMs(model);
-        // The current tab stays selected if the new price list still offers it; otherwise the view
-        // falls back to Prices.
-        activeTab = model.Tabs.Contains(activeTab) ? activeTab : AdvertisingTabs.Prices;
-        isLoading = false;
+        try
+        {
+            await AdvertisingService.LoadAdvertisingVMs(model);
+            // The current tab stays selected if the new price list still offers it; otherwise the
+            // view falls back to Prices.
+            activeTab = model.Tabs.Contains(activeTab) ? activeTab : AdvertisingTabs.Prices;
+        }
+        catch (Exception ex)
+        {
+            await Layout.AddErrorMessage(ex);
+        }
+        finally
+        {
+            isLoading = false;
+        }
     }
 
     private void SelectTab(AdvertisingTabs tab)
