@@ -27,7 +27,7 @@ public record PrintFacts(
     OrderText[]? OrderTexts,
     EditorialSchedule[]? EditorialSchedules);
 
-public record PrintComment(string Code, string TypeName, string Text, DateTime ValidFrom, DateTime ValidTo);
+public record PrintComment(string Code, string TypeName, string Text, DateTime ValidFrom, DateTime? ValidTo);
 
 public record PrintContact(string Label, string? Text, string? Email, string? Phone, string? PostalCode, string? City, string? Ftp);
 

@@ -15,6 +15,7 @@ namespace Belneno.Tests;
 public class PodTests : ClientTest
 {
     private static readonly Guid Poddfabriken = new("4547b65d-ccf7-469c-d8ec-08da752edf7e");
+    private static readonly Guid NordmediaLjud = new("ceea7ef7-5fb7-4b75-8718-85c7d09cf071");
     private static readonly Guid Berattarhuset = new("7a1b2c3d-0001-4b00-8000-000000000001");
     private static readonly Guid Brottsplatsen = new("6f1a2b3c-0002-4a00-9000-000000000002");
     private static readonly string[] Week49 =
@@ -75,6 +76,10 @@ public class PodTests : ClientTest
         page.FindAll("button.col-head").First(b => b.TextContent.Trim() == "Podcast").Click();
         Assert.Equal(Week49.Order(), Names(page));
         page.FindAll("button.col-head").First(b => b.TextContent.Trim() == "Podcast").Click();
+        Assert.Equal(Week49.OrderDescending(), Names(page));
+        // The export renders the page again, and the rows keep their sort.
+        await page.InvokeAsync(() => page.Find("button.export").Click());
+        page.WaitForAssertion(() => Assert.Equal(Week49.Length, Csv().Count));
         Assert.Equal(Week49.OrderDescending(), Names(page));
 
         await Press(page, "Kommersiella");
@@ -228,6 +233,11 @@ public class PodTests : ClientTest
         await Press(network, "Exportera filtrerade");
         network.WaitForAssertion(() => Assert.Equal(new[] { "46 Brottsplatsen", "46 Sportsnack", "47 Brottsplatsen", "47 Sportsnack" },
             Csv().Select(row => $"{row[2]} {row[5]}").Order()));
+
+        // Moving on to another supplier reloads the page for it.
+        supplier.Render(p => p.Add(s => s.Id, NordmediaLjud));
+        Navigation.NavigateTo($"/poddindex/supplier/{NordmediaLjud}");
+        supplier.WaitForAssertion(() => Assert.Contains("Nordmedia Ljud ger ut poddar om ekonomi och sport.", supplier.Find("aside").TextContent));
     }
 
     [Fact]

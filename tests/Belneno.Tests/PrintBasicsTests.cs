@@ -65,6 +65,8 @@ public class PrintBasicsTests : ClientTest
         Assert.EndsWith("/s", page.Find(".breadcrumbs li a").GetAttribute("href"));
         Assert.Contains("Morgonposten - kod: 200", page.Find(".breadcrumbs .info-data").TextContent);
         Assert.Contains("2026-01-01 till 2026-12-31 Upplagan 2025 omfattar även e-tidningen.", Text(page.Find(".overview-content--main")), StringComparison.Ordinal);
+        // A comment with no end date is shown from its start date.
+        Assert.Contains("2026-01-01 till Upplagan räknas tills vidare per utgivningsdag.", Text(page.Find(".overview-content--main")), StringComparison.Ordinal);
         Assert.Equal(Digits(basics["audit"]!["reach"]![0]!["item2"]!.ToString()), Digits(page.Find(".header--left .info-data").TextContent));
         Assert.Equal(3, Charts("doughnut").Count + Charts("bar").Count);
         Assert.Equal(Expected(basics, "sesameInterests"), Shown(Rows(page, "Topp 10 Intressen"), p => p[^2]));

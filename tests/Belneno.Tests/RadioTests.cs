@@ -111,6 +111,7 @@ public class RadioTests : ClientTest
         var parent = aside.QuerySelectorAll(".card--large-row").Single(r => r.TextContent.Contains("Radiobolag")).QuerySelector("a")!;
         Assert.Equal(("Sveriges Radio Total", $"/radio/{SrTotal}/3"), (parent.TextContent, parent.GetAttribute("href")));
         Assert.Equal("Sveriges Radio Total", app.Find(".overview--brand img").GetAttribute("alt"));
+        Assert.EndsWith($"stations/{SrTotal}/logo", app.Find(".overview--brand img").GetAttribute("src"));
 
         app.Find("#to_year").Change("2026");
         app.WaitForAssertion(() => Assert.Equal(2, Chart().Sets.Count));

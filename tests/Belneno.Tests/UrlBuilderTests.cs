@@ -25,4 +25,12 @@ public class UrlBuilderTests
 
         Assert.Equal("https://127.0.0.1:5001/s?view=list&sort=reach", url);
     }
+
+    [Fact]
+    public void UpsertConcatQuery_TogglesOffAValueGivenInUpperCase()
+    {
+        var url = new UrlBuilder().Begin("https://127.0.0.1:5001/s?region=r01,r02").UpsertConcatQuery("region", "R01").ToUrl();
+
+        Assert.Equal("https://127.0.0.1:5001/s?region=r02", url);
+    }
 }

@@ -217,7 +217,7 @@ public static class OverviewRoutes
             {
                 c.Code, c.TypeName, c.Text,
                 ValidFrom = $"/Date({new DateTimeOffset(c.ValidFrom, TimeSpan.Zero).ToUnixTimeMilliseconds()})/",
-                ValidTo = $"/Date({new DateTimeOffset(c.ValidTo, TimeSpan.Zero).ToUnixTimeMilliseconds()})/"
+                ValidTo = c.ValidTo is { } validTo ? $"/Date({new DateTimeOffset(validTo, TimeSpan.Zero).ToUnixTimeMilliseconds()})/" : null
             }).ToArray(),
             facts?.Contacts,
             new
