@@ -209,9 +209,9 @@ namespace Belneno.Web.Services
                 ["0", "1", "0"] => GetTopicComments(topicId),
                 _ => GetCombinedComments(mediaId, topicId, serviceId)
             });
-            // ValidFrom and ValidTo are read as Unix milliseconds and shown as UTC dates. A value
-            // that ExtractLong cannot read throws here.
-            return new InfoModalModel { WaitingTime = waitingTime, Comments = result.Data.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"), ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd") }).ToList() };
+            // ValidFrom and ValidTo are read as Unix milliseconds and shown as UTC dates. A missing
+            // or unreadable value gives no date.
+            return new InfoModalModel { WaitingTime = waitingTime, Comments = result.Data.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList() };
         }
 
         private async Task<string[]> GetCommentCounts(int? mediaId, int? topicId, int serviceId)
@@ -445,7 +445,7 @@ namespace Belneno.Web.Services
                     result.MediaName = response.Header.MediaName;
                     result.Title = response.Title;
                     result.UploadTime = response.UploadTime;
-                    result.Comments = response.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"), ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd") }).ToList();
+                    result.Comments = response.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
                 }
                 else
                 {
@@ -546,7 +546,7 @@ namespace Belneno.Web.Services
                     result.UploadTime = responseAudience.UploadTime;
                     result.MediaName = responseAudience.MetaData.MediaName;
                     result.Title = responseAudience.Title;
-                    result.Comments = responseAudience.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"), ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd") }).ToList();
+                    result.Comments = responseAudience.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
                 }
                 else
                 {
@@ -627,7 +627,7 @@ namespace Belneno.Web.Services
                         // Codes are sorted before they are compared, so two categories whose
                         // children have the same codes in a different order are treated alike.
                         category1.Codes = category1.Codes.OrderBy(x => x).ToList();
-                        if (category1.Codes == category2.Codes && category1.Id != category2.Id)
+                        if (category1.Codes.SequenceEqual(category2.Codes.OrderBy(x => x)) && category1.Id != category2.Id)
                         {
                             category2.Id = category1.Id;
                         }
@@ -683,7 +683,7 @@ namespace Belneno.Web.Services
                     result.XValueFormatter = x => x.Date.ToShortDateString() ?? "";
                     result.ScatterTooltipFormatter = y => y.Date.ToShortDateString() ?? "";
                     result.TooltipFormatter = y => y.Date.ToShortDateString() ?? "";
-                    result.Comments = response.Content.Comments.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidFrom.ExtractLong()!.Value).ToString("yyyy-MM-dd"), ValidTo = DateTimeOffset.FromUnixTimeMilliseconds(x.ValidTo.ExtractLong()!.Value).ToString("yyyy-MM-dd") }).ToList();
+                    result.Comments = response.Content.Comments.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
                 }
                 else
                 {
@@ -719,7 +719,7 @@ namespace Belneno.Web.Services
             await server.ApplyState();
             // First throws when no endpoint has the key code.
             string endPoint = state.APIEndPoints.First(x => x.Code == ServicesManager.Key)!.EndPoint;
-            using HttpResponseMessage response = await http.GetAsync($"heatmap/{endPoint}{(await http.GetStringAsync("url?id=3"))}");
+            using HttpResponseMessage response = await http.GetAsync($"heatmap/{endPoint}?{(await http.GetStringAsync("url?id=3"))}");
             response.EnsureSuccessStatusCode();
             var result = await response.Content.ReadFromJsonAsync<HeatmapResponse>();
             NetworkException? networkError = NetworkException.Create(result.Status);
