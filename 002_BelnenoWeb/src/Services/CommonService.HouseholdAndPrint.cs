@@ -100,8 +100,8 @@ public partial class CommonService : ServiceBase, ICommonService
             CurrentPeriod = result?.CurrentPeriods?.FirstOrDefault(x => x.Code == Constants.PeriodCircDefName)?.MonthName ?? "Missing",
             CurrentPeriodYear = result?.CurrentPeriods?.FirstOrDefault(x => x.Code == Constants.PeriodCircDefName)?.Year ?? 2023,
             OutOfRange = result?.OutOfRangePeriod?.Query ?? 0,
-            OoorStart = result?.OutOfRangePeriod?.Start ?? 0,
-            OoorEnd = result?.OutOfRangePeriod?.End ?? 0
+            OutOfRangeStart = result?.OutOfRangePeriod?.Start ?? 0,
+            OutOfRangeEnd = result?.OutOfRangePeriod?.End ?? 0
         };
 
         // Null comments become an empty list, so the partial always gets a list, never null.

@@ -112,7 +112,7 @@ public class PrintReachPartial : ComponentBase
                         row.AddMarkupContent(51, "\r\n                        ");
                         row.OpenComponent<TableData>(52);
                         row.AddAttribute(53, "Align", Align.Right);
-                        row.AddAttribute(54, "ChildContent", (RenderFragment)(cell => cell.AddContent(55, item.FormattedReach2)));
+                        row.AddAttribute(54, "ChildContent", (RenderFragment)(cell => cell.AddContent(55, item.FormattedFullReach)));
                         row.CloseComponent();
                     }));
                     body.CloseComponent();

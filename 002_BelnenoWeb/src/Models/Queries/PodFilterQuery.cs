@@ -1,5 +1,6 @@
 using Belneno.Shared.Enums;
 using Belneno.Shared.Models.Requests;
+using Belneno.Web.Constants;
 
 namespace Belneno.Web.Models.Queries
 {
@@ -28,8 +29,8 @@ namespace Belneno.Web.Models.Queries
             return new SearchPodRequest
             {
                 PodcastId = Guid.TryParse(Podcastid, out var podcastid) ? podcastid : null,
-                Size = int.TryParse(Size, out var size) ? size : int.Parse("20"),
-                SupplierId = Guid.TryParse(Supplierid, out var suplplierid) ? suplplierid : null,
+                Size = int.TryParse(Size, out var size) ? size : int.Parse(QueryStrings.TablePageSize.Pod),
+                SupplierId = Guid.TryParse(Supplierid, out var supplierid) ? supplierid : null,
                 IsCommercial = bool.TryParse(Iscommercial, out var iscommercial) ? iscommercial : null,
                 NetworkId = Guid.TryParse(Networkid, out var networkid) ? networkid : null,
                 Page = int.TryParse(Page, out var page) ? page : 1,

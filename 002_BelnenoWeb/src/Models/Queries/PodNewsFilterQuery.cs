@@ -1,4 +1,5 @@
 using Belneno.Shared.Models.Requests;
+using Belneno.Web.Constants;
 using Belneno.Web.Models.Queries;
 
 namespace Belneno.Web.Models.Queries;
@@ -15,7 +16,7 @@ public class PodNewsFilterQuery : QueryBase<SearchPodNewsRequest>
     /// </summary>
     public override SearchPodNewsRequest ToApiModel()
     {
-        var size = int.TryParse(Size, out var size1) ? size1 : int.Parse("10");
+        var size = int.TryParse(Size, out var size1) ? size1 : int.Parse(QueryStrings.TablePageSize.PodNewsList);
         var page = int.TryParse(Page, out var page1) ? page1 : 1;
         int? indexes = int.TryParse(Indexes, out var indexes1) ? indexes1 : null;
         return new SearchPodNewsRequest { Size = size, Page = page, Indexes = indexes };

@@ -60,8 +60,8 @@ public class PlatformBasicsVM : BaseBasicsVM
 	public string? CurrentPeriod { get; set; }
 	public int CurrentPeriodYear { get; set; }
 	public int OutOfRange { get; set; }
-	public int OoorStart { get; set; }
-	public int OoorEnd { get; set; }
+	public int OutOfRangeStart { get; set; }
+	public int OutOfRangeEnd { get; set; }
 
 	public string? ConsumerTableSource { get; set; }
 

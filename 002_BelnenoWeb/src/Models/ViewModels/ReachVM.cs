@@ -51,7 +51,7 @@ namespace Belneno.Web.Models.ViewModels
 		/// <summary>
 		/// Full figure, not scaled to thousands.
 		/// </summary>
-		public string FormattedReach2 => string.Format("{0:n0}", Reach);
+		public string FormattedFullReach => string.Format("{0:n0}", Reach);
 
 		/// <summary>
 		/// P1 multiplies by 100, so ReachPercentage must be a fraction: 0.253 shows as 25.3 %.
