@@ -48,7 +48,7 @@ namespace Belneno.Web.Services
                                           filteredFemaleChartModel = new();
 
             // Scale for turning a Percentage fraction into a whole-number chart value.
-            int totalReach = 100;
+            int percentScale = 100;
             // Placeholder instances; each is replaced by the awaited result further down.
             BarChartData<long> mediaAgeChartModel = new(0.9f),
                                filteredAgeChartModel = new(0.9f);
@@ -89,26 +89,25 @@ namespace Belneno.Web.Services
             {
                 var totalGenderReach = mediaMaleChartModel.Reach + mediaFemaleChartModel.Reach;
                 // Scale factor that makes the male and female reach add up to the medium's
-                // TotalReach, e.g. TotalReach 1,200 over 400 + 600 = 1,000 gives 1.2. A zero sum
-                // never reaches this line, as the condition above excludes it.
-                var medianTotalReach = (double)mediaMaleChartModel.TotalReach! / totalGenderReach;
-                var medianTotalMale = (double)mediaMaleChartModel.Reach * medianTotalReach;
-                var medianTotalFemale = (double)mediaFemaleChartModel.Reach * medianTotalReach;
+                // TotalReach, e.g. TotalReach 1,200 over 400 + 600 = 1,000 gives 1.2.
+                var reachScale = (double)mediaMaleChartModel.TotalReach! / totalGenderReach;
+                var scaledMaleReach = (double)mediaMaleChartModel.Reach * reachScale;
+                var scaledFemaleReach = (double)mediaFemaleChartModel.Reach * reachScale;
 
                 // Casting to long truncates, so the two scaled figures can total one less than
                 // TotalReach, e.g. 479.6 + 720.4 becomes 479 + 720.
-                mediaMaleChartModel.Reach = (long)medianTotalMale!;
-                mediaFemaleChartModel.Reach = (long)medianTotalFemale!;
+                mediaMaleChartModel.Reach = (long)scaledMaleReach!;
+                mediaFemaleChartModel.Reach = (long)scaledFemaleReach!;
 
                 // Each doughnut holds two slices: the first is its own gender's share and the last
                 // is the other gender's, so each chart reads the other model's Percentage for its
-                // second slice. totalReach of 100 turns a fraction into whole percent, e.g. 0.4
+                // second slice. percentScale of 100 turns a fraction into whole percent, e.g. 0.4
                 // becomes 40, with truncation rather than rounding.
-                mediaMaleChartModel.Datapoints.First().Value = (long)(mediaMaleChartModel.Percentage! * totalReach)!;
-                mediaMaleChartModel.Datapoints.Last().Value = (long)(mediaFemaleChartModel.Percentage! * totalReach)!;
+                mediaMaleChartModel.Datapoints.First().Value = (long)(mediaMaleChartModel.Percentage! * percentScale)!;
+                mediaMaleChartModel.Datapoints.Last().Value = (long)(mediaFemaleChartModel.Percentage! * percentScale)!;
 
-                mediaFemaleChartModel.Datapoints.First().Value = (long)(mediaFemaleChartModel.Percentage! * totalReach)!;
-                mediaFemaleChartModel.Datapoints.Last().Value = (long)(mediaMaleChartModel.Percentage! * totalReach)!;
+                mediaFemaleChartModel.Datapoints.First().Value = (long)(mediaFemaleChartModel.Percentage! * percentScale)!;
+                mediaFemaleChartModel.Datapoints.Last().Value = (long)(mediaMaleChartModel.Percentage! * percentScale)!;
             }
 
 
@@ -150,7 +149,7 @@ namespace Belneno.Web.Services
                                           filteredMaleChartModel = new(),
                                           filteredFemaleChartModel = new();
 
-            int totalReach = 100;
+            int percentScale = 100;
             BarChartData<long> mediaAgeChartModel = new(0.9f),
                                filteredAgeChartModel = new(0.9f),
                                advertiserChartModel = new(0.9f);
@@ -197,18 +196,18 @@ namespace Belneno.Web.Services
             if (mediaMaleChartModel.Reach != null && mediaFemaleChartModel.Reach != null && mediaMaleChartModel.Reach + mediaFemaleChartModel.Reach != 0)
             {
                 var totalGenderReach = mediaMaleChartModel.Reach + mediaFemaleChartModel.Reach;
-                var medianTotalReach = (double)mediaMaleChartModel.TotalReach! / totalGenderReach;
-                var medianTotalMale = (double)mediaMaleChartModel.Reach * medianTotalReach;
-                var medianTotalFemale = (double)mediaFemaleChartModel.Reach * medianTotalReach;
+                var reachScale = (double)mediaMaleChartModel.TotalReach! / totalGenderReach;
+                var scaledMaleReach = (double)mediaMaleChartModel.Reach * reachScale;
+                var scaledFemaleReach = (double)mediaFemaleChartModel.Reach * reachScale;
 
-                mediaMaleChartModel.Reach = (long)medianTotalMale!;
-                mediaFemaleChartModel.Reach = (long)medianTotalFemale!;
+                mediaMaleChartModel.Reach = (long)scaledMaleReach!;
+                mediaFemaleChartModel.Reach = (long)scaledFemaleReach!;
 
-                mediaMaleChartModel.Datapoints.First().Value = (long)(mediaMaleChartModel.Percentage! * totalReach)!;
-                mediaMaleChartModel.Datapoints.Last().Value = (long)(mediaFemaleChartModel.Percentage! * totalReach)!;
+                mediaMaleChartModel.Datapoints.First().Value = (long)(mediaMaleChartModel.Percentage! * percentScale)!;
+                mediaMaleChartModel.Datapoints.Last().Value = (long)(mediaFemaleChartModel.Percentage! * percentScale)!;
 
-                mediaFemaleChartModel.Datapoints.First().Value = (long)(mediaFemaleChartModel.Percentage! * totalReach)!;
-                mediaFemaleChartModel.Datapoints.Last().Value = (long)(mediaMaleChartModel.Percentage! * totalReach)!;
+                mediaFemaleChartModel.Datapoints.First().Value = (long)(mediaFemaleChartModel.Percentage! * percentScale)!;
+                mediaFemaleChartModel.Datapoints.Last().Value = (long)(mediaMaleChartModel.Percentage! * percentScale)!;
             }
 
 
