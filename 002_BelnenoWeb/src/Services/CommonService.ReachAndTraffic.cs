@@ -42,12 +42,12 @@ public partial class CommonService : ServiceBase, ICommonService
             .AppendIfElse(url.Contains("?"), queryString.Replace("?", "&"), queryString)
             .ToString();
 
-        var result2 = await api.GetDataIgnoreCase<ReachResult>(url);
+        var filteredResult = await api.GetDataIgnoreCase<ReachResult>(url);
 
         // Rows from the filtered call are added after the base rows only when the sidebar audience
         // filter is on and that call returned items.
-        var items = result2?.ReachItems != null && request.IsSidebarTargetAudienceFiltered
-            ? result.ReachItems.Concat(result2.ReachItems.Select(x => { return x; }))
+        var items = filteredResult?.ReachItems != null && request.IsSidebarTargetAudienceFiltered
+            ? result.ReachItems.Concat(filteredResult.ReachItems)
             : result.ReachItems;
 
         vm.ReachTable = new ReachTable
@@ -93,13 +93,13 @@ public partial class CommonService : ServiceBase, ICommonService
             var mostRecentItem = result.ReachItems.OrderByDescending(a => a.Period).FirstOrDefault()
                 ?.Period;
 
-            var date1 = Convert.ToDateTime(period);
-            var date2 = Convert.ToDateTime(mostRecentItem);
+            var cutoff = Convert.ToDateTime(period);
+            var newest = Convert.ToDateTime(mostRecentItem);
 
             // Print view hides reach by default when the newest item is not later than that
             // January cutoff, e.g. PeriodTo 2023-08-31 gives 2023-01, and a newest period of
             // 2023-01 is hidden.
-            vm.IsHiddenByDefault = date2 <= date1;
+            vm.IsHiddenByDefault = newest <= cutoff;
         }
         else
         {

@@ -34,17 +34,17 @@ namespace Belneno.Web.Services
         {
             var vm = new HomeVM();
             var topLists = new HomeTopModel();
-            var b = new HomeBrandModel();
+            var totalLists = new HomeBrandModel();
 
             Task<HomeTopModel> topRequest = this.GetTopListAsync();
             Task<HomeBrandModel> totalRequest = GetTotalListAsync(totalReachQuery);
             // If either request throws, WhenAll rethrows and no view model is returned.
             await Task.WhenAll(topRequest, totalRequest);
             topLists = await topRequest;
-            b = await totalRequest;
+            totalLists = await totalRequest;
 
             vm.TopListModel = topLists;
-            vm.TotalListsModel = b;
+            vm.TotalListsModel = totalLists;
 
             return vm;
         }
