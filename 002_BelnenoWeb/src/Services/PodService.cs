@@ -157,31 +157,26 @@ public class PodService : ServiceBase, IPodService
         var networkReachChartRequest5 =
             chart.GetSupplierReachLineChart(new FilterRadio { Id = networkId5 });
 
-        var suppliersRequest = await api.GetData<Dictionary<Guid, string>>("podcast/v1/suppliers", true);
-
-        suppliers = suppliersRequest;
+        suppliers = await api.GetData<Dictionary<Guid, string>>("podcast/v1/suppliers", true);
 
         if (string.IsNullOrEmpty(query.Supplierid))
         {
             // With no supplier chosen, the networks of every supplier are fetched in parallel, one
             // request per supplier.
-            var networksBySupplierRequests = suppliersRequest.Select(async x =>
+            var networksBySupplierRequests = suppliers.Select(async x =>
                 await api.GetData<Dictionary<Guid, string>>($"podcast/v1/suppliers/{x.Key}/networks", true));
 
-            var networksBySupplierRequest =
+            var networksBySupplier =
                 await Task.WhenAll(networksBySupplierRequests);
 
             // ToDictionary throws if two suppliers return the same network id, so this relies on
             // each network belonging to a single supplier.
-            networks = networksBySupplierRequest.SelectMany(x => x)
+            networks = networksBySupplier.SelectMany(x => x)
                 .ToDictionary(x => x.Key, x => x.Value);
         }
         else
         {
-            var networksBySupplierRequest =
-                await api.GetData<Dictionary<Guid, string>>($"podcast/v1/suppliers/{query.Supplierid}/networks", true);
-
-            networks = networksBySupplierRequest;
+            networks = await api.GetData<Dictionary<Guid, string>>($"podcast/v1/suppliers/{query.Supplierid}/networks", true);
         }
 
         // The podcast list is unfiltered only when both network and supplier are empty. Otherwise
