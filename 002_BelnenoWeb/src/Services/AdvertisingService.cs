@@ -147,25 +147,21 @@ namespace Belneno.Web.Services
 
         public async Task<PrintAdvertisingPriceVM> GetPrintAdPriceVM(string priceListId)
         {
-            PrintAdvertisingPriceVM printAdPriceVM = new PrintAdvertisingPriceVM();
             return await GetPrintAdPriceModel(priceListId);
         }
 
         public async Task<DigitalAdvertisingPriceVM> GetDigitalAdPriceVM(string priceListId)
         {
-            DigitalAdvertisingPriceVM digitalAdPriceVM = new DigitalAdvertisingPriceVM();
             return await GetDigitalAdPriceModel(priceListId);
         }
 
         public async Task<AdvertisingDiscountVM> GetPrintAdDiscountVM(string priceListId)
         {
-            AdvertisingDiscountVM printAdDiscountVM = new AdvertisingDiscountVM();
             return await GetPrintAdDiscountModel(priceListId);
         }
 
         public async Task<AdvertisingAdditionVM> GetPrintAdAdditionVM(string priceListId)
         {
-            AdvertisingAdditionVM printAdAdditionVM = new AdvertisingAdditionVM();
             return await GetPrintAdAdditionModel(priceListId);
         }
         public async Task<AdvertisingSupplementVM> GetPrintAdSupplementVM(string priceListId)
@@ -174,7 +170,6 @@ namespace Belneno.Web.Services
         }
         public async Task<AdvertisingInformationVM> GetPrintAdInformationVM(OverviewBodyRequest request, int mediaId)
         {
-            AdvertisingInformationVM printAdVM = new AdvertisingInformationVM();
             return await GetPrintAdInformationModel(request, mediaId);
         }
 

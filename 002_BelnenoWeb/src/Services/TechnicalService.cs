@@ -30,9 +30,6 @@ namespace Belneno.Web.Services
 
         public async Task<TechnicalVM> GetTechnicalBody(OverviewBodyRequest request)
         {
-            TechnicalVM overviewBody = new();
-            // The local model created above is discarded; the returned model comes from the
-            // generic builder.
             return await GetTechnicalModel<TechnicalVM>(request);
         }
 

@@ -55,22 +55,22 @@ namespace Belneno.Shared.LegacyModels.Models.Technical
 
                 // Throws if two entries share the previous Serial. A null Serial finds no entry,
                 // so the first entry gets null.
-                var tmp = column.ColumnWidths.SingleOrDefault(x => Serial != null && x.Serial == (Serial - 1));
+                var previous = column.ColumnWidths.SingleOrDefault(x => Serial != null && x.Serial == (Serial - 1));
 
-                if (tmp == null)
+                if (previous == null)
                 {
                     return null;
                 }
 
                 var sum = Width.Value - column.ColumnWidth.Value;
-                var tmpWidth = tmp.Width;
+                var previousWidth = previous.Width;
 
-                if (tmpWidth == null)
+                if (previousWidth == null)
                 {
                     return null;
                 }
 
-                return sum - tmpWidth.Value;
+                return sum - previousWidth.Value;
             }
         }
 
