@@ -42,20 +42,16 @@ namespace Belneno.Web.Services
             // null, queryString is null and this line throws.
             url = new StringBuilder().Append(url).AppendIfElse(url.Contains("?"), queryString.Replace("?", "&"), queryString).ToString();
 
-            var t1 = api.GetDataIgnoreCase<BaseBasicsResult>(url);
-
             // A null response falls back to the empty result, so every later read sees null
             // collections instead of throwing on data itself.
-            data = await t1 ?? data;
+            data = await api.GetDataIgnoreCase<BaseBasicsResult>(url) ?? data;
 
             // Select with an async lambda is lazy: nothing is requested until Task.WhenAll
             // enumerates it, and each enumeration would start the calls again, so it is enumerated
             // only once.
             var auditRows = data.AuditTable?.AuditRows?.Select(async x =>
             {
-                var t2 = api.GetDataIgnoreCase<AuditRowResult>($"audit/{mediaPath}?channel={x.Label}");
-
-                var auditRowResult = await t2;
+                var auditRowResult = await api.GetDataIgnoreCase<AuditRowResult>($"audit/{mediaPath}?channel={x.Label}");
 
                 return new AuditTableRow
                 {
@@ -77,9 +73,7 @@ namespace Belneno.Web.Services
             // AuditTableRows becomes an empty list rather than null.
             if (auditRows?.Any() == true)
             {
-                var t2 = Task.WhenAll(auditRows);
-
-                dataTasks = await t2;
+                dataTasks = await Task.WhenAll(auditRows);
             }
 
             #endregion GetData

@@ -23,9 +23,7 @@ namespace Belneno.Web.Services
             IEnumerable<LinkInformation> packageLinks = Enumerable.Empty<LinkInformation>();
             IEnumerable<LinkInformation> mediaHouseLinks = Enumerable.Empty<LinkInformation>();
 
-            var query = request;
-
-            var queryString = query?.ObjectAsQueryString() ?? null;
+            var queryString = request?.ObjectAsQueryString();
 
             var friendly = request.MediaFriendly;
             var platform = request.MediaPlatform;
@@ -59,16 +57,12 @@ namespace Belneno.Web.Services
             // in the same order as the returned media houses and packages.
             if (mediaHouses != null && mediaHouses.Any())
             {
-                var mediaHouseLinkInfo = await Task.WhenAll(mediaHouses);
-
-                mediaHouseLinks = mediaHouseLinkInfo;
+                mediaHouseLinks = await Task.WhenAll(mediaHouses);
             }
 
             if (packages != null && packages.Any())
             {
-                var packageLinkInfo = await Task.WhenAll(packages);
-
-                packageLinks = packageLinkInfo;
+                packageLinks = await Task.WhenAll(packages);
             }
 
             viewModel.MediaId = model.MediaId;

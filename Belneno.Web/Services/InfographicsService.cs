@@ -131,7 +131,7 @@ namespace Belneno.Web.Services
             var query         = request?.ObjectAsQueryString();
 
             // For each of the medias, fetch their reach table data
-            var t1            = medias.Select(async x => 
+            var tableRowTasks = medias.Select(async x => 
             {
                 var mediaFriendly = x.Name.Replace(" ", "-");
 				var mediaPlatform = MediaTypeHelper.GetMediaType(x.MediaTypeId).GetDescription();
@@ -244,7 +244,7 @@ namespace Belneno.Web.Services
 			}
 
 			// Process all the requests
-			var tableRequests = Task.WhenAll(t1);
+			var tableRequests = Task.WhenAll(tableRowTasks);
             var chartRequests = Task.WhenAll(medias.Select(chartDPRequest).Where(x => x != null));
             // Table and chart requests run at the same time; the awaits below only read the
             // finished results.
