@@ -1,3 +1,4 @@
+using Belneno.Shared.Extensions;
 using CurrieTechnologies.Razor.SweetAlert2;
 using Belneno.Shared.Models;
 using Belneno.Shared.Models.Requests;
@@ -211,7 +212,7 @@ namespace Belneno.Web.Services
             });
             // ValidFrom and ValidTo are read as Unix milliseconds and shown as UTC dates. A missing
             // or unreadable value gives no date.
-            return new InfoModalModel { WaitingTime = waitingTime, Comments = result.Data.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList() };
+            return new InfoModalModel { WaitingTime = waitingTime, Comments = result.Data.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom.ExtractTimestampToDate(), ValidTo = x.ValidTo.ExtractTimestampToDate() }).ToList() };
         }
 
         private async Task<string[]> GetCommentCounts(int? mediaId, int? topicId, int serviceId)
@@ -445,7 +446,7 @@ namespace Belneno.Web.Services
                     result.MediaName = response.Header.MediaName;
                     result.Title = response.Title;
                     result.UploadTime = response.UploadTime;
-                    result.Comments = response.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
+                    result.Comments = response.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom.ExtractTimestampToDate(), ValidTo = x.ValidTo.ExtractTimestampToDate() }).ToList();
                 }
                 else
                 {
@@ -546,7 +547,7 @@ namespace Belneno.Web.Services
                     result.UploadTime = responseAudience.UploadTime;
                     result.MediaName = responseAudience.MetaData.MediaName;
                     result.Title = responseAudience.Title;
-                    result.Comments = responseAudience.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
+                    result.Comments = responseAudience.Content.CommentsReach.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom.ExtractTimestampToDate(), ValidTo = x.ValidTo.ExtractTimestampToDate() }).ToList();
                 }
                 else
                 {
@@ -683,7 +684,7 @@ namespace Belneno.Web.Services
                     result.XValueFormatter = x => x.Date.ToShortDateString() ?? "";
                     result.ScatterTooltipFormatter = y => y.Date.ToShortDateString() ?? "";
                     result.TooltipFormatter = y => y.Date.ToShortDateString() ?? "";
-                    result.Comments = response.Content.Comments.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null, ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null }).ToList();
+                    result.Comments = response.Content.Comments.Select(x => new InfoComment { Text = x.Text, Code = x.Code, TypeName = x.TypeName, ValidFrom = x.ValidFrom.ExtractTimestampToDate(), ValidTo = x.ValidTo.ExtractTimestampToDate() }).ToList();
                 }
                 else
                 {

@@ -1,3 +1,4 @@
+using Belneno.Shared.Extensions;
 using Belneno.Web.Extensions;
 using Belneno.Web.Models.ViewModels;
 using System.Net.NetworkInformation;
@@ -177,8 +178,8 @@ namespace Belneno.Web.Services
                     Text = x.Text,
                     Code = x.Code,
                     TypeName = x.TypeName,
-                    ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null,
-                    ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null,
+                    ValidFrom = x.ValidFrom.ExtractTimestampToDate(),
+                    ValidTo = x.ValidTo.ExtractTimestampToDate(),
                 }).ToList()
             };
 

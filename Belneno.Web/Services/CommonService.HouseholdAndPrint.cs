@@ -54,8 +54,8 @@ public partial class CommonService : ServiceBase, ICommonService
                 Text = x.Text,
                 Code = x.Code,
                 TypeName = x.TypeName,
-                ValidFrom = x.ValidFrom?.ExtractLong() is { } validFromMs ? DateTimeOffset.FromUnixTimeMilliseconds(validFromMs).ToString("yyyy-MM-dd") : null,
-                ValidTo = x.ValidTo?.ExtractLong() is { } validToMs ? DateTimeOffset.FromUnixTimeMilliseconds(validToMs).ToString("yyyy-MM-dd") : null
+                ValidFrom = x.ValidFrom.ExtractTimestampToDate(),
+                ValidTo = x.ValidTo.ExtractTimestampToDate()
 
             })?.ToList()
         };
