@@ -4,11 +4,12 @@ namespace Belneno.Web.Constants;
 
 /// <summary>
 /// The municipalities the heatmap draws, by municipality code. Each path is a plain square placed
-/// roughly where the municipality lies, in a 0 0 100 200 view box.
+/// roughly where the municipality lies, in a 0 0 100 200 view box. Each read hands out new nodes, so the
+/// values one view model writes onto them stay its own.
 /// </summary>
 public static class MapConstants
 {
-    public static readonly List<HeatmapNodeModel> HeatmapNodes = new()
+    public static List<HeatmapNodeModel> HeatmapNodes => new()
     {
         new() { Code = "2584", Name = "Kiruna", Path = "M50 10h12v12h-12z" },
         new() { Code = "2480", Name = "Umeå", Path = "M64 60h12v12h-12z" },

@@ -94,6 +94,10 @@ public class PrintTabsTests : ClientTest
         var rows = Rows(page, "Hushållstäckning");
         Assert.Equal(new[] { "Stockholm", "Västra Götaland", "Övriga Sverige" }, rows.Select(r => r[1]));
         Assert.Equal(new[] { "2025", "Stockholm", "Morgonposten", "3 580 000", "1 050 000", "33 792", "3,2 %", "15,4 %", "552 890" }, rows[0]);
+
+        // A medium without coverage data, opened next through the same services, shows no map.
+        var without = await Open<Household>("/basep/basefr/magazine/motorjournalen/household-coverage");
+        Assert.Empty(without.FindAll("path[data-label]"));
     }
 
     [Fact]
