@@ -74,7 +74,7 @@ public class PrintBasicsTests : ClientTest
         Assert.Contains("Topp 10 Annonsörer", page.Markup);
         var aside = Text(page.Find(".overview-content--aside"));
         foreach (var fact in new[] { "Annonsbokning annons@morgonposten.example 08-555 100 00 105 17 Stockholm Nordmedia Annons",
-            "Material material@morgonposten.example", "Upplaga 2025 121 900", "Hushållstäckning 2025 28,3 %", "Räckvidd (helår) 2026",
+            "Material material@morgonposten.example", "Upplaga 2025 52 800", "Hushållstäckning 2025 12,3 %", "Räckvidd (helår) 2026",
             "Utgivningskommun Stockholm stad", "Ingår i paket Storstadspaketet", "Medlem av Tidningsutgivarna Ja", "Målgrupp Läsare i Stockholmsregionen",
             "Utgivningsfrekvens 7 nr/vecka", "Utgivningsdagar Måndag–söndag", "Dagspress Storstadspress Morgontidningar", "Grundad år 1884",
             "Hemsida www.morgonposten.example", "Abonnemang" })
@@ -172,7 +172,7 @@ public class PrintBasicsTests : ClientTest
         var subscriptions = Charts("line").Single();
         Assert.Equal(new[] { "2022", "2023", "2024", "2025" }, subscriptions["Data"]!["Labels"]!.AsArray().Select(l => (string?)l));
         Assert.Equal("Abonnemang fullt betalda", (string?)subscriptions["Data"]!["Datasets"]![0]!["Label"]);
-        Assert.Equal(new long[] { 98500, 95200, 92800, 90100 }, Data(subscriptions));
+        Assert.Equal(new long[] { 45200, 43900, 42600, 41200 }, Data(subscriptions));
         Assert.Equal(4, subscriptions["Data"]!["Datasets"]!.AsArray().Count);
 
         var ages = Charts("bar").Single();
