@@ -101,12 +101,12 @@ public class Index : PageComponent, IDisposable
                 .UpsertQuery(key, value)
                 .ToUrl();
             var uri = new Uri(path);
-            // When the built address has no query left, navigates to "/" instead of a bare "/b".
+            // When the built address has no query left, navigates to "/start" instead of a bare "/b".
             if (uri.PathAndQuery == "/b")
             {
                 // forceLoad false keeps the app loaded, and replace false adds a history entry so
                 // Back restores the previous view.
-                NavigationManager.NavigateTo("/", false, false);
+                NavigationManager.NavigateTo("/start", false, false);
             }
             else
             {

@@ -45,7 +45,7 @@ namespace Belneno.Web.Services
             MediaModel? oldMedia = null;
             MediaModel newMedia = new() { MediaId = mediaId, MediaName = mediaName };
             // The media in the first slot is replaced, or added when the list is empty. The server
-            // gets only the new media. The replaced media is returned so the caller can restore
+            // gets the whole list. The replaced media is returned so the caller can restore
             // it, and it is null when the list was empty.
             if (state.SelectedPlatforms.Any())
             {
@@ -56,7 +56,7 @@ namespace Belneno.Web.Services
             {
                 state.SelectedPlatforms.Add(newMedia);
             }
-            using HttpResponseMessage httpResponse = await http.PostAsJsonAsync("session/setselections", new List<MediaModel> { newMedia });
+            using HttpResponseMessage httpResponse = await http.PostAsJsonAsync("session/setselections", state.SelectedPlatforms);
             httpResponse.EnsureSuccessStatusCode();
             return oldMedia;
         }

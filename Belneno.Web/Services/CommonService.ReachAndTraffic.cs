@@ -84,10 +84,11 @@ public partial class CommonService : ServiceBase, ICommonService
                 result.CurrentPeriods?.FirstOrDefault(a => a.Code == "REACH");
 
             // The cutoff is January of the reach period's end year, so figures from that month or
-            // earlier count as stale; an unparsable PeriodTo gives an empty period.
-            var period = DateTime.TryParse(reachPeriod.PeriodTo, out var d)
+            // earlier count as stale; a missing or unparsable PeriodTo gives no period, and the
+            // cutoff is then DateTime.MinValue.
+            var period = DateTime.TryParse(reachPeriod?.PeriodTo, out var d)
                 ? d.Year + "-01"
-                : "";
+                : null;
 
             // The latest period is taken from the base call only, never from the filtered call's
             // items.
@@ -112,7 +113,7 @@ public partial class CommonService : ServiceBase, ICommonService
                 currentPeriod.AddMonths(-a).Year + "-" + currentPeriod.AddMonths(-a).Month.ToString().PadLeft(2, '0'));
 
             var mostRecentItem = result.ReachItems.OrderByDescending(a => a.Period).FirstOrDefault()
-                .Period;
+                ?.Period;
 
             // Matching is an exact string compare, so Period must be in the same zero-padded
             // "yyyy-MM" form to count as recent.

@@ -118,14 +118,8 @@ namespace Belneno.Web.Shared
             filterOptions = SidebarData.SidebarFilterOptions();
             var parsedQuery = NavigationManager.QueryAsObject<ReachTableQuery>().ToApiModel();
 
-            parsedQuery.Platforms?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("platform", x)));
-            parsedQuery.Genders?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("gender", x)));
-            parsedQuery.Ages?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("age", x)));
-            parsedQuery.Regions?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("region", x)));
-            parsedQuery.Categories?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("category", x)));
-
-            // The audit type is taken from the address after the replay above. The replayed routes
-            // therefore carry the default "reach" type, not the type read here.
+            // The audit type is taken from the address before the replay below, so the replayed
+            // routes carry the type read here.
             if(NavigationManager.GetQueryParamValueEquals("type", "circulation"))
             {
                 auditType = 1;
@@ -136,6 +130,12 @@ namespace Belneno.Web.Shared
                 auditType = 2;  
                 auditTypeString = "sitetraffic";   
             }
+
+            parsedQuery.Platforms?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("platform", x)));
+            parsedQuery.Genders?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("gender", x)));
+            parsedQuery.Ages?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("age", x)));
+            parsedQuery.Regions?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("region", x)));
+            parsedQuery.Categories?.ForEachIfAny(x => HandleFilterNav(new KeyValuePair<string, string>("category", x)));
         }
         #endregion
 

@@ -99,14 +99,17 @@ public class BaseTests : ClientTest
         page.WaitForAssertion(() => Assert.Contains((string)technical["mediaDeliveryTypes"]![0]!["email"]!, page.Markup));
         Assert.Contains((string)technical["mediaFileTypes"]![0]!["fileType"]!["name"]!, page.Markup);
 
-        // The brand's total digital site and a package: one row per survey.
+        // The brand's total digital site and a package, also opened from the start page: one row per
+        // survey, and a package gets the print partial.
         foreach (var (url, friendly, platform) in new[] { ("/brand/morgonposten/total-digital/morgonposten/reach", "morgonposten", "total-digital"),
-                     ("/package/storstadspaketet/package/storstadspaketet/reach", "storstadspaketet", "package") })
+                     ("/package/storstadspaketet/package/storstadspaketet/reach", "storstadspaketet", "package"),
+                     ("/basep/basefr/package/storstadspaketet/reach", "storstadspaketet", "package") })
         {
             await DisposeComponentsAsync();
             var surveys = Names((await Api($"reachs/{friendly}/{platform}"))["reachItems"]!, "surveyName");
             page = Open<Reach>(url);
             page.WaitForAssertion(() => Assert.Equal(surveys, page.FindAll("tbody tr td:first-child").Select(td => td.TextContent.Trim())));
+            Assert.Equal(platform == "package", page.HasComponent<PrintReachPartial>());
         }
     }
 

@@ -74,6 +74,13 @@ public class SidebarTests : ClientTest
         Press(bar, "Återställ");
         Assert.Equal("/start", LastNavigation);
         Assert.DoesNotContain(bar.FindAll("button.filter--button.active"), b => true);
+
+        // Loaded with circulation and a platform in the address, Beräkna keeps the circulation type.
+        await DisposeComponentsAsync();
+        Navigation.NavigateTo("/s?size=all&view=detailed&sort=upplaga&time=weekly&direction=desc&type=circulation&platform=p06");
+        bar = Render<Sidebar>();
+        Press(bar, "Beräkna");
+        Assert.Contains("type=circulation", LastNavigation);
     }
 
     private static List<string> Rows(IRenderedComponent<Search> page) =>

@@ -22,5 +22,5 @@ public enum SiteType
 
     [Description("Section")]
     [EnumMember(Value = "Section")]
-    Section = 78
+    Section = 69
 }

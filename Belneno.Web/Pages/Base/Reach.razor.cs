@@ -95,10 +95,11 @@ public class Reach : PageComponent
     }
 
     /// <summary>
-    /// True only when the first path segment is "package". For example, /package/x/package/y/reach
-    /// is true, but /brand/x/package/y/reach shows the digital partial.
+    /// True when the media platform, the third path segment, is "package". For example,
+    /// /basep/basefr/package/y/reach is true, but /brand/x/total-digital/y/reach shows the digital
+    /// partial.
     /// </summary>
-    private bool IsPackagePage => NavigationManager.RelativePath().StartsWith("package");
+    private bool IsPackagePage => NavigationManager.PathAtEquals(2, "package");
     #endregion
 
     #region Render
